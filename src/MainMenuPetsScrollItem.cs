@@ -1,0 +1,25 @@
+using UnityEngine;
+
+/// <summary>
+/// One scroll list entry that shows a live copy of the pet prefab.
+/// </summary>
+public class MainMenuPetsScrollItem : MonoBehaviour
+{
+    public Transform parent;
+    public Transform pivot;
+    public PetDefinition PetDefinition { get; private set; }
+
+    public void Initialize(PetDefinition petDefinition)
+    {
+        PetDefinition = petDefinition;
+        var prefab = (GameObject)Instantiate(petDefinition.Prefab);
+        prefab.transform.parent = parent;
+        prefab.transform.localPosition = Vector3.zero;
+        prefab.transform.localRotation = Quaternion.identity;
+        // Resetting the local transform places the copy exactly at the parent, whatever the
+        // prefab's own transform.
+        prefab.transform.localScale = Vector3.one;
+        // Layer is matched to this item so the list camera renders the pet model.
+        NGUITools.SetLayer(prefab, gameObject.layer);
+    }
+}
