@@ -1,7 +1,5 @@
 using UnityEngine;
 using DeltaDNA;
-using P31RestKit;
-using Energetic;
 
 /// <summary>
 /// Sends game events through DeltaDNA, each one carrying the player's run count and currency
@@ -10,6 +8,12 @@ using Energetic;
 public class Analytics : AnalyticsBase
 {
     Game game;
+
+    public Analytics(Game game)
+    {
+        this.game = game;
+        game.CurrentStateChanged += GameStateChanged;
+    }
 
     protected void GameStateChanged(Game game)
     {

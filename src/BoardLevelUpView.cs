@@ -89,9 +89,9 @@ public class BoardLevelUpView:View, IGameView
 		
 		// Spawn skin
 		boardObject = (GameObject)Instantiate(board.Definition.prefab);
-		// Boards and scooters use different pivots; any class other than BoardClass.Board goes on
-		// the scooter pivot.
-		boardObject.transform.parent = board.Definition.boardClass == BoardClass.Board ? boardPivot : scooterPivot;
+		// Boards and scooters use different pivots; any class other than BoardClass.Skateboard goes
+		// on the scooter pivot.
+		boardObject.transform.parent = board.Definition.boardClass == BoardDefinition.BoardClass.Skateboard ? boardPivot : scooterPivot;
 		boardObject.transform.localScale = Vector3.one;
 		boardObject.transform.localPosition = Vector3.zero;
 		boardObject.transform.localRotation = Quaternion.identity;

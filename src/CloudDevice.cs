@@ -1,4 +1,3 @@
-using P31.SimpleJson;
 public class CloudDevice 
 {
     /// <summary>

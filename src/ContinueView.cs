@@ -193,7 +193,7 @@ public class ContinueView : View, IGameView
 			return false;
 		}
 
-		return (game.Director.AdProviderManager != null) ? game.Director.AdProviderManager.IsFreeContinueVideoAvailable(ignoreTime: true) : false;
+		return (game.Director.AdProviderManager != null) ? game.Director.AdProviderManager.IsFreeContinueVideoAvailable(reportNotAvailable: true) : false;
 	}
 
 	private void UpdateFreeButton()

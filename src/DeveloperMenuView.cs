@@ -1,10 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using P31.SimpleJson;
-using Tactile;
-using FullSerializer;
-using TactileModules.PuzzleHints.CommandPattern;
 
 public class DeveloperMenuView : View, IGameView {
 

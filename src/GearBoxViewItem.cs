@@ -30,7 +30,7 @@ public class GearBoxViewItem : MonoBehaviour
         // Each call instantiates a new model. CleanUp removes only one child, so it must be called
         // before the next update.
         GameObject boardMesh = (GameObject) Instantiate(board.Definition.prefab);
-        boardMesh.transform.parent = board.Definition.boardClass == Board.BoardClass.Board ? boardPivot : scooterPivot;
+        boardMesh.transform.parent = board.Definition.boardClass == BoardDefinition.BoardClass.Skateboard ? boardPivot : scooterPivot;
         boardMesh.transform.localPosition = Vector3.zero;
         boardMesh.transform.localRotation = Quaternion.identity;
         boardMesh.transform.localScale = Vector3.one;

@@ -154,7 +154,7 @@ public class InAppPurchaseManager : InAppPurchaseManagerBase
 		{
 			var messagebox = director.Game.GameMenu.OverlayViews.PushView<MessageBoxView>();
 
-			messagebox.ShowMessage(Language.Get("ERROR_PURCHASE_FAILED"));
+			messagebox.ShowMessage(Language.Get("ERROR_PURCHASE_FAILED"), Language.Get("OK_BTN"));
 			
 			while (!messagebox.Finished) yield return null;
 		}
@@ -183,7 +183,7 @@ public class InAppPurchaseManager : InAppPurchaseManagerBase
 		{
 			var messagebox = director.Game.GameMenu.OverlayViews.PushView<MessageBoxView>();
 
-			messagebox.ShowMessage(Language.Get("ERROR_RESTORE_FAILED"));
+			messagebox.ShowMessage(Language.Get("ERROR_RESTORE_FAILED"), Language.Get("OK_BTN"));
 			
 			while (!messagebox.Finished) yield return null;
 

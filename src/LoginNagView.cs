@@ -56,7 +56,7 @@ public class LoginNagView : View, IGameView
         }
         set
         {
-            TactilePlayerPrefs.GetBool(LoginNagView.PREFS_LOGIN_PRIZE_RECEIVED, value);
+            TactilePlayerPrefs.SetBool(LoginNagView.PREFS_LOGIN_PRIZE_RECEIVED, value);
         }
     }
 

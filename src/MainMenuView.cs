@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using P31;
 using UnityEngine;
 using XInputDotNetPure;
 
@@ -315,7 +314,7 @@ public class MainMenuView : View, IGameView
 
     protected override void OnFadeDone(IViewFadeDirection direction)
     {
-        if (direction == IViewFadeDirection.FadeOut)
+        if (direction == IViewFadeDirection.Out)
         {
             game.Director.RegisterForRemoteNotifications();
         }

@@ -1,4 +1,3 @@
-using com.P31.ProjectDevelopmentWar.GameData;
 using UnityEngine;
 
 public class OutOfBucksView : View, IGameView

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using P31.SimpleJson;
 
 [System.Serializable]
 public class ParticipationRewardManager

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Security.Cryptography;
-using DeltaDNA.MiniJSON;
 
 namespace DeltaDNA
 {

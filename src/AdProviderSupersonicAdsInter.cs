@@ -1,0 +1,19 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class AdProviderSupersonicAdsInter : AdProviderInterstitials
+{
+	public AdProviderSupersonicAdsInter(string appKey) { throw new NotImplementedException(); }
+
+	public override bool IsAvailable(string gameLocation)
+	{
+		throw new NotImplementedException();
+	}
+
+	public override IEnumerator Show(string gameLocation, bool requireCached, Func<bool> shouldShowCallback)
+	{
+		throw new NotImplementedException();
+	}
+}

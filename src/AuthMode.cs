@@ -1,0 +1,5 @@
+public enum AuthMode
+{
+	Device,
+	User,
+}

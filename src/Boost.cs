@@ -1,0 +1,13 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class Boost : Entity<Boost, BoostDefinition>
+{
+	[JsonSerializable("amount")]
+	public int Amount { get; set; }
+
+	[JsonSerializable("activated")]
+	public bool IsActivated { get; set; }
+}

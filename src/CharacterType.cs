@@ -1,0 +1,13 @@
+public enum CharacterType
+{
+	Barry,
+	Christy,
+	Ernie,
+	Feng,
+	Kuro,
+	Matt,
+	Mia,
+	Pepe,
+	Rocky,
+	Theo,
+}

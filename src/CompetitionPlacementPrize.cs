@@ -1,0 +1,13 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class CompetitionPlacementPrize
+{
+	[JsonSerializable("coins")]
+	public int Coins { get; set; }
+
+	[JsonSerializable("bucks")]
+	public int Bucks { get; set; }
+}

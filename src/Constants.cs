@@ -1,0 +1,42 @@
+public static class Constants
+{
+	public const string ADMOB_INTERSTITIAL_ID = "";
+	public const string AD_COLONY_APP_ID = "";
+	public const string AD_COLONY_BOOST_ZONE_ID = "";
+	public const string AD_COLONY_COINS_ZONE_ID = "";
+	public const string AD_COLONY_CONTINUE_ZONE_ID = "";
+	public const string ANDROID_PUBLIC_KEY = "";
+	public const string APPLOVIN_KEY = "";
+	public const string CHARTBOOST_APP_ID = "";
+	public const string CHARTBOOST_APP_SIGNATURE = "";
+	public const string CHARTBOOST_SCENE_TRANSITIONS = "";
+	public const string CHARTBOOST_START_SESSION = "";
+	public const string FACEBOOK_APP_ID = "";
+	public const string FACEBOOK_APP_NAMESPACE = "";
+	public const string FACEBOOK_INVITE_OBJECT_ID = "";
+	public const string FACEBOOK_OPENGRAPH_VERSION = "";
+	public const string FACEBOOK_REDIRECT_URL = "";
+	public const string FACEBOOK_URL_SUFFIX = "";
+	public const string FLURRY_AD_SPACE = "";
+	public const string FLURRY_APP_KEY = "";
+	public const string GAMETHRIVE_APP_ID = "";
+	public const string GAME_URL_SCHEME = "";
+	public const string INMOBI_PROPERTY_KEY = "";
+	public const string ITUNES_ID = "";
+	public const string KIIP_APP_KEY = "";
+	public const string KIIP_APP_SECRET = "";
+	public const string NATIVEX_APP_NAME = "";
+	public const string NATIVEX_BEST_DISTANCE_PLACEMENT = "";
+	public const string NATIVEX_BOARD_TAB_PLACEMENT = "";
+	public const string NATIVEX_BOOSTS_ALTERNATIVE_PLACEMENT = "";
+	public const string NATIVEX_BOOSTS_PLACEMENT = "";
+	public const string NATIVEX_COINS_PLACEMENT = "";
+	public const string NATIVEX_CONTINUE_PLACEMENT = "";
+	public const string NATIVEX_PACKAGE_NAME = "";
+	public const string NATIVEX_STORE_CLOSED_PLACEMENT = "";
+	public const string REVIEW_FEEDBACK_EMAIL = "";
+	public const string REVIEW_FEEDBACK_EMAIL_BODY = "";
+	public const string REVIEW_FEEDBACK_EMAIL_SUBJECT = "";
+	public const string SUPERSONIC_APP_KEY = "";
+	public const int NATIVEX_APP_ID = 0;
+}

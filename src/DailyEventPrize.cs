@@ -1,0 +1,11 @@
+public enum DailyEventPrize
+{
+	Coins,
+	Bucks,
+	Headstart,
+	Shield,
+	FinalBlast,
+	GearBox,
+	SuperGearBox,
+	Token,
+}

@@ -1,0 +1,10 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class DebugView : MonoBehaviour
+{
+	public static bool FlyPlayer;
+	public static bool[] layers = new bool[] { true, true, true, true };
+}

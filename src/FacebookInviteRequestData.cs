@@ -1,0 +1,9 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class FacebookInviteRequestData
+{
+	public FacebookInviteRequestData(string cloudId, string facebookId) { throw new NotImplementedException(); }
+}

@@ -1,0 +1,8 @@
+using System.Collections;
+
+public interface IAdProviderInputBlocker
+{
+	IEnumerator Show();
+
+	IEnumerator Hide();
+}

@@ -1,0 +1,4 @@
+public interface ITokenizable
+{
+	string TokenID { get; }
+}

@@ -1,0 +1,6 @@
+public enum InAppPurchaseStatus
+{
+	Succeeded,
+	Cancelled,
+	Failed,
+}

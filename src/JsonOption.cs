@@ -1,0 +1,6 @@
+public enum JsonOption
+{
+	Simple,
+	Embedded,
+	Container,
+}

@@ -1,0 +1,9 @@
+public enum PowerupType
+{
+	Magnet,
+	Score2x,
+	Shield,
+	Rocket,
+	Cloud,
+	Balloon,
+}

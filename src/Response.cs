@@ -1,0 +1,11 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class Response
+{
+	public Hashtable data;
+
+	public object error;
+}

@@ -1,0 +1,9 @@
+namespace TactileModules.Rating.Scripts.Rating
+{
+	public enum AskForReviewViewResult
+	{
+		Rate,
+		Later,
+		Never,
+	}
+}

@@ -1,0 +1,8 @@
+namespace TactileModules.Rating.Scripts.Rating
+{
+	public enum FeedbackResult
+	{
+		Email,
+		Cancel,
+	}
+}

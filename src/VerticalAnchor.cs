@@ -1,0 +1,7 @@
+public enum VerticalAnchor
+{
+	Center,
+	Top,
+	Bottom,
+	TopAndBottom,
+}

@@ -1,0 +1,4 @@
+// NGUI stand-in: the base of sprite widgets.
+public class UIBasicSprite : UIWidget
+{
+}

@@ -1,0 +1,6 @@
+// NGUI stand-in: the base of every UI element placed on screen.
+using UnityEngine;
+
+public class UIRect : MonoBehaviour
+{
+}

@@ -1,0 +1,56 @@
+// Part of the Unity engine stand-in.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+	public static class Application
+	{
+		private static string dataPath = Path.Combine(Path.GetTempPath(), "UnityStandIn", "persistent");
+
+		public static bool isEditor
+		{
+			get { return false; }
+		}
+
+		public static bool isPlaying
+		{
+			get { return true; }
+		}
+
+		// Settable so the host can name the folder; the folder exists once it is asked for, as on a device.
+		public static string persistentDataPath
+		{
+			get
+			{
+				Directory.CreateDirectory(dataPath);
+				return dataPath;
+			}
+			set { dataPath = value; }
+		}
+
+		public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
+
+		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+
+		public static int targetFrameRate { get; set; } = -1;
+
+		// Set by Quit; the host reads it and stops stepping the player loop.
+		public static bool isQuitting { get; private set; }
+
+		public static event Action quitting;
+
+		public static void Quit()
+		{
+			if (isQuitting)
+			{
+				return;
+			}
+			isQuitting = true;
+			if (quitting != null)
+			{
+				quitting();
+			}
+		}
+	}
+}

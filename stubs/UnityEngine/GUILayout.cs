@@ -1,0 +1,74 @@
+// Part of the Unity engine stand-in.
+
+namespace UnityEngine
+{
+	// Immediate-mode layout: nothing is shown and nothing is clicked, so controls hand back the
+	// values they were given.
+	public static class GUILayout
+	{
+		public static GUILayoutOption Width(float width)
+		{
+			return new GUILayoutOption();
+		}
+
+		public static void BeginArea(Rect screenRect)
+		{
+		}
+
+		public static void EndArea()
+		{
+		}
+
+		public static void BeginHorizontal(params GUILayoutOption[] options)
+		{
+		}
+
+		public static void EndHorizontal()
+		{
+		}
+
+		public static void BeginVertical(params GUILayoutOption[] options)
+		{
+		}
+
+		public static void EndVertical()
+		{
+		}
+
+		public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options)
+		{
+			return scrollPosition;
+		}
+
+		public static void EndScrollView()
+		{
+		}
+
+		public static void Space(float pixels)
+		{
+		}
+
+		public static void FlexibleSpace()
+		{
+		}
+
+		public static void Label(string text, params GUILayoutOption[] options)
+		{
+		}
+
+		public static bool Button(string text, params GUILayoutOption[] options)
+		{
+			return false;
+		}
+
+		public static bool Toggle(bool value, string text, params GUILayoutOption[] options)
+		{
+			return value;
+		}
+
+		public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options)
+		{
+			return value;
+		}
+	}
+}

@@ -1,0 +1,10 @@
+// Part of the Unity engine stand-in.
+using System;
+
+namespace UnityEngine
+{
+	[Serializable]
+	public class GUISkin : ScriptableObject
+	{
+	}
+}

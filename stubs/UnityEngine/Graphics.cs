@@ -1,0 +1,16 @@
+// Part of the Unity engine stand-in.
+
+namespace UnityEngine
+{
+	// Nothing is drawn.
+	public static class Graphics
+	{
+		public static void Blit(Texture source, RenderTexture dest)
+		{
+		}
+
+		public static void Blit(Texture source, RenderTexture dest, Material mat)
+		{
+		}
+	}
+}

@@ -1,0 +1,8 @@
+// Part of the Unity engine stand-in.
+
+namespace UnityEngine
+{
+	public class MeshRenderer : Renderer
+	{
+	}
+}

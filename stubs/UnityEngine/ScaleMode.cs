@@ -1,0 +1,11 @@
+// Part of the Unity engine stand-in.
+
+namespace UnityEngine
+{
+	public enum ScaleMode
+	{
+		StretchToFill = 0,
+		ScaleAndCrop = 1,
+		ScaleToFit = 2
+	}
+}

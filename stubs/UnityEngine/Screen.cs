@@ -1,0 +1,11 @@
+// Part of the Unity engine stand-in.
+
+namespace UnityEngine
+{
+	public static class Screen
+	{
+		public static int width { get; set; } = 1280;
+
+		public static int height { get; set; } = 720;
+	}
+}
