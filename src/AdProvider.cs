@@ -1,5 +1,6 @@
 public enum AdProvider
 {
+	None,
 	AdColony,
 	AdMob,
 	AmazonAds,

@@ -1,19 +1,37 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
 
 public class AdProviderAdMob : AdProviderInterstitials
 {
-	public AdProviderAdMob(string interstitialId) { throw new NotImplementedException(); }
+	private string interstitialId;
+
+	public AdProviderAdMob(string interstitialId)
+	{
+		this.interstitialId = interstitialId;
+		AdMobAndroid.requestInterstital(interstitialId);
+	}
 
 	public override bool IsAvailable(string gameLocation)
 	{
-		throw new NotImplementedException();
+		if (AdMobAndroid.isInterstitalAdReady())
+		{
+			return true;
+		}
+		AdMobAndroid.requestInterstital(this.interstitialId);
+		return false;
 	}
 
-	public override IEnumerator Show(string gameLocation, bool requireCached, Func<bool> shouldShowCallback)
+	protected override IEnumerator ShowAd(string gameLocation)
 	{
-		throw new NotImplementedException();
+		bool dismissed = false;
+		Action handler = () => dismissed = true;
+		AdMobAndroid.interstitialDismissingScreenEvent += handler;
+		AdMobAndroid.displayInterstital();
+		while (!dismissed)
+		{
+			yield return null;
+		}
+		AdMobAndroid.interstitialDismissingScreenEvent -= handler;
+		AdMobAndroid.requestInterstital(this.interstitialId);
 	}
 }

@@ -1,19 +1,35 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
 
 public class AdProviderApplovinInter : AdProviderInterstitials
 {
-	public AdProviderApplovinInter(string key) { throw new NotImplementedException(); }
+	public AdProviderApplovinInter(string key)
+	{
+		AppLovin.InitializeSdk(key);
+		AppLovin.PreloadInterstitial();
+	}
 
 	public override bool IsAvailable(string gameLocation)
 	{
-		throw new NotImplementedException();
+		if (AppLovin.HasPreloadedInterstitial())
+		{
+			return true;
+		}
+		AppLovin.PreloadInterstitial();
+		return false;
 	}
 
-	public override IEnumerator Show(string gameLocation, bool requireCached, Func<bool> shouldShowCallback)
+	protected override IEnumerator ShowAd(string gameLocation)
 	{
-		throw new NotImplementedException();
+		bool hidden = false;
+		Action<string> handler = (string ev) => hidden |= ev == "HIDDENINTER";
+		AppLovin.onAppLovinEventReceived += handler;
+		AppLovin.ShowInterstitial();
+		while (!hidden)
+		{
+			yield return null;
+		}
+		AppLovin.onAppLovinEventReceived -= handler;
+		AppLovin.PreloadInterstitial();
 	}
 }

@@ -1,19 +1,35 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
 
 public class AdProviderInMobi : AdProviderInterstitials
 {
-	public AdProviderInMobi(string propertyKey) { throw new NotImplementedException(); }
+	public AdProviderInMobi(string propertyKey)
+	{
+		InMobiAndroid.init(propertyKey);
+		InMobiAndroid.loadInterstitial();
+	}
 
 	public override bool IsAvailable(string gameLocation)
 	{
-		throw new NotImplementedException();
+		if (InMobiAndroid.isInterstitialReady())
+		{
+			return true;
+		}
+		InMobiAndroid.loadInterstitial();
+		return false;
 	}
 
-	public override IEnumerator Show(string gameLocation, bool requireCached, Func<bool> shouldShowCallback)
+	protected override IEnumerator ShowAd(string gameLocation)
 	{
-		throw new NotImplementedException();
+		bool dismissed = false;
+		Action handler = () => dismissed = true;
+		InMobiAndroid.interstitialDismissedEvent += handler;
+		InMobiAndroid.showInterstitial();
+		while (!dismissed)
+		{
+			yield return null;
+		}
+		InMobiAndroid.interstitialDismissedEvent -= handler;
+		InMobiAndroid.loadInterstitial();
 	}
 }

@@ -627,6 +627,16 @@ public class AdProviderManager : AdProviderManagerBase
                 {
                     this.interstitialProviders.Add(AdProvider.InMobi, new AdProviderInMobi(Constants.INMOBI_PROPERTY_KEY));
                 }
+
+                if (!string.IsNullOrEmpty(Constants.UPSIGHT_APP_TOKEN))
+                {
+                    this.interstitialProviders.Add(AdProvider.Upsight, new AdProviderUpsight(Constants.UPSIGHT_APP_TOKEN, Constants.UPSIGHT_APP_SECRET,
+                        new Dictionary<string, string>()
+                        {
+                            { START_SESSION_LOCATION, Constants.UPSIGHT_START_SESSION },
+                            { SCENE_TRANSITIONS_LOCATION, Constants.UPSIGHT_SCENE_TRANSITIONS }
+                        }));
+                }
             }
         }
 

@@ -1,19 +1,40 @@
-using System;
 using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
 
 public class AdProviderSupersonicAdsInter : AdProviderInterstitials
 {
-	public AdProviderSupersonicAdsInter(string appKey) { throw new NotImplementedException(); }
+	private bool loaded;
+	private bool closed;
+
+	/// <summary>
+	/// The plugin answers through SupersonicAdsAndroidManager's events, so they are subscribed
+	/// before the first load.
+	/// </summary>
+	public AdProviderSupersonicAdsInter(string appKey)
+	{
+		SupersonicAdsAndroidManager.interstitialLoadedEvent += () => this.loaded = true;
+		SupersonicAdsAndroidManager.interstitialAdClosedEvent += () => this.closed = true;
+		SupersonicAdsAndroid.initInterstitial(appKey, SystemInfoHelper.AID);
+		SupersonicAdsAndroid.loadInterstitial();
+	}
 
 	public override bool IsAvailable(string gameLocation)
 	{
-		throw new NotImplementedException();
+		if (!this.loaded)
+		{
+			SupersonicAdsAndroid.loadInterstitial();
+		}
+		return this.loaded;
 	}
 
-	public override IEnumerator Show(string gameLocation, bool requireCached, Func<bool> shouldShowCallback)
+	protected override IEnumerator ShowAd(string gameLocation)
 	{
-		throw new NotImplementedException();
+		this.loaded = false;
+		this.closed = false;
+		SupersonicAdsAndroid.showInterstitial();
+		while (!this.closed)
+		{
+			yield return null;
+		}
+		SupersonicAdsAndroid.loadInterstitial();
 	}
 }

@@ -1,9 +1,9 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
 public static class AndroidPluginManager
 {
-	public static AndroidJavaObject GetPlugin(string className) { throw new NotImplementedException(); }
+	public static AndroidJavaObject GetPlugin(string className)
+	{
+		return new AndroidJavaObject(className);
+	}
 }

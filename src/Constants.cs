@@ -40,6 +40,10 @@ public static class Constants
 	public const string REVIEW_FEEDBACK_EMAIL = "feedback@example.com";
 	public const string REVIEW_FEEDBACK_EMAIL_BODY = "";
 	public const string REVIEW_FEEDBACK_EMAIL_SUBJECT = "Feedback";
+	public const string UPSIGHT_APP_SECRET = "placeholder-upsight-app-secret";
+	public const string UPSIGHT_APP_TOKEN = "placeholder-upsight-app-token";
+	public const string UPSIGHT_SCENE_TRANSITIONS = "placeholder-upsight-scene-transitions";
+	public const string UPSIGHT_START_SESSION = "placeholder-upsight-start-session";
 	public const string SUPERSONIC_APP_KEY = "placeholder-supersonic-app-key";
 	public const int NATIVEX_APP_ID = 1;
 }

@@ -1,4 +1,4 @@
-// DeltaDNA stand-in: the analytics SDK. Events are recorded with their parameters in RecordedEvents; Upload marks them uploaded, to nowhere.
+// DeltaDNA stand-in: the analytics SDK. Events are recorded with their parameters in RecordedEvents; Upload marks them uploaded, to nowhere, and with background upload on each event is uploaded as it is recorded.
 using System.Collections.Generic;
 
 namespace DeltaDNA
@@ -14,6 +14,8 @@ namespace DeltaDNA
 
 		private readonly List<RecordedEvent> recordedEvents = new List<RecordedEvent>();
 
+		public bool BackgroundEventUpload { get; set; }
+
 		public List<RecordedEvent> RecordedEvents
 		{
 			get { return this.recordedEvents; }
@@ -26,6 +28,7 @@ namespace DeltaDNA
 			// The parameters are copied as they are now, as the real SDK serialises them when recording.
 			e.Parameters = eventParams != null ? new Dictionary<string, object>(eventParams.ToDictionary()) : new Dictionary<string, object>();
 			this.recordedEvents.Add(e);
+			e.Uploaded = this.BackgroundEventUpload;
 		}
 
 		// The older name of RecordEvent.

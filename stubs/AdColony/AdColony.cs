@@ -1,0 +1,32 @@
+// AdColony stand-in: the video network's SDK. Every configured zone has a video, which plays to its end; a rewarded (V4VC) video reports its reward as earned.
+using System;
+using System.Collections.Generic;
+
+public static class AdColony
+{
+	private static readonly HashSet<string> zones = new HashSet<string>();
+
+	public static Action<bool> OnVideoFinished;
+	public static Action<bool> OnV4VCResult;
+
+	public static void Configure(string appVersion, string appId, params string[] zoneIds)
+	{
+		zones.UnionWith(zoneIds);
+	}
+
+	public static bool IsVideoAvailable(string zoneId)
+	{
+		return zones.Contains(zoneId);
+	}
+
+	public static void ShowVideoAd(string zoneId)
+	{
+		OnVideoFinished(true);
+	}
+
+	public static void ShowV4VC(bool popupResult, string zoneId)
+	{
+		OnV4VCResult(true);
+		OnVideoFinished(true);
+	}
+}
