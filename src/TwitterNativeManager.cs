@@ -54,7 +54,7 @@ public class TwitterNativeManager : AbstractManager
 			{
 				var hash = json.hashtableFromJson();
 				if( hash.ContainsKey( "granted" ) )
-					denied = (bool)hash["granted"];
+					denied = !(bool)hash["granted"];
 				// The cast throws if "usernames" is present but not a JSON array.
 				if( hash.ContainsKey( "usernames" ) )
 					usernames = JsonSerializer.ArrayListToGenericList<string>( (System.Collections.ArrayList)hash["usernames"] );

@@ -2,8 +2,8 @@ namespace TactileModules.Rating.Scripts.Rating
 {
 	public enum AskForReviewViewResult
 	{
-		Rate,
 		Later,
-		Never,
+		Review,
+		Feedback,
 	}
 }

@@ -40,6 +40,14 @@ namespace UnityEngine
 
 		public static event Action quitting;
 
+		// The last URL handed to the device's browser, mail or store.
+		public static string LastOpenedURL { get; private set; }
+
+		public static void OpenURL(string url)
+		{
+			LastOpenedURL = url;
+		}
+
 		public static void Quit()
 		{
 			if (isQuitting)

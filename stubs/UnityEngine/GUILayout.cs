@@ -1,11 +1,15 @@
 // Part of the Unity engine stand-in.
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	// Immediate-mode layout: nothing is shown and nothing is clicked, so controls hand back the
-	// values they were given.
+	// Immediate-mode layout: nothing is shown, and controls hand back the values they were given
+	// unless the host clicked them.
 	public static class GUILayout
 	{
+		// The host's part: the texts of the buttons and toggles clicked in the next GUI pass.
+		public static readonly HashSet<string> Clicks = new HashSet<string>();
+
 		public static GUILayoutOption Width(float width)
 		{
 			return new GUILayoutOption();
@@ -58,12 +62,12 @@ namespace UnityEngine
 
 		public static bool Button(string text, params GUILayoutOption[] options)
 		{
-			return false;
+			return Clicks.Remove(text);
 		}
 
 		public static bool Toggle(bool value, string text, params GUILayoutOption[] options)
 		{
-			return value;
+			return Clicks.Remove(text) ? !value : value;
 		}
 
 		public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options)
