@@ -1,8 +1,7 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+[Serializable]
 public class BoostDefinition : EntityDefinition<BoostDefinition>
 {
 	public GameObject Prefab;

@@ -1,7 +1,4 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
 
 [Serializable]
 public class EntityDefinition<T> where T : EntityDefinition<T>
@@ -9,6 +6,12 @@ public class EntityDefinition<T> where T : EntityDefinition<T>
 	public string ID;
 
 	public ConfigurationManager ConfigurationManager { get; private set; }
+
+	public void Initialize(ConfigurationManager configurationManager)
+	{
+		this.ConfigurationManager = configurationManager;
+		this.OnInitialize();
+	}
 
 	protected virtual void OnInitialize()
 	{

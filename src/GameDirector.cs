@@ -32,6 +32,7 @@ public class GameDirector : MonoBehaviour
 	}
 	public BoardDatabase boardDatabase;
 	public BoostDatabase boostDatabase;
+	public PetDatabase petDatabase;
 	public ParticleEffectsDatabase ParticleEffects;
 	public InterfaceSettings interfaceSettings;
 	public MissionDatabase achievementsDatabase;
@@ -153,6 +154,7 @@ public class GameDirector : MonoBehaviour
 			UserSettings.Characters.Initialize(characterDatabase);
 			UserSettings.Boards.Initialize(boardDatabase);
 			UserSettings.Boosts.Initialize(boostDatabase);
+			UserSettings.Pets.Initialize(petDatabase);
 			UserSettings.Achievements.SetDatabaseAndEventManager(this.achievementsDatabase, GameEventManager);
 			UserSettings.Achievements.ActivateAllMissionsDefined();
 			

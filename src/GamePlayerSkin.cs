@@ -9,5 +9,10 @@ public class GamePlayerSkin : MonoBehaviour
 	public Transform headTransform;
 	public AnimationPlayer animationPlayer;
 
-	public void ApplyOutfit(CharacterDefinition.Outfit outfit) { throw new NotImplementedException(); }
+	public CharacterDefinition.Outfit Outfit { get; private set; }
+
+	public void ApplyOutfit(CharacterDefinition.Outfit outfit)
+	{
+		this.Outfit = outfit;
+	}
 }

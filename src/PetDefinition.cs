@@ -1,8 +1,7 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+[Serializable]
 public class PetDefinition : EntityDefinition<PetDefinition>
 {
 	public GameObject Prefab;

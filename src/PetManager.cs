@@ -1,9 +1,19 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
 public class PetManager : EntityManager<PetDefinition, Pet>
 {
-	public PetBehaviour CurrentPet { get { throw new NotImplementedException(); } }
+	/// <summary>
+	/// A new instance of the current pet's prefab for a run; null when no pet is chosen.
+	/// </summary>
+	public PetBehaviour CurrentPet
+	{
+		get
+		{
+			if (this.Current == null)
+			{
+				return null;
+			}
+			return ((GameObject)Object.Instantiate(this.Current.Definition.Prefab)).GetComponent<PetBehaviour>();
+		}
+	}
 }

@@ -1,15 +1,40 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
 
 public class SettingsValues
 {
 	public event Action<SettingsValues> MusicEnabledChanged;
 
+	private bool musicEnabled = true;
+
+	public SettingsValues()
+	{
+		this.SoundsEnabled = true;
+	}
+
 	[JsonSerializable("sounds")]
 	public bool SoundsEnabled { get; set; }
 
+	/// <summary>
+	/// Raises MusicEnabledChanged when the value changes.
+	/// </summary>
 	[JsonSerializable("music")]
-	public bool MusicEnabled { get; set; }
+	public bool MusicEnabled
+	{
+		get
+		{
+			return this.musicEnabled;
+		}
+		set
+		{
+			if (this.musicEnabled == value)
+			{
+				return;
+			}
+			this.musicEnabled = value;
+			if (this.MusicEnabledChanged != null)
+			{
+				this.MusicEnabledChanged(this);
+			}
+		}
+	}
 }

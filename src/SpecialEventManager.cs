@@ -1,9 +1,7 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-
+/// <summary>
+/// The player's part in a special event; it keeps no values yet, so it is saved as an empty
+/// object.
+/// </summary>
 public class SpecialEventManager
 {
-
 }
