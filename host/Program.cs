@@ -1,16 +1,28 @@
+using System;
+using System.IO;
 using UnityEngine;
 
-// The start's host: plays the engine's part for the game's scripts.
+// The start's host: plays the engine's part for the game's scripts. Usage: Host [prefs folder]
 public static class Program
 {
 	public static int Main(string[] args)
 	{
-		GameObject root = Engine.CreateSceneObject(() => new GameObject("Scene"));
-		for (int i = 0; i < 60; i++)
+		string folder = Path.GetFullPath(args.Length > 0 ? args[0] : "prefs");
+		Directory.CreateDirectory(folder);
+		PlayerPrefs.Folder = folder;
+		Application.persistentDataPath = folder;
+		using (StreamWriter log = new StreamWriter(Path.Combine(folder, "log.txt")) { AutoFlush = true })
 		{
-			Engine.Step();
+			Console.SetError(log);
+			Commands commands = new Commands(HostScene.Create(), Console.Out);
+			string line;
+			while (!commands.Quit && (line = Console.ReadLine()) != null)
+			{
+				commands.Run(line);
+			}
+			Engine.SendToAll("OnApplicationQuit", null);
+			PlayerPrefs.Save();
 		}
-		System.Console.WriteLine("frames: " + Time.frameCount + ", objects alive: " + (root != null));
-		return Engine.Errors.Count == 0 ? 0 : 1;
+		return 0;
 	}
 }
