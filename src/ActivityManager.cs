@@ -1,8 +1,8 @@
 using System;
 
 /// <summary>
-/// The Android activity's events. The host raises them: Resume when it is told the app came back
-/// to the front, NewIntent when the app is opened again, by a link or a notification.
+/// The Android activity's events. The host raises them when it is told the app resumed, was opened
+/// by a link or got a new intent.
 /// </summary>
 public static class ActivityManager
 {
@@ -16,18 +16,15 @@ public static class ActivityManager
 		{
 			onResumeEvent();
 		}
-	}
-
-	/// <summary>
-	/// An intent that carries a URL (a link) also raises onOpenUrlEvent with it.
-	/// </summary>
-	public static void NewIntent(string url)
-	{
 		if (onNewIntentEvent != null)
 		{
 			onNewIntentEvent();
 		}
-		if (!string.IsNullOrEmpty(url) && onOpenUrlEvent != null)
+	}
+
+	public static void OpenUrl(string url)
+	{
+		if (onOpenUrlEvent != null)
 		{
 			onOpenUrlEvent(url);
 		}
