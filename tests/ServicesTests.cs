@@ -56,4 +56,105 @@ public class ServicesTests
 		Assert.False(group.IsInGroup);
 		Assert.Same(buttons[1], group.LastSelected);
 	}
+
+	// A UI camera over layer 0 that maps one screen pixel to one unit, centred on the origin.
+	private static void UICameraOnOrigin()
+	{
+		GameObject cameraObject = new GameObject("camera", typeof(Camera), typeof(UICamera));
+		cameraObject.GetComponent<Camera>().orthographic = true;
+		cameraObject.GetComponent<Camera>().orthographicSize = Screen.height * 0.5f;
+		cameraObject.transform.position = new Vector3(0f, 0f, -10f);
+	}
+
+	private static UIScrollableHorizontalPanelBase Panel(Vector2 size)
+	{
+		GameObject panelObject = new GameObject("panel");
+		panelObject.SetActive(false);
+		UIScrollableHorizontalPanelBase panel = panelObject.AddComponent<UIScrollableHorizontalPanelBase>();
+		panel.size = size;
+		panelObject.SetActive(true);
+		return panel;
+	}
+
+	[Fact]
+	public void VirtualScrollListMakesOnlyTheRowsNearTheViewAndRecyclesThem()
+	{
+		Engine.Reset(); PlayerPrefs.Folder = null;
+		UIScrollableHorizontalPanelBase panel = Panel(new Vector2(300f, 400f));
+		panel.scrollAxis = UIScrollableHorizontalPanelBase.ScrollAxis.Vertical;
+		GameObject prefab = new GameObject("item", typeof(UIContainer));
+		prefab.GetComponent<UIContainer>().size = new Vector2(100f, 100f);
+		VirtualScrollList list = new VirtualScrollList();
+		list.Initialize(panel, prefab, 3);
+		Dictionary<int, GameObject> shown = new Dictionary<int, GameObject>();
+		HashSet<GameObject> made = new HashSet<GameObject>();
+		list.ElementCreated = (GameObject item, int index) => { shown[index] = item; made.Add(item); };
+		list.ElementDeleted = (GameObject item, int index) => shown.Remove(index);
+		list.SetItemsCount(90);
+
+		Engine.Step();
+		Assert.Equal(24, shown.Count);
+		GameObject first = shown[0];
+		panel.SetScroll(new Vector2(0f, -600f));
+		Engine.Step();
+		panel.SetScroll(new Vector2(0f, -1200f));
+		Engine.Step();
+		SortedSet<int> indices = new SortedSet<int>(shown.Keys);
+		Assert.Equal(new[] { 27, 59 }, new[] { indices.Min, indices.Max });
+		Assert.Equal(33, shown.Count);
+		Assert.Contains(first, shown.Values);
+		Assert.Equal(51, made.Count);
+	}
+
+	[Fact]
+	public void ScrollablePanelFollowsTheDragAndSettlesBackInsideItsContent()
+	{
+		Engine.Reset(); PlayerPrefs.Folder = null;
+		UICameraOnOrigin();
+		UIScrollableHorizontalPanelBase panel = Panel(new Vector2(400f, 200f));
+		List<UIScrollablePanelCell> cells = new List<UIScrollablePanelCell>();
+		for (int i = 0; i < 5; i++)
+		{
+			UIScrollablePanelCell cell = new GameObject("cell", typeof(UIScrollablePanelCell)).GetComponent<UIScrollablePanelCell>();
+			cell.size = new Vector2(200f, 200f);
+			cell.transform.parent = panel.transform;
+			cell.transform.localPosition = new Vector3(200f * i, 0f, 0f);
+			cells.Add(cell);
+		}
+		panel.MoveChildrenToScrollRoot();
+		Assert.Equal(new[] { true, true, false, false, false }, cells.ConvertAll(c => c.gameObject.activeSelf));
+
+		Input.mousePosition = new Vector3(640f, 360f, 0f);
+		panel.SendMessage("OnPress", true);
+		Input.mousePosition = new Vector3(540f, 360f, 0f);
+		panel.SendMessage("OnDrag", Vector2.zero);
+		Input.mousePosition = new Vector3(340f, 360f, 0f);
+		Engine.Step();
+		Assert.Equal(-400f, panel.ScrollRoot.localPosition.x, 1);
+		Assert.Equal(new[] { false, true, true, false, false }, cells.ConvertAll(c => c.gameObject.activeSelf));
+
+		panel.SendMessage("OnReleaseAtPos", new Vector2(340f, 360f));
+		for (int i = 0; i < 600; i++)
+		{
+			Engine.Step();
+		}
+		Assert.InRange(panel.ScrollRoot.localPosition.x, -810f, -790f);
+		Assert.Equal(new[] { false, false, false, true, true }, cells.ConvertAll(c => c.gameObject.activeSelf));
+	}
+
+	[Fact]
+	public void DeveloperMenuTogglesTheHudAndTheFrameRateLock()
+	{
+		Engine.Reset(); PlayerPrefs.Folder = null;
+		DeveloperMenuView menu = new GameObject("menu").AddComponent<DeveloperMenuView>();
+		GUILayout.Clicks.UnionWith(new[] { "Show FPS", "30 FPS Lock" });
+		menu.SendMessage("OnGUI");
+		Assert.True(DeveloperMenuView.ShowDeveloperHUD);
+		Assert.Equal(new[] { 2, 30 }, new[] { QualitySettings.vSyncCount, Application.targetFrameRate });
+
+		GUILayout.Clicks.UnionWith(new[] { "Show FPS", "30 FPS Lock" });
+		menu.SendMessage("OnGUI");
+		Assert.False(DeveloperMenuView.ShowDeveloperHUD);
+		Assert.Equal(new[] { 1, 60 }, new[] { QualitySettings.vSyncCount, Application.targetFrameRate });
+	}
 }
