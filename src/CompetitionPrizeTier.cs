@@ -1,7 +1,4 @@
-using System;
-using System.Collections;
 using System.Collections.Generic;
-using UnityEngine;
 
 public class CompetitionPrizeTier
 {
@@ -11,5 +8,11 @@ public class CompetitionPrizeTier
 	[JsonSerializable("placements", JsonOption.Container, typeof(CompetitionPlacementPrize))]
 	public List<CompetitionPlacementPrize> Placements { get; set; }
 
-	public CompetitionPlacementPrize GetPlacementPrize(int placement) { throw new NotImplementedException(); }
+	/// <summary>
+	/// Index 0 is the winner's prize; a placement past the list wins nothing (null).
+	/// </summary>
+	public CompetitionPlacementPrize GetPlacementPrize(int index)
+	{
+		return index >= 0 && index < this.Placements.Count ? this.Placements[index] : null;
+	}
 }

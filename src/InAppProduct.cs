@@ -1,13 +1,12 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-
+/// <summary>
+/// A product the store sells, under its full identifier.
+/// </summary>
 public class InAppProduct
 {
 	public string Identifier { get; set; }
-	public string Type { get; set; }
-	public int Amount { get; set; }
-	public string FormattedPrice { get; set; }
 	public InAppProductTactileInfo TactileInfo { get; set; }
+
+	public string Type { get { return this.TactileInfo.Type; } }
+	public int Amount { get { return this.TactileInfo.Amount; } }
+	public string FormattedPrice { get { return this.TactileInfo.FormattedPrice; } }
 }

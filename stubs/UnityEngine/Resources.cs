@@ -34,7 +34,7 @@ namespace UnityEngine
 				{
 					return null;
 				}
-				asset = Serialization.LoadAsset(JToken.Parse(File.ReadAllText(file)), type, path);
+				asset = type == typeof(TextAsset) ? new TextAsset(File.ReadAllText(file)) : Serialization.LoadAsset(JToken.Parse(File.ReadAllText(file)), type, path);
 				loaded[path] = asset;
 				if (asset is ScriptableObject)
 				{
