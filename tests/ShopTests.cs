@@ -1,0 +1,179 @@
+using System.Collections;
+using UnityEngine;
+using Xunit;
+
+public class ShopTests
+{
+	// The game as the host starts it, loaded into the menu.
+	private static Game Start()
+	{
+		Game game = HostScene.Create();
+		for (int i = 0; i < 2000 && (game.GameMenu == null || game.IsLoading); i++)
+		{
+			Engine.Step();
+		}
+		Frames(60);
+		return game;
+	}
+
+	private static void Frames(int count)
+	{
+		for (int i = 0; i < count; i++)
+		{
+			Engine.Step();
+		}
+	}
+
+	private static void Run(IEnumerator routine)
+	{
+		FiberCtrl.Pool.Run(routine);
+		Frames(60);
+	}
+
+	// What a UIButtonSimple of the view does when tapped.
+	private static void Click(Component view, string handler, object payload = null)
+	{
+		view.gameObject.SendMessage(handler, new UIEvent { sender = view.gameObject, payload = payload });
+		Frames(60);
+	}
+
+	private static Configuration Config(Game game)
+	{
+		return game.Director.ConfigurationManager.Config;
+	}
+
+	private static View Overlay(Game game)
+	{
+		return game.GameMenu.OverlayViews.ActiveView;
+	}
+
+	[Fact]
+	public void BuyingWithCoinsOrBucksTakesThePriceAndGivesTheItem()
+	{
+		Engine.Reset(); PlayerPrefs.Folder = null;
+		Game game = Start();
+		UserSettingsManager settings = game.Director.UserSettings;
+		int coins = settings.Currency.Coins, bucks = settings.Currency.Diamonds;
+		int shields = settings.Boosts.GetAmountFromShopItem(ShopItemType.Shield);
+		int blasts = settings.Boosts.GetAmountFromShopItem(ShopItemType.FinalBlast);
+
+		Run(Config(game).FindShopItem(ShopItemType.Shield).Purchase(game));
+		Run(Config(game).FindShopItem(ShopItemType.FinalBlast).Purchase(game));
+
+		Assert.Equal(coins - 1000, settings.Currency.Coins);
+		Assert.Equal(bucks - 2, settings.Currency.Diamonds);
+		Assert.Equal(shields + 1, settings.Boosts.GetAmountFromShopItem(ShopItemType.Shield));
+		Assert.Equal(blasts + 1, settings.Boosts.GetAmountFromShopItem(ShopItemType.FinalBlast));
+	}
+
+	[Fact]
+	public void TooFewCoinsOffersTheSmallestPackThatCovers()
+	{
+		Engine.Reset(); PlayerPrefs.Folder = null;
+		Game game = Start();
+		game.Director.UserSettings.Currency.Coins = 1000;
+
+		FiberCtrl.Pool.Run(Config(game).FindShopItem(ShopItemType.Headstart).Purchase(game));
+		Frames(10);
+
+		MessageBoxView alert = Assert.IsType<MessageBoxView>(Overlay(game));
+		Assert.Contains("5,000", alert.messageLabel.text);
+		Assert.Contains("$0.99", alert.messageLabel.text);
+	}
+
+	[Fact]
+	public void TooFewBucksOpensOutOfBucks()
+	{
+		Engine.Reset(); PlayerPrefs.Folder = null;
+		Game game = Start();
+		game.Director.UserSettings.Currency.Diamonds = 0;
+
+		FiberCtrl.Pool.Run(Config(game).FindShopItem(ShopItemType.SuperBox).Purchase(game));
+		Frames(10);
+
+		Assert.IsType<OutOfBucksView>(Overlay(game));
+	}
+
+	[Fact]
+	public void MoneyPurchasesEndUnpaidUnlessTheStoreSaysPaid()
+	{
+		Engine.Reset(); PlayerPrefs.Folder = null;
+		Game game = Start();
+		UserSettingsManager settings = game.Director.UserSettings;
+		int coins = settings.Currency.Coins, bucks = settings.Currency.Diamonds;
+
+		Run(Config(game).ShopCoins[0].Purchase(game));
+		Run(Config(game).FindShopItem(ShopItemType.RemoveAds).Purchase(game));
+		Assert.Equal(coins, settings.Currency.Coins);
+		Assert.False(settings.PayingUser);
+
+		StoreBilling.PayNextPurchase();
+		Run(Config(game).ShopBucks[0].Purchase(game));
+		Assert.Equal(bucks + 25, settings.Currency.Diamonds);
+		Assert.True(settings.PayingUser);
+	}
+
+	[Fact]
+	public void APaidStarterPackGivesItsContentsOnce()
+	{
+		Engine.Reset(); PlayerPrefs.Folder = null;
+		Game game = Start();
+		UserSettingsManager settings = game.Director.UserSettings;
+		int coins = settings.Currency.Coins;
+		int headstarts = settings.Boosts.GetAmountFromShopItem(ShopItemType.Headstart);
+
+		StoreBilling.PayNextPurchase();
+		Run(Config(game).FindShopItem(ShopItemType.Collection).Purchase(game));
+		Run(game.Director.InAppPurchaseManager.RestoreAppPurchases(null));
+
+		Assert.Equal(coins + 10000, settings.Currency.Coins);
+		Assert.Equal(headstarts + 3, settings.Boosts.GetAmountFromShopItem(ShopItemType.Headstart));
+		Assert.Equal(1, settings.PackNumber);
+	}
+
+	[Fact]
+	public void RestoreFindsNothingAndSaysItIsDone()
+	{
+		Engine.Reset(); PlayerPrefs.Folder = null;
+		Game game = Start();
+		int coins = game.Director.UserSettings.Currency.Coins;
+		BuyCurrencyView shop = game.GameMenu.OverlayViews.PushView<BuyCurrencyView>();
+		Frames(60);
+
+		Click(shop, "RestorePurchaseClicked");
+
+		MessageBoxView box = Assert.IsType<MessageBoxView>(Overlay(game));
+		Assert.Equal(Language.Get("RESTORE_SUCCESSFUL"), box.messageLabel.text);
+		Assert.Equal(coins, game.Director.UserSettings.Currency.Coins);
+	}
+
+	[Fact]
+	public void FacebookLikePaysOnceAndOpensTheLink()
+	{
+		Engine.Reset(); PlayerPrefs.Folder = null;
+		Game game = Start();
+		int coins = game.Director.UserSettings.Currency.Coins;
+		BuyCurrencyView shop = game.GameMenu.OverlayViews.PushView<BuyCurrencyView>();
+		Frames(60);
+
+		Click(shop, "LikeClicked");
+
+		Assert.Equal(coins + 5000, game.Director.UserSettings.Currency.Coins);
+		Assert.True(game.Director.UserSettings.LikedOnFacebook);
+		Assert.Equal(Config(game).FacebookLikeNormalUrl, EtceteraAndroid.LastWebViewUrl);
+		Assert.False(shop.likeButton.activeSelf);
+	}
+
+	[Fact]
+	public void BoxPrizesAreDrawnByWeight()
+	{
+		Engine.Reset(); PlayerPrefs.Folder = null;
+		Game game = Start();
+		Configuration config = Config(game);
+
+		// Gear box weights 40, 20, 10, 10, 10, 10: half way falls in the second item's share.
+		Assert.Same(config.GearBoxItems[1], config.GetRandomShopItemFromList(0.5f, config.GearBoxItems));
+		Assert.Same(config.GearBoxItems[5], config.GetRandomShopItemFromList(0.999f, config.GearBoxItems));
+		Assert.Same(config.SuperBoxItems[0], config.GetRandomShopItemFromList(0f, config.SuperBoxItems));
+	}
+}
