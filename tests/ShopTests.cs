@@ -176,4 +176,94 @@ public class ShopTests
 		Assert.Same(config.GearBoxItems[5], config.GetRandomShopItemFromList(0.999f, config.GearBoxItems));
 		Assert.Same(config.SuperBoxItems[0], config.GetRandomShopItemFromList(0f, config.SuperBoxItems));
 	}
+
+	private static int Wealth(Game game)
+	{
+		UserSettingsManager settings = game.Director.UserSettings;
+		return settings.Currency.Coins + settings.Currency.Diamonds + settings.Boosts.GetAmountFromShopItem(ShopItemType.Headstart)
+			+ settings.Boosts.GetAmountFromShopItem(ShopItemType.Shield) + settings.Boosts.GetAmountFromShopItem(ShopItemType.FinalBlast);
+	}
+
+	[Fact]
+	public void CurrencyShopListsThePacksWithPricesAndSellsThemThroughBilling()
+	{
+		Engine.Reset(); PlayerPrefs.Folder = null;
+		Game game = Start();
+		int coins = game.Director.UserSettings.Currency.Coins;
+		BuyCurrencyView shop = game.GameMenu.OverlayViews.PushView<BuyCurrencyView>();
+		Frames(60);
+
+		BuyCurrencyItem[] items = shop.GetComponentsInChildren<BuyCurrencyItem>();
+		Assert.Equal(6, items.Length);
+		Assert.Equal("5,000", items[0].amountLabel.text);
+		Assert.Equal("$0.99", items[0].priceLabel.text);
+		items[0].button.gameObject.SendMessage("OnClick");
+		Frames(60);
+		Assert.Equal(coins, game.Director.UserSettings.Currency.Coins);
+		Assert.Same(shop, Overlay(game));
+
+		Click(shop, "CloseButtonClicked");
+		Assert.NotSame(shop, Overlay(game));
+	}
+
+	[Fact]
+	public void GearBoxOpensOnATapGivesThePrizeAndClosesOnTheNext()
+	{
+		Engine.Reset(); PlayerPrefs.Folder = null;
+		Game game = Start();
+		game.Director.UserSettings.Currency.Coins = 5000;
+		FiberCtrl.Pool.Run(Config(game).FindShopItem(ShopItemType.Gearbox).Purchase(game));
+		Frames(10);
+		GearBoxView box = Assert.IsType<GearBoxView>(Overlay(game));
+		int wealth = Wealth(game);
+
+		Click(box, "Clicked");
+		Frames(120);
+		Assert.True(box.WasTokenGiven || Wealth(game) > wealth);
+		Assert.False(box.Finished);
+
+		Click(box, "Clicked");
+		Assert.True(box.Finished);
+	}
+
+	[Fact]
+	public void StarterPackShowsItsContentsAndPriceAndBuysThroughBilling()
+	{
+		Engine.Reset(); PlayerPrefs.Folder = null;
+		Game game = Start();
+		int coins = game.Director.UserSettings.Currency.Coins;
+		StarterPackView pack = game.GameMenu.OverlayViews.PushView<StarterPackView>();
+		pack.Show();
+		Frames(60);
+
+		Assert.Equal("10,000", pack.textLabels[0].amount.text);
+		Assert.Equal("$1.99", pack.iapPriceLabel.text);
+		Click(pack, "BuyClicked");
+		Assert.False(pack.Finished);
+		Assert.Equal(coins, game.Director.UserSettings.Currency.Coins);
+		Click(pack, "CancelClicked");
+		Assert.True(pack.Finished);
+	}
+
+	[Fact]
+	public void PowerUpLevelUpShowsAndSharingPaysOnce()
+	{
+		Engine.Reset(); PlayerPrefs.Folder = null;
+		Game game = Start();
+		game.Director.UserSettings.Currency.Coins = 5000;
+		Run(Config(game).ShopItems.Find(item => item.Type == ShopItemType.PowerupLevelup).Purchase(game));
+		PowerLevelUpView view = Assert.IsType<PowerLevelUpView>(Overlay(game));
+		ShareButton share = view.shareButton.GetInstanceAs<ShareButton>();
+		int coins = game.Director.UserSettings.Currency.Coins;
+
+		share.googlePlusButton.button.SendMessage("OnClick");
+		Frames(10);
+
+		Assert.Equal(coins + 50, game.Director.UserSettings.Currency.Coins);
+		Assert.Contains(NGUILocalization.Get("MAGNET"), GooglePlusShare.Posts[GooglePlusShare.Posts.Count - 1]);
+		Assert.False(share.googlePlusButton.button.activeSelf);
+		Frames(300);
+		Click(view, "Clicked");
+		Assert.True(view.Finished);
+	}
 }
