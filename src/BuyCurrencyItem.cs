@@ -10,8 +10,6 @@ public class BuyCurrencyItem : MonoBehaviour
 	public UISprite icon;
 	public UILabel amountLabel;
 	public UILabel priceLabel;
-
-	[System.NonSerialized]
 	public ShopItem shopItem;
 
 	public void Initialize(ShopItem shopItem)
