@@ -91,8 +91,8 @@ public static class Language
         return LanguageInternal.Instance.SwitchLanguage(code);
     }
 	
-	public static string FormatNumber(int number) {
-		return LanguageInternal.Instance.FormatNumber(number);
+	public static string FormatNumber(this int number, bool compact = false) {
+		return LanguageInternal.Instance.FormatNumber(number, compact);
 	}
 	
 	public static string FormatNumber(long number) {

@@ -1,4 +1,17 @@
 public enum LanguageCode
 {
 	EN,
+	DA,
+	DE,
+	ES,
+	FR,
+	IT,
+	JA,
+	KO,
+	NL,
+	NO,
+	PT,
+	RU,
+	SV,
+	ZH,
 }

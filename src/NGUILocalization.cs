@@ -1,9 +1,10 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-
+/// <summary>
+/// The UI toolkit's text lookup, answered by the game's language manager.
+/// </summary>
 public static class NGUILocalization
 {
-	public static string Get(string key) { throw new NotImplementedException(); }
+	public static string Get(string key)
+	{
+		return Language.Get(key);
+	}
 }

@@ -1,9 +1,10 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-
+/// <summary>
+/// Hands the UI toolkit's localized labels the game's texts.
+/// </summary>
 public static class NGUILocalizationProvider
 {
-	public static void Init() { throw new NotImplementedException(); }
+	public static void Init()
+	{
+		UILocalize.Localize = Language.Get;
+	}
 }

@@ -1,11 +1,17 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// A quad that shows a texture, such as a profile picture.
+/// </summary>
 public class TextureQuad : MonoBehaviour
 {
-	public Texture2D Texture { get { throw new NotImplementedException(); } }
+	public Material material;
 
-	public void SetTexture(Texture2D texture) { throw new NotImplementedException(); }
+	public Texture2D Texture { get; private set; }
+
+	public void SetTexture(Texture2D texture)
+	{
+		this.Texture = texture;
+		this.material.mainTexture = texture;
+	}
 }

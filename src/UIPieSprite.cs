@@ -1,9 +1,20 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-
+/// <summary>
+/// A sprite drawn as a pie slice; DeltaAngle is the slice's angle in degrees.
+/// </summary>
 public class UIPieSprite : UISprite
 {
-	public float DeltaAngle { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
+	private float deltaAngle;
+
+	public float DeltaAngle
+	{
+		get { return this.deltaAngle; }
+		set
+		{
+			if (this.deltaAngle != value)
+			{
+				this.deltaAngle = value;
+				this.MarkAsChanged();
+			}
+		}
+	}
 }

@@ -1,12 +1,19 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// A cell of a scrollable panel; the panel tells it when it scrolls into and out of view.
+/// </summary>
 public class UIScrollablePanelCell : UIContainer
 {
 	public bool excludeInAutoBounds;
 
-	public void AppearInPanel() { throw new NotImplementedException(); }
-	public void DisappearFromPanel() { throw new NotImplementedException(); }
+	public void AppearInPanel()
+	{
+		this.gameObject.SendMessage("OnAppearInPanel", SendMessageOptions.DontRequireReceiver);
+	}
+
+	public void DisappearFromPanel()
+	{
+		this.gameObject.SendMessage("OnDisappearFromPanel", SendMessageOptions.DontRequireReceiver);
+	}
 }

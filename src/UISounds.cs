@@ -1,9 +1,26 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// Plays the click sound for every button clicked in the menu.
+/// </summary>
 public class UISounds
 {
-	public void Initialize(Game game) { throw new NotImplementedException(); }
+	private Game game;
+
+	public void Initialize(Game game)
+	{
+		this.game = game;
+		UIGlobalEvents.OnClick += this.ButtonClicked;
+	}
+
+	private void ButtonClicked(GameObject button, object value)
+	{
+		// A menu whose game is gone stops listening.
+		if (this.game == null)
+		{
+			UIGlobalEvents.OnClick -= this.ButtonClicked;
+			return;
+		}
+		this.game.Director.Sounds.purchaseButtonClick.Play();
+	}
 }

@@ -39,12 +39,12 @@ public class UICamera : MonoBehaviour
 		List<UICamera> live = new List<UICamera>();
 		foreach (UICamera cam in list)
 		{
-			if (cam != null && cam.enabled && cam.camera != null)
+			if (cam != null && cam.enabled && cam.camera != null && cam.camera.enabled)
 			{
 				live.Add(cam);
 			}
 		}
-		// NGUI keeps its cameras ordered from the highest depth down.
+		// Only cameras that draw take input; NGUI keeps them ordered from the highest depth down.
 		live.Sort((a, b) => b.camera.depth.CompareTo(a.camera.depth));
 		return live;
 	}

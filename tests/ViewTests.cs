@@ -1,0 +1,139 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+public class ViewTests
+{
+	// A menu of the given views, built as the game's prefab would be, with no game behind it.
+	internal static GameMenu Menu(params Type[] views)
+	{
+		Engine.Reset();
+		PlayerPrefs.Folder = null;
+		GameMenu menu = Engine.CreateSceneObject(() =>
+		{
+			GameMenu m = new GameObject("GameMenu").AddComponent<GameMenu>();
+			m.views = Array.ConvertAll(views, t => new GameMenu.GameView { prefab = new GameObject(t.Name, t) });
+			new GameObject("Input", typeof(ControllerInputManager)).transform.parent = m.transform;
+			return m.gameObject;
+		}).GetComponent<GameMenu>();
+		menu.Initialize(null);
+		return menu;
+	}
+
+	internal static void Step(int frames)
+	{
+		for (int i = 0; i < frames; i++)
+		{
+			Engine.Step();
+			Assert.Empty(Engine.Errors);
+		}
+	}
+
+	[Fact]
+	public void PushFadesOverTheViewBelowAndAFinishedViewIsPopped()
+	{
+		GameMenu menu = Menu(typeof(ProgressView), typeof(OutOfBucksView));
+		ProgressView progress = menu.MainViews.ShowView<ProgressView>();
+		progress.ShowMessage("Wait");
+		OutOfBucksView bucks = menu.MainViews.PushView<OutOfBucksView>();
+		bucks.Show();
+		Assert.True(progress.gameObject.activeSelf && bucks.gameObject.activeSelf);
+		Step(30);
+		Assert.False(progress.gameObject.activeSelf);
+
+		bucks.SendMessage("BuyClicked", new UIEvent());
+		bucks.SendMessage("CloseClicked", new UIEvent());
+		Step(1);
+		Assert.Equal(OutOfBucksView.ExitCodeType.Buy, bucks.ExitCode);
+		Assert.Same(progress, menu.MainViews.ActiveView);
+		Step(30);
+		Assert.False(bucks.gameObject.activeSelf);
+		Assert.True(progress.gameObject.activeSelf);
+
+		progress.Close();
+		Step(30);
+		Assert.True(menu.MainViews.NoViewShown);
+		Assert.False(progress.gameObject.activeSelf || menu.MainViews.MainCamera.enabled);
+	}
+
+	[Fact]
+	public void MessageBoxesStackAsCopiesAndEndWithTheButtonPressed()
+	{
+		GameMenu menu = Menu(typeof(MessageBoxView));
+		MessageBoxView quit = menu.OverlayViews.PushView<MessageBoxView>();
+		quit.ShowMessage("Quit?", "Quit", "Cancel");
+		MessageBoxView info = menu.OverlayViews.PushView<MessageBoxView>();
+		info.ShowMessage("Saved", "OK");
+		Assert.NotSame(quit, info);
+		Assert.Equal("Quit?", quit.messageLabel.text);
+		Assert.False(info.button1.activeSelf);
+
+		info.SendMessage("Button0Clicked", new UIEvent());
+		Step(1);
+		Assert.Equal(0, info.ExitCode);
+		Assert.Same(quit, menu.OverlayViews.ActiveView);
+		quit.SendMessage("CloseClicked", new UIEvent());
+		Step(1);
+		Assert.Equal(1, quit.ExitCode);
+		Assert.True(menu.OverlayViews.NoViewShown);
+	}
+
+	[Fact]
+	public void NotificationsQueueAndLeaveWhenTheirTimeIsUp()
+	{
+		GameMenu menu = Menu(typeof(NotificationView));
+		NotificationView view = menu.Notification.ShowView<NotificationView>();
+		view.ShowNotification("+100", "", NotificationView.MessageType.Coins, 1f);
+		menu.Notification.ShowView<NotificationView>().ShowNotification("Mission complete!", "Jump 10 times");
+		Assert.Equal("+100", view.titleLabel.text);
+		Assert.Equal("Coins", view.icon.spriteName);
+		Step(65);
+		Assert.Equal("Jump 10 times", view.textLabel.text);
+		Assert.Same(view, menu.Notification.ActiveView);
+		Step(210);
+		Assert.True(menu.Notification.NoViewShown);
+	}
+
+	[Fact]
+	public void EscapePressesTheButtonsOfTheTopViewOnly()
+	{
+		GameMenu menu = Menu(typeof(OutOfBucksView), typeof(MessageBoxView));
+		OutOfBucksView below = menu.MainViews.ShowView<OutOfBucksView>();
+		below.Show();
+		MessageBoxView top = menu.OverlayViews.PushView<MessageBoxView>();
+		top.ShowMessage("Quit?", "Quit", "Cancel");
+		foreach (View view in new View[] { below, top })
+		{
+			UIButtonSimple button = new GameObject("close").AddComponent<UIButtonSimple>();
+			button.transform.parent = view.transform;
+			button.gameObject.layer = view.gameObject.layer;
+			button.receiver = view.gameObject;
+			button.methodName = "CloseClicked";
+			button.shouldPressOnEscape = true;
+		}
+		Step(20);
+		Input.SetKey(KeyCode.Escape, true);
+		Step(1);
+		Input.SetKey(KeyCode.Escape, false);
+		Step(30);
+		Assert.Equal(1, top.ExitCode);
+		Assert.False(below.Finished);
+
+		Input.SetKey(KeyCode.Escape, true);
+		Step(1);
+		Assert.Equal(OutOfBucksView.ExitCodeType.Close, below.ExitCode);
+	}
+
+	[Fact]
+	public void TextsComeFromTheStringsAndNumbersTakeTheLanguagesSeparator()
+	{
+		Engine.Reset();
+		PlayerPrefs.Folder = null;
+		Assert.Equal("Do you really want to quit?", Language.Get("QUIT_QUESTION"));
+		Assert.Equal("{0} unlocked!", NGUILocalization.Get("ITEM_UNLOCKED"));
+		Assert.Equal("NO_SUCH_KEY", Language.Get("NO_SUCH_KEY"));
+		Assert.Equal("1,234,567", Language.FormatNumber(1234567));
+		Assert.Equal("25K", 25000.FormatNumber(true));
+		Assert.False(Language.SwitchLanguage("XX"));
+	}
+}
