@@ -1,11 +1,26 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-
+/// <summary>
+/// The credits, over the settings until closed.
+/// </summary>
 public class CreditsView : View, IGameView
 {
-	public void Initialize(GameMenu gameMenu) { throw new NotImplementedException(); }
-	public bool Finished { get { throw new NotImplementedException(); } }
-	public void Show() { throw new NotImplementedException(); }
+	private bool finished;
+
+	public void Initialize(GameMenu gameMenu)
+	{
+	}
+
+	public bool Finished
+	{
+		get { return this.finished; }
+	}
+
+	public void Show()
+	{
+		this.finished = false;
+	}
+
+	private void CloseClicked(UIEvent e)
+	{
+		this.finished = true;
+	}
 }

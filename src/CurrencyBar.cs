@@ -32,7 +32,7 @@ public class CurrencyBar : MonoBehaviour
 		this.bucksLabel.text = Language.FormatNumber(this.currency.Diamonds);
 	}
 
-	private void BuyClicked(UIEvent e)
+	private void BuyCurrencyClicked(UIEvent e)
 	{
 		this.overlayViews.PushView<BuyCurrencyView>();
 	}
