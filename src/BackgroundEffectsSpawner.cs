@@ -1,10 +1,20 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// The theme's background effects, kept in view by following the level.
+/// </summary>
 public class BackgroundEffectsSpawner : MonoBehaviour
 {
-	public void Initialize(Game game) { throw new NotImplementedException(); }
-	public void SetPosition(float x, float y) { throw new NotImplementedException(); }
+	public void Initialize(Game game)
+	{
+		foreach (ParticleSystem effect in GetComponentsInChildren<ParticleSystem>())
+		{
+			effect.Play();
+		}
+	}
+
+	public void SetPosition(float x, float y)
+	{
+		this.transform.position = new Vector3(x, y, this.transform.position.z);
+	}
 }

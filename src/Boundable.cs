@@ -1,9 +1,14 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// The element's box, in its own space.
+/// </summary>
 public class Boundable : MonoBehaviour
 {
-	public Bounds Bounds { get { throw new NotImplementedException(); } }
+	public BoxCollider box;
+
+	public Bounds Bounds
+	{
+		get { return new Bounds(this.box.center, this.box.size); }
+	}
 }

@@ -289,7 +289,7 @@ public partial class Game
 	            // Both branches pass 0, so the editor and devices get the same count.
 	            GameElements.CreateObjects( root.transform, Application.isEditor ? 0 : 0 );
 				                
-                PowerupDatabase powerupDatabase = PowerupDatabase.GetDatabase();
+                PowerupDatabase powerupDatabase = Powerups = PowerupDatabase.GetDatabase();
                 powerupDatabase.CreatePools();
 
 	            progress( progressCounter += progressStep ); yield return null;

@@ -1,7 +1,17 @@
 using UnityEngine;
 
+/// <summary>
+/// The base of everything a module spawns. The spawner applies the element's stored values with
+/// Load, calls Enter when the element comes into play, GameUpdated every frame while it is in
+/// play and GameExited when it is left behind.
+/// </summary>
 public class GameElementTraits : MonoBehaviour
 {
+	public void Enter(Game game, int moduleIndex)
+	{
+		GameEntered(game, moduleIndex);
+	}
+
 	protected virtual void GameEntered(Game game, int moduleIndex)
 	{
 	}
@@ -24,5 +34,15 @@ public class GameElementTraits : MonoBehaviour
 
 	public virtual void Load(SerializerHelper serializer)
 	{
+	}
+
+	void OnDrawGizmos()
+	{
+		HandleDrawGizmo();
+	}
+
+	void OnDrawGizmosSelected()
+	{
+		HandleDrawGizmoSelected();
 	}
 }

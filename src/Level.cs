@@ -1,5 +1,3 @@
-using System;
-using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -11,5 +9,16 @@ public class Level : ScriptableObject
 	public int additionalModuleEveryMin;
 	public int additionalModuleEveryMax;
 
-	public bool IsModuleInLevel(string moduleID) { throw new NotImplementedException(); }
+	public bool IsModuleInLevel(string moduleID)
+	{
+		for (int i = 0; i < this.pools.Count; i++)
+		{
+			for (int j = 0; j < this.pools[i].modules.Count; j++)
+			{
+				if (this.pools[i].modules[j].module == moduleID)
+					return true;
+			}
+		}
+		return false;
+	}
 }

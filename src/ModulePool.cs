@@ -1,13 +1,13 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using UnityEngine;
 
 [Serializable]
 public class ModulePool
 {
 	public List<ModulePoolItem> modules;
 
+	// How many modules one pass over the pool picks.
+	public int Count;
+
 	public int LastIndex { get; set; }
-	public int Count { get { throw new NotImplementedException(); } }
 }

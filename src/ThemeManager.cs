@@ -1,11 +1,14 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
 public class ThemeManager
 {
-	public static ThemeManager Instance { get { throw new NotImplementedException(); } }
+	private static ThemeManager instance = new ThemeManager();
 
-	public ThemeTypes CurrentTheme { get { throw new NotImplementedException(); } }
+	public static ThemeManager Instance
+	{
+		get { return instance; }
+	}
+
+	// The game ships one theme; its settings prefab is Settings/GameSettings_NewYork.
+	public ThemeTypes CurrentTheme { get; private set; }
 }
