@@ -1,0 +1,163 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class LevelTests
+{
+	static ModulePool Pool(int count, params string[] ids)
+	{
+		return new ModulePool { Count = count, modules = ids.Select(id => new ModulePoolItem { module = id }).ToList() };
+	}
+
+	static Level Level(params ModulePool[] pools)
+	{
+		return new Level { pools = pools.ToList() };
+	}
+
+	static void Set(object target, string field, object value)
+	{
+		target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
+	}
+
+	// The level layers as Game.Load makes them, from the start scene, the settings and the databases.
+	static Game World(Level level, out Camera camera)
+	{
+		Engine.Reset();
+		PlayerPrefs.Folder = null;
+		Game game = new GameObject("Game").AddComponent<Game>();
+		game.settings = GameSettings.GetSettings();
+		game.Director = new GameObject("Director").AddComponent<GameDirector>();
+		game.Director.UserSettings = new UserSettingsManager();
+		game.Director.GameEventManager = new GameEventManager();
+		GameElementDatabase elements = GameElementDatabase.GetDatabase();
+		elements.CreateObjects(game.transform, 0);
+		ModuleDatabase modules = ModuleDatabase.LoadModuleDatabase("ModuleDatabase", elements);
+		GameObject scene = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("BakedScenes/GameStartScene", typeof(GameObject)));
+		Vector3 spawn = scene.GetComponent<GameStartEnvironment>().ModuleSpawnLocation.position;
+		Set(game, "player", new GameObject("Player").AddComponent<GamePlayer>());
+		Set(game, "levelSpawner", new GameLevelSpawner(game, elements, level, modules, spawn, -5, 20, 0));
+		Set(game, "middleGroundSpawner", new GameLevelSpawner(game, elements, game.settings.MiddleGroundLevel, modules, spawn + new Vector3(10, 0, 0), -15, 45, 5));
+		Set(game, "cloudSpawner", new GameLevelSpawner(game, elements, game.settings.CloudLayerLevel, modules, spawn + new Vector3(10, 0, 0), -60, 160, 0));
+		camera = new GameObject("Camera").AddComponent<Camera>();
+		return game;
+	}
+
+	static void Lay(Game game, Camera camera, float x)
+	{
+		camera.transform.position = new Vector3(x, 0, -10);
+		game.UpdateModulesFromCamera(camera, x, true);
+	}
+
+	[Fact]
+	public void TheLevelIsLaidAheadOfTheCameraWithTheOtherLayersFollowingAndRemovedBehindIt()
+	{
+		Level level = Level(Pool(1, "Flat"), Pool(2, "Steps", "Rail"));
+		level.additionalLevel = Level(Pool(1, "Street"));
+		level.additionalModuleEveryMin = 3;
+		level.additionalModuleEveryMax = 4;
+		Game game = World(level, out Camera camera);
+		ModuleGameElementSpawner layer = game.LevelSpawner.GameElementSpawner;
+		game.ResetModules();
+
+		List<ModuleGameElementSpawner.ModuleInfo> laid = new List<ModuleGameElementSpawner.ModuleInfo>();
+		for (float x = 0; x < 300; x += 0.5f)
+		{
+			Lay(game, camera, x);
+			if (layer.CurrentModuleInfo != null && layer.CurrentModuleInfo != laid.LastOrDefault())
+				laid.Add(layer.CurrentModuleInfo);
+			Assert.Equal(layer.SpawnedPosition.y, game.MiddleGroundSpawner.GameElementSpawner.SpawnedPosition.y);
+		}
+
+		Assert.Equal("Boost", laid[0].module.ID);
+		Assert.Equal(new Vector3(4, 0, 0), laid[0].position);
+		for (int i = 1; i < laid.Count; i++)
+		{
+			Assert.Equal(i % 3 == 0, laid[i].module.ID == "Street");
+			Assert.Equal(laid[i - 1].EndPosition.x, laid[i].position.x);
+			Assert.Equal(Mathf.Max(laid[i - 1].EndPosition.y, -5), laid[i].position.y);
+		}
+		BetterList<GameElementTraits> spawned = layer.SpawnedElements;
+		for (int i = 0; i < spawned.size; i++)
+			Assert.True(spawned[i].transform.position.x > 300 - 25 - 16);
+
+		game.Director.UserSettings.TutorialActive = true;
+		layer.Clear(new Vector3(500, 0, 0));
+		game.ResetModules();
+		Lay(game, camera, 500);
+		Assert.Equal("Tutorial", layer.CurrentModule.ID);
+	}
+
+	[Fact]
+	public void ElementsEnterWithTheirStoredValuesAreUpdatedAndExitWhenLeftBehind()
+	{
+		Game game = World(Level(Pool(1, "Guard")), out Camera camera);
+		List<GameEventType> events = new List<GameEventType>();
+		game.Director.GameEventManager.OnEvent += (manager, gameEvent, amount, absolute) => events.Add(gameEvent);
+		FieldInfo onCollision = typeof(GamePlayer).GetField("OnCollision", BindingFlags.NonPublic | BindingFlags.Instance);
+		Lay(game, camera, 0);
+
+		BetterList<GameElementTraits> spawned = game.LevelSpawner.GameElementSpawner.SpawnedElements;
+		Swat swat = Enumerable.Range(0, spawned.size).Select(i => spawned[i]).OfType<Swat>().First();
+		Assert.Equal(14f, swat.transform.position.x);
+		Assert.Equal(6f, swat.DistanceToPlayer);
+		Assert.Contains(swat, ((Delegate)onCollision.GetValue(game.Player)).GetInvocationList().Select(h => h.Target));
+
+		game.Player.transform.position = new Vector3(15, 0, 0);
+		Lay(game, camera, 0);
+		Assert.Contains(GameEventType.JumpOverSwat, events);
+
+		Lay(game, camera, 100);
+		Assert.False(swat.gameObject.activeSelf);
+		Assert.DoesNotContain(swat, ((Delegate)onCollision.GetValue(game.Player)).GetInvocationList().Select(h => h.Target));
+	}
+
+	[Fact]
+	public void TheSeriesWalksThePoolsWithoutRepeatsAndMixesInTheAdditionalLevel()
+	{
+		Engine.Reset();
+		PlayerPrefs.Folder = null;
+		Level level = Level(Pool(1, "Boost"), Pool(4, "Flat", "Steps", "Rail", "Guard", "Camera", "Powerup", "CloudBridge", "Office"));
+		level.additionalLevel = Level(Pool(1, "Pier"));
+		level.additionalModuleEveryMin = 3;
+		level.additionalModuleEveryMax = 4;
+		LevelModuleSpawner spawner = new LevelModuleSpawner();
+		spawner.SetLevel(level);
+		spawner.SetModuleDatabase(Resources.Load<ModuleDatabase>("ModuleDatabase"));
+
+		List<string> series = Enumerable.Range(0, 60).Select(i => spawner.GetNextModule().ID).ToList();
+		for (int i = 0; i < series.Count; i++)
+			Assert.Equal(i % 3 == 2, series[i] == "Pier");
+		series.RemoveAll(id => id == "Pier");
+		for (int i = 0; i < series.Count; i++)
+		{
+			Assert.Equal(i % 5 == 0, series[i] == "Boost");
+			if (i % 5 > 1)
+				Assert.NotEqual(series[i - 1], series[i]);
+		}
+	}
+
+	[Fact]
+	public void TheModuleEditorStateSurvivesARoundTripThroughPlayerPrefs()
+	{
+		Engine.Reset();
+		PlayerPrefs.Folder = null;
+		ModuleNode root = new ModuleNode { prefabFile = "Modules" };
+		ModuleNode roof = new ModuleNode { prefabFile = "Modules/Roof.prefab", path = "Modules/Roof" };
+		root.children.Add(roof);
+		ModuleLayer layer = new ModuleLayer { selectedModule = roof, scrollPosition = new Vector2(3, 4) };
+		layer.SetUnfolded(roof, true);
+		ModuleEditorClasses.Save(new List<ModuleLayer> { new ModuleLayer(), layer }, new WindowModuleState { filterGameElement = "Coin", filterFoldOut = true });
+
+		List<ModuleLayer> loaded = new List<ModuleLayer> { new ModuleLayer(), new ModuleLayer() };
+		WindowModuleState state = ModuleEditorClasses.Load(loaded, root);
+		Assert.Equal("Coin", state.filterGameElement);
+		Assert.True(state.filterFoldOut);
+		Assert.Null(loaded[0].selectedModule);
+		Assert.Same(roof, loaded[1].selectedModule);
+		Assert.Equal(new Vector2(3, 4), loaded[1].scrollPosition);
+		Assert.True(loaded[1].IsUnfolded(roof));
+	}
+}
