@@ -43,7 +43,7 @@ public class GameElementDatabase : ScriptableObject
 	{
 		foreach (GamePrefabPool pool in this.pools.Values)
 		{
-			pool.ReleaseAll();
+			pool.Hide();
 		}
 	}
 

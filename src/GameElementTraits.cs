@@ -2,12 +2,12 @@ using UnityEngine;
 
 /// <summary>
 /// The base of everything a module spawns. The spawner applies the element's stored values with
-/// Load, calls Enter when the element comes into play, GameUpdated every frame while it is in
+/// Load, calls EnterGame when the element comes into play, GameUpdated every frame while it is in
 /// play and GameExited when it is left behind.
 /// </summary>
 public class GameElementTraits : MonoBehaviour
 {
-	public void Enter(Game game, int moduleIndex)
+	public void EnterGame(Game game, int moduleIndex)
 	{
 		GameEntered(game, moduleIndex);
 	}

@@ -9,7 +9,6 @@ public class GamePrefabPool : MonoBehaviour
 {
 	public GameObject prefab;
 
-	private List<GameObject> used = new List<GameObject>();
 	private Stack<GameObject> free = new Stack<GameObject>();
 
 	public string Name
@@ -17,6 +16,7 @@ public class GamePrefabPool : MonoBehaviour
 		get { return this.prefab.name; }
 	}
 
+	// The count instances made ahead stay visible until Hide.
 	public static GamePrefabPool Create(GameObject prefab, Transform parent, int count)
 	{
 		GamePrefabPool pool = new GameObject(prefab.name).AddComponent<GamePrefabPool>();
@@ -24,24 +24,14 @@ public class GamePrefabPool : MonoBehaviour
 		pool.prefab = prefab;
 		for (int i = 0; i < count; i++)
 		{
-			pool.Release(pool.Get<Transform>().gameObject);
+			pool.free.Push(pool.NewInstance());
 		}
 		return pool;
 	}
 
 	public T Get<T>() where T : Component
 	{
-		GameObject instance;
-		if (this.free.Count > 0)
-		{
-			instance = this.free.Pop();
-		}
-		else
-		{
-			instance = (GameObject)Instantiate(this.prefab);
-			instance.transform.parent = this.transform;
-		}
-		this.used.Add(instance);
+		GameObject instance = this.free.Count > 0 ? this.free.Pop() : NewInstance();
 		instance.SetActive(true);
 		instance.SendMessage("OnSpawned", SendMessageOptions.DontRequireReceiver);
 		return instance.GetComponent<T>();
@@ -49,18 +39,24 @@ public class GamePrefabPool : MonoBehaviour
 
 	public void Release(GameObject instance)
 	{
-		if (!this.used.Remove(instance))
-			return;
 		instance.SendMessage("OnDespawned", SendMessageOptions.DontRequireReceiver);
 		instance.SetActive(false);
 		this.free.Push(instance);
 	}
 
-	public void ReleaseAll()
+	// Hides the instances not in use.
+	public void Hide()
 	{
-		while (this.used.Count > 0)
+		foreach (GameObject instance in this.free)
 		{
-			Release(this.used[0]);
+			instance.SetActive(false);
 		}
+	}
+
+	private GameObject NewInstance()
+	{
+		GameObject instance = (GameObject)Instantiate(this.prefab);
+		instance.transform.parent = this.transform;
+		return instance;
 	}
 }

@@ -96,7 +96,7 @@ public class ModuleGameElementSpawner
 			instance.transform.position = origin + element.position;
 			instance.transform.localScale = element.scale;
 			instance.Load(new SerializerHelper(element.data));
-			instance.Enter(this.game, this.moduleIndex);
+			instance.EnterGame(this.game, this.moduleIndex);
 			if (!this.visible)
 				instance.gameObject.SetActive(false);
 			info.elements.Add(instance);
