@@ -1,9 +1,9 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
 
+/// <summary>
+/// While it runs, cloud bridges show and carry the skater (GamePlayer.EnterRainbow).
+/// </summary>
+[Serializable]
 public class Cloud : Powerup
 {
-
 }

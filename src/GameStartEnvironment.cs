@@ -1,8 +1,12 @@
-using System;
 using System.Collections;
-using System.Collections.Generic;
+using Fibers;
 using UnityEngine;
 
+/// <summary>
+/// The rooftop where the menu stands and the run starts: its camera moves between the menu's views,
+/// and the level is laid from ModuleSpawnLocation.
+/// </summary>
+[RequireComponent(typeof(Camera))]
 public class GameStartEnvironment : MonoBehaviour
 {
 	public Camera IdleCamera;
@@ -14,8 +18,35 @@ public class GameStartEnvironment : MonoBehaviour
 	public Transform helicopterStartPosition;
 	public Transform helicopterEndPosition;
 
-	public void Initialize(Game game) { throw new NotImplementedException(); }
-	public void FadeToCamera(Camera camera) { throw new NotImplementedException(); }
-	public IEnumerator FadeCamera(Camera camera) { throw new NotImplementedException(); }
-	public void LookingAtChopper() { throw new NotImplementedException(); }
+	private Game game;
+	private Fiber fiber = new Fiber(FiberBucket.Manual);
+
+	public void Initialize(Game game)
+	{
+		this.game = game;
+		this.camera.CopyFrom(this.IdleCamera);
+	}
+
+	public void FadeToCamera(Camera camera)
+	{
+		this.fiber.Start(this.FadeCamera(camera));
+	}
+
+	public IEnumerator FadeCamera(Camera camera)
+	{
+		AnimationCurve curve = AnimationCurve.EaseInOut(0f, 0f, 1f, 1f);
+		return FiberAnimations.AnimateCamera(this.camera, this.camera, camera, 0.5f, curve, curve, curve);
+	}
+
+	// The skater in the menu turns to the helicopter as it comes in.
+	public void LookingAtChopper()
+	{
+		Transform character = this.game.GetGameState<GameStateMainMenu>(Game.State.MainMenu).ActiveCharacter.transform;
+		character.LookAt(this.game.Helicopter.transform.position);
+	}
+
+	private void Update()
+	{
+		this.fiber.Step();
+	}
 }

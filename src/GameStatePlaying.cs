@@ -1117,6 +1117,7 @@ public class GameStatePlaying : GameState
 			else
 			{
 				game.CurrentState = Game.State.FallingDown;
+				yield break;
 			}
 		}
 

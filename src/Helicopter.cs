@@ -1,13 +1,43 @@
-using System;
 using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// The police helicopter that chases the skater through the run. It keeps beside the camera, and
+/// pulls away while it is not allowed, as over offices and water.
+/// </summary>
 public class Helicopter : MonoBehaviour
 {
-	public bool ChopperAllowed { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
+	public Vector3 chaseOffset = new Vector3(-3f, 3f, 2f);
+	public Vector3 awayOffset = new Vector3(-12f, 12f, 2f);
 
-	public void Initialize(Game game) { throw new NotImplementedException(); }
-	public void GameStarted(Game game) { throw new NotImplementedException(); }
-	public IEnumerator RevealAnimation(Vector3 from, Vector3 to, float duration) { throw new NotImplementedException(); }
+	private Game game;
+	private bool chasing;
+
+	public bool ChopperAllowed { get; set; }
+
+	public void Initialize(Game game)
+	{
+		this.game = game;
+		this.ChopperAllowed = true;
+	}
+
+	public void GameStarted(Game game)
+	{
+		this.chasing = true;
+	}
+
+	public IEnumerator RevealAnimation(Vector3 from, Vector3 to, float duration)
+	{
+		this.chasing = false;
+		return FiberAnimations.MoveTransform(this.transform, from, to, AnimationCurve.EaseInOut(0f, 0f, 1f, 1f), duration);
+	}
+
+	private void LateUpdate()
+	{
+		if (this.chasing && this.game.CurrentState == Game.State.Playing)
+		{
+			Vector3 target = this.game.gameCamera.transform.position + (this.ChopperAllowed ? this.chaseOffset : this.awayOffset);
+			this.transform.position = Vector3.Lerp(this.transform.position, target, 2f * Time.deltaTime);
+		}
+	}
 }

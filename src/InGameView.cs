@@ -1,11 +1,104 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
+using System.Text;
 using UnityEngine;
 
+/// <summary>
+/// The run's screen: score, distance, coins, score multiplier, the super skate word and the grind
+/// and streak bonuses, with the pause button.
+/// </summary>
 public class InGameView : View, IGameView
 {
-	public void Initialize(GameMenu gameMenu) { throw new NotImplementedException(); }
-	public bool Finished { get { throw new NotImplementedException(); } }
-	public void Begin() { throw new NotImplementedException(); }
+	public UILabel scoreLabel;
+	public UILabel distanceLabel;
+	public UILabel coinsLabel;
+	public UILabel multiplierLabel;
+	public InGameSuperSkateWord superSkateWord;
+	public InGameBonusWidget grindBonus;
+	public InGameBonusWidget streakBonus;
+
+	private Game game;
+	private GameSession session;
+	private readonly StringBuilder bonusText = new StringBuilder();
+
+	public void Initialize(GameMenu gameMenu)
+	{
+		this.game = gameMenu.Game;
+		this.superSkateWord.Initialize(this.game);
+		this.grindBonus.Initialize();
+		this.streakBonus.Initialize();
+	}
+
+	public bool Finished
+	{
+		get { return false; }
+	}
+
+	// Shown when a run starts, and again when it goes on after a continue.
+	public void Begin()
+	{
+		if (this.session == this.game.Session)
+		{
+			return;
+		}
+		this.session = this.game.Session;
+		this.session.GrindBonusActiveChanged += this.HandleGrindBonusActiveChanged;
+		this.session.StreakCompleted += this.HandleStreakCompleted;
+		this.grindBonus.Reset();
+		this.streakBonus.Reset();
+		this.superSkateWord.Clear();
+		this.superSkateWord.GameStarted(this.game);
+		this.UpdateLabels();
+	}
+
+	private void HandleGrindBonusActiveChanged(GameSession session)
+	{
+		if (session.GrindBonusActive)
+		{
+			this.grindBonus.Wobble = true;
+			this.grindBonus.Show(0f);
+		}
+		else
+		{
+			this.grindBonus.Hide(1f);
+		}
+	}
+
+	private void HandleStreakCompleted(GameSession session, int bonusPoints, bool isCoinStreak)
+	{
+		this.bonusText.Length = 0;
+		this.bonusText.Append('+').Append(bonusPoints);
+		this.streakBonus.SetTextFromStringBuilder(this.bonusText);
+		this.streakBonus.Show(1.5f);
+	}
+
+	private void UpdateLabels()
+	{
+		this.scoreLabel.text = Language.FormatNumber(this.session.ScoreDisplayValue);
+		this.distanceLabel.text = this.session.SkateDistanceDisplay;
+		this.coinsLabel.text = Language.FormatNumber(this.session.Coins);
+		this.multiplierLabel.text = "x" + this.session.ScoreMultiplier;
+		if (this.session.GrindBonusActive)
+		{
+			this.bonusText.Length = 0;
+			this.bonusText.Append('+').Append(Mathf.CeilToInt(this.session.CurrentGrindBonus));
+			this.grindBonus.SetTextFromStringBuilder(this.bonusText);
+		}
+	}
+
+	private void Update()
+	{
+		if (this.session == null)
+		{
+			return;
+		}
+		this.UpdateLabels();
+		if (Input.GetKeyDown(KeyCode.Escape) && !this.game.Paused)
+		{
+			this.PauseClicked(null);
+		}
+	}
+
+	private void PauseClicked(UIEvent e)
+	{
+		this.game.GameMenu.OverlayViews.ShowView<PauseMenuView>().Show();
+	}
 }

@@ -1,15 +1,37 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// The game's sound effects, read from Resources/SoundDatabase. The clips are art and left unset.
+/// </summary>
 public class SoundDatabase : ScriptableObject
 {
 	[Serializable]
 	public class Sound
 	{
-		public AudioSource Play() { throw new NotImplementedException(); }
+		public AudioClip clip;
+		public float volume = 1f;
+		public bool loop;
+
+		/// <summary>
+		/// Null when sounds are off. A loop gets a source of its own, which the caller destroys.
+		/// </summary>
+		public AudioSource Play()
+		{
+			if (!SoundDatabase.game.Director.UserSettings.Settings.SoundsEnabled)
+			{
+				return null;
+			}
+			AudioSource source = this.loop ? new GameObject("SoundLoop").AddComponent<AudioSource>() : AudioPool.Get();
+			source.clip = this.clip;
+			source.volume = this.volume;
+			source.loop = this.loop;
+			source.Play();
+			return source;
+		}
 	}
+
+	private static Game game;
 
 	public Sound cameraActivate;
 	public Sound cameraDestroyed;
@@ -29,5 +51,8 @@ public class SoundDatabase : ScriptableObject
 	public Sound swatDown;
 	public Sound tutorialStepTick;
 
-	public void Initialize(Game game) { throw new NotImplementedException(); }
+	public void Initialize(Game game)
+	{
+		SoundDatabase.game = game;
+	}
 }

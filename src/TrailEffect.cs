@@ -1,10 +1,17 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// The streak behind a flying skater.
+/// </summary>
 public class TrailEffect : MonoBehaviour
 {
-	public void TurnOn() { throw new NotImplementedException(); }
-	public void TurnOff() { throw new NotImplementedException(); }
+	public void TurnOn()
+	{
+		this.gameObject.SetActive(true);
+	}
+
+	public void TurnOff()
+	{
+		this.gameObject.SetActive(false);
+	}
 }
