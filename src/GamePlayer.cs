@@ -39,6 +39,8 @@ public class GamePlayer : MonoBehaviour
 	private bool grinding;
 	private bool stumbling;
 	private float stumbleTimer;
+	private float meters;
+	private float streakMeters;
 	private readonly HashSet<int> rainbows = new HashSet<int>();
 
 	public List<BoostBehaviour> ActiveBoosts { get; private set; }
@@ -147,6 +149,8 @@ public class GamePlayer : MonoBehaviour
 		this.MaxJumpCount = 2;
 		this.grinding = false;
 		this.stumbling = false;
+		this.meters = 0f;
+		this.streakMeters = 0f;
 		this.rainbows.Clear();
 		this.IsFlying = false;
 		this.FlyingEndedTimer = 0f;
@@ -205,6 +209,12 @@ public class GamePlayer : MonoBehaviour
 			CollisionFlags flags = this.controller.Move(this.movement * dt);
 			if ((flags & CollisionFlags.Below) != 0)
 			{
+				// Landing a jump cashes in the streak: the meters skated since the last stumble.
+				if (this.jumpCount > 0 && !this.IsDead && this.streakMeters >= 1f)
+				{
+					this.game.Session.GiveStreak(Mathf.RoundToInt(this.streakMeters), false);
+					this.streakMeters = 0f;
+				}
 				this.movement.y = 0f;
 				this.jumpCount = 0;
 				this.LastGroundedPosition = this._transform.position;
@@ -228,6 +238,16 @@ public class GamePlayer : MonoBehaviour
 		}
 
 		this.velocity = this._transform.position - before;
+
+		// A point for every meter skated.
+		float skated = this.game.Session.SkateToMeters(Mathf.Max(0f, this.velocity.x));
+		this.streakMeters += skated;
+		this.meters += skated;
+		if (this.meters >= 1f)
+		{
+			this.game.Session.GiveScore((int)this.meters);
+			this.meters -= (int)this.meters;
+		}
 	}
 
 	private void OnControllerColliderHit(ControllerColliderHit hit)
@@ -291,6 +311,7 @@ public class GamePlayer : MonoBehaviour
 		}
 		this.stumbling = true;
 		this.stumbleTimer = 0f;
+		this.streakMeters = 0f;
 	}
 
 	public void ResetStumble()

@@ -17,9 +17,9 @@ public class GameStateGameOver : GameState
 		bool newBestScore = score > userSettings.Stats.BestScore;
 		session.FinalScoreAfterGameOverView = score;
 
-		// The run's coins are banked without a notification of their own.
+		// The run's coins and coin streak bonus are banked without a notification of their own.
 		this.game.DisableCurrecyNotification = true;
-		userSettings.Currency.Coins += session.Coins;
+		userSettings.Currency.Coins += session.Coins + session.StreakCoins;
 		this.game.DisableCurrecyNotification = false;
 
 		userSettings.Stats.RunCompleted(score, distance, session.Coins);
