@@ -10,12 +10,16 @@ public static class Constants
 	public const string AD_COLONY_CONTINUE_ZONE_ID = "placeholder-ad-colony-continue-zone-id";
 	public const string ANDROID_PUBLIC_KEY = "placeholder-android-public-key";
 	public const string APPLOVIN_KEY = "placeholder-applovin-key";
+	public const string BUNDLE_IDENTIFIER = "com.example.skaterunner";
 	public const string CHARTBOOST_APP_ID = "placeholder-chartboost-app-id";
 	public const string CHARTBOOST_APP_SIGNATURE = "placeholder-chartboost-app-signature";
 	public const string CHARTBOOST_SCENE_TRANSITIONS = "placeholder-chartboost-scene-transitions";
 	public const string CHARTBOOST_START_SESSION = "placeholder-chartboost-start-session";
+	public const string CLOUD_HOST = "cloud.example.com";
+	public const string CLOUD_SHARED_SECRET = "placeholder-cloud-shared-secret";
 	public const string FACEBOOK_APP_ID = "placeholder-facebook-app-id";
 	public const string FACEBOOK_APP_NAMESPACE = "placeholder-facebook-app-namespace";
+	public const string FACEBOOK_GRAPH_URL = "https://graph.facebook.com";
 	public const string FACEBOOK_INVITE_OBJECT_ID = "placeholder-facebook-invite-object-id";
 	public const string FACEBOOK_OPENGRAPH_VERSION = "v2.0";
 	public const string FACEBOOK_REDIRECT_URL = "https://example.com/";

@@ -1,9 +1,24 @@
-using System;
 using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
 
+/// <summary>
+/// Tells the player's Facebook friends, through an Open Graph action, when the player beats their
+/// own high score while logged in.
+/// </summary>
 public class FacebookOpenGraphManager
 {
-	public FacebookOpenGraphManager(GameDirector director) { throw new NotImplementedException(); }
+	private GameDirector director;
+
+	public FacebookOpenGraphManager(GameDirector director)
+	{
+		this.director = director;
+		director.GameEventManager.OnEvent += this.HandleGameEvent;
+	}
+
+	private void HandleGameEvent(GameEventManager manager, GameEventType gameEvent, int amount, bool isAbsolute)
+	{
+		if (gameEvent == GameEventType.BeatOwnHighScore && this.director.FacebookClient.IsSessionValid)
+		{
+			FiberCtrl.Pool.Run(this.director.FacebookClient.PostOpenGraphActionCr("beat", new Hashtable { { "score", amount } }, error => { }), false);
+		}
+	}
 }

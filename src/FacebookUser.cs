@@ -1,10 +1,8 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-
 public class FacebookUser
 {
+	[JsonSerializable("id")]
 	public string Id { get; set; }
+
+	[JsonSerializable("name")]
 	public string Name { get; set; }
 }
