@@ -89,4 +89,80 @@ public class CloudTests
 		Assert.Equal(0, tournament.LocalScore.Score);
 		Assert.Empty(Engine.Errors);
 	}
+
+	[Fact]
+	public void LeagueScoresJoinALeagueAndTheLastPeriodQualifiesForTheNext()
+	{
+		Reset();
+		string bob = CloudServer.AddPlayer("Bob");
+		CloudServer.SubmitScore(bob, 1200, true);
+		CloudClient cloud = LoggedIn("Ann");
+		LeagueManager league = new LeagueManager(cloud);
+		Frames(30);
+		Assert.False(league.ActiveLeague.IsValid);
+
+		league.SubmitScore(3000);
+		Until(() => league.ActiveLeague.Scores.Count == 2);
+		Assert.Equal(LeagueManager.LeagueType.Junior, league.ActiveLeague.LeagueType);
+		Assert.Equal(new[] { 3000, 1200 }, league.ActiveLeague.Scores.ConvertAll(s => s.Score));
+		Assert.True(league.IsOwnScore(league.ActiveLeague.Scores[0]));
+		Assert.Equal(2, league.ActiveLeague.Users.Count);
+
+		int ended = 0;
+		league.LastLeagueDataAvailable += () => ended++;
+		CloudServer.EndLeague();
+		Run(league.UpdateActiveLeagueCr());
+		Until(() => ended == 1);
+		Assert.Equal(new[] { 3000, 1200 }, league.LastLeague.Scores.ConvertAll(s => s.Score));
+		Assert.False(league.ActiveLeague.IsValid);
+
+		league.SubmitScore(100);
+		Until(() => league.ActiveLeague.IsValid);
+		Assert.Equal(LeagueManager.LeagueType.Silver, league.ActiveLeague.LeagueType);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void TheSpecialEventImageFollowsTheServersConfigurationVersion()
+	{
+		Reset();
+		CloudServer.SetSpecialEvent(1, TimeSpan.FromDays(1));
+		CloudClient cloud = new CloudClient(new FacebookClient(Constants.FACEBOOK_APP_ID, Constants.FACEBOOK_APP_NAMESPACE, Constants.FACEBOOK_URL_SUFFIX, Constants.FACEBOOK_REDIRECT_URL, Constants.FACEBOOK_OPENGRAPH_VERSION));
+		Run(cloud.UpdateRegistrationCr());
+		ConfigurationManager configuration = new ConfigurationManager(cloud);
+		SpecialEventImageManager events = new SpecialEventImageManager(configuration);
+		Assert.False(events.HasEventImageCached());
+
+		Run(configuration.LoadConfigurationCr());
+		Until(() => events.HasEventImageCached() && !events.IsLoading);
+		Color first = events.GetEventImage().GetPixel(0, 0);
+
+		CloudServer.SetSpecialEvent(2, TimeSpan.FromDays(1));
+		Run(configuration.LoadConfigurationCr());
+		Until(() => !events.IsLoading && events.GetEventImage().GetPixel(0, 0) != first);
+		Assert.Equal(2, configuration.Config.EventInfo.Version);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void AFailingServerKeepsTheLocalScoreForTheNextSync()
+	{
+		Reset();
+		CloudClient cloud = LoggedIn("Ann");
+		TournamentManager tournament = new TournamentManager(cloud);
+		Frames(30);
+
+		CloudServer.Failing = true;
+		tournament.SubmitScore(700);
+		Frames(30);
+		Run(tournament.UpdateActiveTournamentCr());
+		Assert.Equal(700, tournament.LocalScore.Score);
+		Assert.False(tournament.LocalScore.SubmittedToCloud);
+
+		CloudServer.Failing = false;
+		Run(tournament.SubmitLocalScoreCr());
+		Assert.True(tournament.LocalScore.SubmittedToCloud);
+		Assert.Equal(700, CloudServer.Data.Tournament.Scores[cloud.CachedMe.CloudId]);
+		Assert.Empty(Engine.Errors);
+	}
 }
