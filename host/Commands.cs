@@ -29,12 +29,21 @@ public class Commands
 		this.ReportErrors();
 	}
 
+	// Each new script error once, with how often it was thrown since the last report.
 	private void ReportErrors()
 	{
+		Dictionary<string, int> counts = new Dictionary<string, int>();
 		for (; this.errorsShown < Engine.Errors.Count; this.errorsShown++)
 		{
 			Exception e = Engine.Errors[this.errorsShown];
-			this.output.WriteLine("error: " + e.GetType().Name + ": " + e.Message);
+			string text = e.GetType().Name + ": " + e.Message + " (" + e.TargetSite + ")";
+			int count;
+			counts.TryGetValue(text, out count);
+			counts[text] = count + 1;
+		}
+		foreach (KeyValuePair<string, int> error in counts)
+		{
+			this.output.WriteLine("error: " + error.Key + (error.Value > 1 ? " x" + error.Value : ""));
 		}
 	}
 
