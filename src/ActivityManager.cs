@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 /// <summary>
 /// The Android activity's events. The host raises them when it is told the app resumed, was opened
@@ -10,23 +11,42 @@ public static class ActivityManager
 	public static event Action onNewIntentEvent;
 	public static event Action<string> onOpenUrlEvent;
 
+	/// <summary>
+	/// A script destroyed with the scene it belonged to (a new start in the same process) gets no
+	/// more events.
+	/// </summary>
+	private static IEnumerable<T> Live<T>(T handlers) where T : Delegate
+	{
+		if (handlers == null)
+		{
+			yield break;
+		}
+		foreach (Delegate handler in handlers.GetInvocationList())
+		{
+			if (!(handler.Target is UnityEngine.Object) || (UnityEngine.Object)handler.Target != null)
+			{
+				yield return (T)handler;
+			}
+		}
+	}
+
 	public static void Resume()
 	{
-		if (onResumeEvent != null)
+		foreach (Action handler in Live(onResumeEvent))
 		{
-			onResumeEvent();
+			handler();
 		}
-		if (onNewIntentEvent != null)
+		foreach (Action handler in Live(onNewIntentEvent))
 		{
-			onNewIntentEvent();
+			handler();
 		}
 	}
 
 	public static void OpenUrl(string url)
 	{
-		if (onOpenUrlEvent != null)
+		foreach (Action<string> handler in Live(onOpenUrlEvent))
 		{
-			onOpenUrlEvent(url);
+			handler(url);
 		}
 	}
 }

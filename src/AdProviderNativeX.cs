@@ -8,7 +8,7 @@ public class AdProviderNativeX : AdProviderVideos
 	private HashSet<string> fetching = new HashSet<string>();
 
 	/// <summary>
-	/// Currency the network credited, handed over after each video and on every resume.
+	/// Currency the network credited, handed over after each video.
 	/// </summary>
 	public event Action<NativeXCurrencyData> balanceTransferredEvent;
 
@@ -23,15 +23,7 @@ public class AdProviderNativeX : AdProviderVideos
 	public AdProviderNativeX(int appId, string packageName, string appName, Dictionary<string, List<string>> placements)
 	{
 		this.placements = placements;
-		NativeXCore.onRedeemResult += (NativeXCurrencyData data) =>
-		{
-			if (this.balanceTransferredEvent != null)
-			{
-				this.balanceTransferredEvent(data);
-			}
-		};
 		NativeXCore.createSession(appId, packageName, appName);
-		ActivityManager.onResumeEvent += NativeXCore.redeemCurrency;
 	}
 
 	public bool IsCaching()
@@ -73,7 +65,13 @@ public class AdProviderNativeX : AdProviderVideos
 			yield return null;
 		}
 		NativeXCore.onAdDismissed -= handler;
-		NativeXCore.redeemCurrency();
+		NativeXCore.redeemCurrency((NativeXCurrencyData data) =>
+		{
+			if (this.balanceTransferredEvent != null)
+			{
+				this.balanceTransferredEvent(data);
+			}
+		});
 		didComplete(true);
 	}
 }

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -156,5 +158,163 @@ public class ServicesTests
 		menu.SendMessage("OnGUI");
 		Assert.False(DeveloperMenuView.ShowDeveloperHUD);
 		Assert.Equal(new[] { 1, 60 }, new[] { QualitySettings.vSyncCount, Application.targetFrameRate });
+	}
+
+	private static DeltaDNA.SDK.RecordedEvent LastEvent(string name)
+	{
+		return DeltaDNA.SDK.Instance.RecordedEvents.FindLast(e => e.Name == name);
+	}
+
+	[Fact]
+	public void AnalyticsEventsCarryTheRunCountAndCurrencyTotals()
+	{
+		Game game = AdsTests.Boot();
+		UserSettingsManager settings = game.Director.UserSettings;
+		settings.Currency.Coins = 5000;
+		FiberCtrl.Pool.Run(game.Director.ConfigurationManager.Config.ShopItems.Find(i => i.Type == ShopItemType.PowerupLevelup).Purchase(game));
+		game.Director.Analytics.LogValidatedPurchase(new InAppProduct { Identifier = "bucks_pack", TactileInfo = new InAppProductTactileInfo { Price = 1.99f } }, 1, "order-1");
+
+		foreach (string name in new[] { "powerupUpgraded", "transaction" })
+		{
+			DeltaDNA.SDK.RecordedEvent e = LastEvent(name);
+			Assert.Equal((float)settings.Stats.TotalRuns, e.Parameters["runs"]);
+			Assert.Equal(settings.Currency.Coins, e.Parameters["coinsTotal"]);
+			Assert.Equal(settings.Currency.Diamonds, e.Parameters["bucksTotal"]);
+			Assert.True(e.Uploaded);
+		}
+		Assert.Equal("order-1", LastEvent("transaction").Parameters["transactionID"]);
+	}
+
+	[Fact]
+	public void PushIdGoesToGameThriveTheCloudAndAnalyticsWhichGetSessionsAndPurchases()
+	{
+		Game game = AdsTests.Boot();
+		AdsTests.Until(() => GameThrive.GameThriveId != "" && CloudServer.Data.Devices.Count > 0);
+		string registrationId = GCMAndroid.getRegistrationId();
+		JObject player = CloudServer.Data.PushPlayers[GameThrive.GameThriveId];
+		Assert.Equal(registrationId, (string)player["identifier"]);
+		AdsTests.Until(() => new List<CloudServer.Device>(CloudServer.Data.Devices.Values).Exists(d => d.RegistrationId == registrationId));
+		DeltaDNA.SDK.RecordedEvent registered = LastEvent("registeredForPush");
+		Assert.Equal(registrationId, registered.Parameters["androidRegistrationID"]);
+		Assert.True(registered.Uploaded);
+
+		game.Director.Analytics.LogValidatedPurchase(new InAppProduct { Identifier = "coins_pack", TactileInfo = new InAppProductTactileInfo { Price = 0.99f } }, 1, "order-2");
+		ActivityManager.Resume();
+		AdsTests.Until(() => player["on_purchase"] != null && player["on_session"] != null);
+	}
+
+	[Fact]
+	public void RemindersAreScheduledForTheirTimesAndNoneWhileNotificationsAreOff()
+	{
+		Game game = AdsTests.Boot();
+		AdsTests.Run(game.Director.FacebookClient.Login());
+		game.Director.SyncCloud(true);
+		AdsTests.Until(() => EtceteraAndroid.Notifications.Count >= 4);
+		Dictionary<string, DateTime> scheduled = new Dictionary<string, DateTime>();
+		foreach (EtceteraAndroid.ScheduledNotification n in EtceteraAndroid.Notifications.Values)
+		{
+			scheduled[n.ExtraData] = n.UtcFireTime;
+		}
+		foreach (string competition in new[] { "tournament", "league" })
+		{
+			DateTime end = competition == "league" ? CloudServer.Data.League.End : CloudServer.Data.Tournament.End;
+			Assert.InRange((end.AddHours(-12) - scheduled[competition + "EndsIn12Hours"]).TotalSeconds, -2, 2);
+			Assert.InRange((end.AddHours(-1) - scheduled[competition + "EndsIn1Hour"]).TotalSeconds, -2, 2);
+		}
+
+		TactilePlayerPrefs.SetInt("DailyLoginManagerDayID", DateHelper.GetDayID() - 1);
+		Assert.True(new DailyLoginManager().MarkLogin());
+		DateTime reminder = DateHelper.GetLocalTimeFromDayID(DateHelper.GetDayID()).AddHours(33).ToUniversalTime();
+		Assert.Contains(EtceteraAndroid.Notifications.Values, n => n.ExtraData == "dailyLoginBonusReady" && Math.Abs((n.UtcFireTime - reminder).TotalSeconds) < 2);
+
+		LocalNotificationManager.Enabled = false;
+		TactilePlayerPrefs.SetInt("DailyLoginManagerDayID", DateHelper.GetDayID() - 1);
+		Assert.True(new DailyLoginManager().MarkLogin());
+		Assert.Empty(EtceteraAndroid.Notifications);
+	}
+
+	[Fact]
+	public void ReviewIsAskedEveryNthRunALowRatingOffersTheFeedbackMailAndTheAnswerIsKept()
+	{
+		Game game = AdsTests.Boot();
+		CloudServer.Data.Configuration["AskForReviewEveryNthRun"] = 2;
+		CloudServer.Data.Configuration["AskForReviewMinInterval"] = 0;
+		AdsTests.Run(game.Director.ConfigurationManager.LoadConfigurationCr());
+		ReviewManager review = game.Director.ReviewManager;
+		Assert.False(review.MarkRun());
+		Assert.True(review.MarkRun());
+		AdsTests.Until(() => game.GameMenu.OverlayViews.ActiveView is RatingView);
+		game.GameMenu.OverlayViews.ActiveView.SendMessage("StarClicked", new UIEvent { payload = 2 });
+		AdsTests.Until(() => game.GameMenu.OverlayViews.ActiveView is MessageBoxView);
+		game.GameMenu.OverlayViews.ActiveView.SendMessage("Button0Clicked", new UIEvent());
+		AdsTests.Until(() => ("" + Application.LastOpenedURL).StartsWith("mailto:" + Constants.REVIEW_FEEDBACK_EMAIL));
+		Assert.False(review.MarkRun() || review.MarkRun() || review.MarkRun());
+	}
+
+	private static bool Playing(string name)
+	{
+		GameObject music = GameObject.Find("Playing music : " + name);
+		return music != null && music.GetComponent<AudioSource>().isPlaying;
+	}
+
+	[Fact]
+	public void MenuAndRunPlayTheCharactersTracksWhileMusicIsOnAndEventsPlaySounds()
+	{
+		Game game = AdsTests.Boot();
+		Assert.True(Playing("MenuMatt"));
+		game.CurrentState = Game.State.Playing;
+		Engine.Step();
+		Assert.True(Playing("InGameMatt"));
+		Assert.False(Playing("MenuMatt"));
+		game.Director.UserSettings.Settings.MusicEnabled = false;
+		Engine.Step();
+		Assert.False(Playing("InGameMatt"));
+
+		game.EmitWarning(Vector3.zero);
+		Assert.Contains(GameObject.Find("AudioPool").GetComponentsInChildren<AudioSource>(), a => a.isPlaying && a.clip == game.Director.Sounds.missileWarning.clip);
+	}
+
+	[Fact]
+	public void DayOrNightAtlasSkyboxAndMaterialsFollowTheLocalHourAndAreRecheckedOnTheMenu()
+	{
+		Game game = AdsTests.Boot();
+		bool day = DateTime.Now.Hour >= 6 && DateTime.Now.Hour < 19;
+		DayNightMaterialDatabase.MaterialToModify lights = game.Settings.dayNightMaterials.materials[0];
+		for (int check = 0; check < 2; check++)
+		{
+			Assert.Equal(day ? "Skybox" : "Skybox_night", game.Settings.gradientMaterial.mainTexture.name);
+			Assert.Equal(day ? "Atlas" : "Atlas_night", GameElementDatabase.GetDatabase().atlasMaterial.mainTexture.name);
+			Assert.Same(day ? lights.dayTexture : lights.nightTexture, lights.material.mainTexture);
+			game.Settings.gradientMaterial.mainTexture = null;
+			lights.material.mainTexture = null;
+			for (int i = 0; i < 300; i++)
+			{
+				Engine.Step();
+			}
+		}
+	}
+
+	[Fact]
+	public void StoreLinkOpensTheCurrencyShop()
+	{
+		Game game = AdsTests.Boot();
+		ActivityManager.OpenUrl(Constants.GAME_URL_SCHEME + "://elsewhere");
+		Assert.Null(game.GameMenu.OverlayViews.ActiveView);
+		ActivityManager.OpenUrl(Constants.GAME_URL_SCHEME + "://store");
+		Assert.IsType<BuyCurrencyView>(game.GameMenu.OverlayViews.ActiveView);
+	}
+
+	[Fact]
+	public void TwitterAnswerReportsWhetherAccessWasDenied()
+	{
+		Engine.Reset(); PlayerPrefs.Folder = null;
+		List<bool> denied = new List<bool>();
+		Action<bool, List<string>> listener = (bool d, List<string> names) => denied.Add(d);
+		TwitterNativeManager.twitterUsernamesResultEvent += listener;
+		TwitterNativeManager manager = new GameObject("twitter").AddComponent<TwitterNativeManager>();
+		manager.TwitterUsersnamesResult("{\"granted\": true, \"usernames\": [\"skater\"]}");
+		manager.TwitterUsersnamesResult("{\"granted\": false}");
+		TwitterNativeManager.twitterUsernamesResultEvent -= listener;
+		Assert.Equal(new[] { false, true }, denied);
 	}
 }

@@ -1,4 +1,4 @@
-// NativeX stand-in: the video network's SDK. Once a session starts, a placement's video is fetched at once and plays to its end; currency the network credits (Credit, for tests) is handed over on redeeming.
+// NativeX stand-in: the video network's SDK. Once a session starts, a placement's video is fetched at once and plays to its end; currency the network credited (Credit, for tests) is handed over on redeeming.
 using System;
 using System.Collections.Generic;
 
@@ -9,7 +9,6 @@ public static class NativeXCore
 	private static bool started;
 
 	public static event Action<string> onAdDismissed;
-	public static event Action<NativeXCurrencyData> onRedeemResult;
 
 	public static void createSession(int appId, string packageName, string appName)
 	{
@@ -38,14 +37,14 @@ public static class NativeXCore
 		}
 	}
 
-	public static void redeemCurrency()
+	public static void redeemCurrency(Action<NativeXCurrencyData> onResult)
 	{
-		if (credited.Count > 0 && onRedeemResult != null)
+		if (credited.Count > 0)
 		{
 			NativeXCurrencyData data = new NativeXCurrencyData();
 			data.balances.AddRange(credited);
 			credited.Clear();
-			onRedeemResult(data);
+			onResult(data);
 		}
 	}
 

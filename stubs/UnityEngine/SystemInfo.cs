@@ -1,4 +1,4 @@
-// Part of the Unity engine stand-in: the device, which is this machine unless a setting says otherwise.
+// Part of the Unity engine stand-in: the device, a mid-range phone unless a setting says otherwise.
 using System;
 
 namespace UnityEngine
@@ -11,9 +11,9 @@ namespace UnityEngine
 
 		public static string deviceUniqueIdentifier { get; set; } = Guid.NewGuid().ToString("N");
 
-		public static int processorCount { get; set; } = Environment.ProcessorCount;
+		public static int processorCount { get; set; } = 4;
 
 		// In megabytes.
-		public static int systemMemorySize { get; set; } = (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes >> 20);
+		public static int systemMemorySize { get; set; } = 2048;
 	}
 }
