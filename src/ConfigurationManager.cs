@@ -3,38 +3,54 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// Holds the configuration: the one shipped in Resources/Configuration.json until a newer one
-/// loads. One that does not read keeps the last good configuration.
+/// Holds the configuration: the last good one the cloud server sent, kept in player prefs, or else
+/// the one shipped in Resources/Configuration.json. One that does not read keeps the last good
+/// configuration.
 /// </summary>
 public class ConfigurationManager
 {
+	private const string PREFS_CONFIGURATION = "ConfigurationManagerConfiguration";
+
+	private CloudClient cloudClient;
+
 	public event Action<Configuration> ConfigurationUpdated;
 
 	public ConfigurationManager(CloudClient cloudClient)
 	{
-		this.Config = Read(Resources.Load<TextAsset>("Configuration").text);
+		this.cloudClient = cloudClient;
+		this.Config = Read(TactilePlayerPrefs.GetSecuredString(PREFS_CONFIGURATION, string.Empty)) ?? Read(Resources.Load<TextAsset>("Configuration").text);
 	}
 
 	public Configuration Config { get; private set; }
 
+	/// <summary>
+	/// Asks the cloud server for the configuration; a failed request keeps the one held.
+	/// </summary>
 	public IEnumerator LoadConfigurationCr()
 	{
-		this.Apply(Resources.Load<TextAsset>("Configuration").text);
-		yield break;
+		Response response = new Response();
+		yield return this.cloudClient.CloudInterface.GetConfiguration(response);
+		Hashtable table = response.data != null ? response.data["configuration"] as Hashtable : null;
+		string json = table != null ? table.toJson() : null;
+		if (this.Apply(json))
+		{
+			TactilePlayerPrefs.SetSecuredString(PREFS_CONFIGURATION, json);
+		}
 	}
 
-	private void Apply(string json)
+	private bool Apply(string json)
 	{
 		Configuration config = Read(json);
 		if (config == null)
 		{
-			return;
+			return false;
 		}
 		this.Config = config;
 		if (this.ConfigurationUpdated != null)
 		{
 			this.ConfigurationUpdated(config);
 		}
+		return true;
 	}
 
 	private static Configuration Read(string json)
