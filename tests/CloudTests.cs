@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -11,12 +12,28 @@ public class CloudTests
 	private static void Reset()
 	{
 		Engine.Reset(); PlayerPrefs.Folder = null;
+		// Games of earlier tests still listen for the app coming back to the front.
+		typeof(ActivityManager).GetField("onResumeEvent", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 		int port = CloudServer.Start();
 		foreach (string host in new[] { Constants.CLOUD_HOST, "graph.facebook.com", "gamethrive.com" })
 		{
 			WWW.HostMap[host] = "127.0.0.1:" + port;
 		}
 		Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+	}
+
+	// The game as the host starts it, by a player who ends the tutorial, in the menu, the start's sync done.
+	private static Game Boot(string player)
+	{
+		FacebookSdk.PlayerName = player;
+		Game game = HostScene.Create();
+		Until(() => game.GameMenu != null && !game.IsLoading);
+		game.Director.UserSettings.TutorialActive = false;
+		game.CurrentState = Game.State.MainMenu;
+		game.Director.Initialize();
+		Until(() => game.Director.CloudClient.HasValidDevice);
+		Frames(30);
+		return game;
 	}
 
 	// The player logged in to Facebook and registered with the server.
@@ -163,6 +180,64 @@ public class CloudTests
 		Run(tournament.SubmitLocalScoreCr());
 		Assert.True(tournament.LocalScore.SubmittedToCloud);
 		Assert.Equal(700, CloudServer.Data.Tournament.Scores[cloud.CachedMe.CloudId]);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void FacebookLoginFromTheMenuRegistersTheUserWithFriendsAndGivesTheBoardOnce()
+	{
+		Reset();
+		string bob = CloudServer.AddPlayer("Bob");
+		TactilePlayerPrefs.SetInt("DailyLoginManagerDayID", DateHelper.GetDayID() - 1);
+		Game game = Boot("Ann");
+		UserSettingsManager settings = game.Director.UserSettings;
+		BoardDefinition socialBlast = game.Director.boardDatabase.GetBoardFromName("Social Blast");
+		Assert.Null(settings.Boards.GetEntityFromDefinition(socialBlast));
+
+		MainMenuView menu = (MainMenuView)game.GameMenu.MainViews.ActiveView;
+		menu.FacebookLoginClicked(null);
+		Until(() => settings.Boards.GetEntityFromDefinition(socialBlast) != null);
+		Assert.True(game.Director.FacebookClient.IsSessionValid);
+		Assert.Equal("Ann", game.Director.CloudClient.CachedMe.DisplayName);
+		Assert.Equal(bob, Assert.Single(game.Director.CloudClient.CachedFriends).CloudId);
+		Assert.False(game.Director.DailyLoginManager.MarkLogin());
+
+		int boards = settings.Boards.Entities.Count;
+		menu.FacebookLoginClicked(null);
+		Frames(60);
+		Assert.Equal(boards, settings.Boards.Entities.Count);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void SyncIsFullAtStartAndResumeFastInBetweenAndClearsTheUserWithoutASession()
+	{
+		Reset();
+		CloudServer.Data.Configuration["LoginNagEveryNthRun"] = 7;
+		Game game = Boot("Ann");
+		GameDirector director = game.Director;
+		Until(() => director.ConfigurationManager.Config.LoginNagEveryNthRun == 7);
+		Run(FacebookUtils.EnsureLoggedInAndUserRegistered(game, director.FacebookClient, director.CloudClient));
+		int updates = 0;
+		director.ConfigurationManager.ConfigurationUpdated += config => updates++;
+
+		CloudServer.Data.Configuration["LoginNagEveryNthRun"] = 8;
+		director.SyncCloud();
+		Frames(120);
+		Assert.Equal(0, updates);
+		ActivityManager.Resume();
+		Until(() => updates == 1);
+		Assert.Equal(8, director.ConfigurationManager.Config.LoginNagEveryNthRun);
+
+		director.TournamentManager.SubmitScore(100);
+		Until(() => director.TournamentManager.ActiveTournament.Scores.Count == 1);
+		CloudServer.RevokeAccessToken(director.FacebookClient.AccessToken);
+		ActivityManager.Resume();
+		Until(() => !director.FacebookClient.IsSessionValid);
+		ActivityManager.Resume();
+		Until(() => !director.CloudClient.HasValidUser);
+		Assert.Empty(director.TournamentManager.ActiveTournament.Scores);
+		Assert.Null(new CloudClient(director.FacebookClient).CachedMe);
 		Assert.Empty(Engine.Errors);
 	}
 }

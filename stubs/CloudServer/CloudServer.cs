@@ -54,6 +54,7 @@ public static class CloudServer
 		public List<JToken> EventEntries = new List<JToken>();
 		public Dictionary<string, JObject> PushPlayers = new Dictionary<string, JObject>();
 		public List<JObject> OpenGraphActions = new List<JObject>();
+		public List<string> RevokedTokens = new List<string>();
 	}
 
 	private class Refusal : Exception
@@ -138,7 +139,7 @@ public static class CloudServer
 	{
 		lock (sync)
 		{
-			return UserFor(Account("local:" + Uri.EscapeDataString(name))).CloudId;
+			return UserFor(Account("local:" + Uri.EscapeDataString(name) + ":0")).CloudId;
 		}
 	}
 
@@ -165,6 +166,15 @@ public static class CloudServer
 		lock (sync)
 		{
 			Data.League.End = DateTime.UtcNow;
+		}
+	}
+
+	// Ends a Facebook session: the Graph API and registration refuse its access token from now on.
+	public static void RevokeAccessToken(string token)
+	{
+		lock (sync)
+		{
+			Data.RevokedTokens.Add(token);
 		}
 	}
 
@@ -418,14 +428,15 @@ public static class CloudServer
 		return (int)(end - DateTime.UtcNow).TotalSeconds;
 	}
 
-	// The Facebook account an access token from the Facebook stand-in's login stands for; gives its Facebook id.
+	// The Facebook account an access token from the Facebook stand-in's login (local:name:session) stands for; gives its Facebook id.
 	private static string Account(string token)
 	{
-		if (token == null || !token.StartsWith("local:") || token.Length == 6)
+		string[] parts = (token ?? "").Split(':');
+		if (parts.Length != 3 || parts[0] != "local" || parts[1].Length == 0 || Data.RevokedTokens.Contains(token))
 		{
 			throw new Refusal(401, "Invalid access token");
 		}
-		string name = Uri.UnescapeDataString(token.Substring(6));
+		string name = Uri.UnescapeDataString(parts[1]);
 		string id = "fb-" + new string(name.ToLowerInvariant().Select(c => char.IsLetterOrDigit(c) ? c : '-').ToArray());
 		Data.Accounts[id] = name;
 		return id;

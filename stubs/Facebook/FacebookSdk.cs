@@ -19,7 +19,7 @@ public static class FacebookSdk
 			callback(null, "Login cancelled");
 			return;
 		}
-		callback("local:" + Uri.EscapeDataString(PlayerName), null);
+		callback("local:" + Uri.EscapeDataString(PlayerName) + ":" + Guid.NewGuid().ToString("N"), null);
 	}
 
 	public static void AppRequest(string[] to, string filter, string actionType, string objectId, string title, string message, string data, Action<Hashtable, string> callback)
