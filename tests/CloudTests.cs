@@ -81,28 +81,30 @@ public class CloudTests
 	}
 
 	[Fact]
-	public void TournamentScoresAreKeptSubmittedRankedAndTheEndedOneComesBack()
+	public void TournamentScoresAreSubmittedRankedRemindedAndTheEndedOneShowsItsPrizeOnce()
 	{
 		Reset();
 		string bob = CloudServer.AddPlayer("Bob");
 		CloudServer.SubmitScore(bob, 300, false);
-		CloudClient cloud = LoggedIn("Ann");
-		TournamentManager tournament = new TournamentManager(cloud);
-		Frames(30);
+		Game game = Boot("Ann");
+		GameDirector director = game.Director;
+		Run(FacebookUtils.EnsureLoggedInAndUserRegistered(game, director.FacebookClient, director.CloudClient));
+		TournamentManager tournament = director.TournamentManager;
 
+		EtceteraAndroid.Notifications.Clear();
 		tournament.SubmitScore(500);
 		Until(() => tournament.LocalScore.SubmittedToCloud);
 		Run(tournament.UpdateActiveTournamentCr());
 		Assert.Equal(new[] { 500, 300 }, tournament.ActiveTournament.Scores.ConvertAll(s => s.Score));
-		Assert.Equal(cloud.CachedMe.CloudId, tournament.ActiveTournament.Scores[0].UserId);
+		Assert.Equal(director.CloudClient.CachedMe.CloudId, tournament.ActiveTournament.Scores[0].UserId);
+		Assert.Contains(EtceteraAndroid.Notifications.Values, n => n.ExtraData == "tournamentEndsIn12Hours");
 
-		int ended = 0;
-		tournament.LastTournamentDataAvailable += () => ended++;
 		CloudServer.EndTournament();
 		Run(tournament.UpdateActiveTournamentCr());
-		Until(() => ended == 1);
-		Assert.Equal(new[] { 500, 300 }, tournament.LastTournament.Scores.ConvertAll(s => s.Score));
-		Assert.Empty(tournament.ActiveTournament.Scores);
+		Until(() => game.GameMenu.OverlayViews.ActiveView is TournamentEndedView);
+		TournamentEndedView ended = (TournamentEndedView)game.GameMenu.OverlayViews.ActiveView;
+		Assert.Contains(Language.FormatNumber(1000), ended.prizeLabel.text);
+		Assert.Empty(tournament.LastTournament.Scores);
 		Assert.Equal(0, tournament.LocalScore.Score);
 		Assert.Empty(Engine.Errors);
 	}
@@ -162,24 +164,32 @@ public class CloudTests
 	}
 
 	[Fact]
-	public void AFailingServerKeepsTheLocalScoreForTheNextSync()
+	public void AServerDownOrFailingLeavesTheGamePlayableAndTheScoreForTheNextSync()
 	{
 		Reset();
-		CloudClient cloud = LoggedIn("Ann");
-		TournamentManager tournament = new TournamentManager(cloud);
-		Frames(30);
+		Game game = Boot("Ann");
+		GameDirector director = game.Director;
+		Run(FacebookUtils.EnsureLoggedInAndUserRegistered(game, director.FacebookClient, director.CloudClient));
+		TournamentManager tournament = director.TournamentManager;
 
-		CloudServer.Failing = true;
+		string server = WWW.HostMap[Constants.CLOUD_HOST];
+		WWW.HostMap[Constants.CLOUD_HOST] = "127.0.0.1:1";
 		tournament.SubmitScore(700);
-		Frames(30);
-		Run(tournament.UpdateActiveTournamentCr());
+		ActivityManager.Resume();
+		Frames(300);
+		WWW.HostMap[Constants.CLOUD_HOST] = server;
+		CloudServer.Failing = true;
+		ActivityManager.Resume();
+		Frames(300);
 		Assert.Equal(700, tournament.LocalScore.Score);
 		Assert.False(tournament.LocalScore.SubmittedToCloud);
+		Assert.True(director.CloudClient.HasValidUser);
+		Assert.Equal(Game.State.MainMenu, game.CurrentState);
 
 		CloudServer.Failing = false;
-		Run(tournament.SubmitLocalScoreCr());
-		Assert.True(tournament.LocalScore.SubmittedToCloud);
-		Assert.Equal(700, CloudServer.Data.Tournament.Scores[cloud.CachedMe.CloudId]);
+		ActivityManager.Resume();
+		Until(() => tournament.LocalScore.SubmittedToCloud);
+		Assert.Equal(700, CloudServer.Data.Tournament.Scores[director.CloudClient.CachedMe.CloudId]);
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -239,5 +249,34 @@ public class CloudTests
 		Assert.Empty(director.TournamentManager.ActiveTournament.Scores);
 		Assert.Null(new CloudClient(director.FacebookClient).CachedMe);
 		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void ACancelledLoginLeavesThePlayerLoggedOutWithoutTheBoard()
+	{
+		Reset();
+		Game game = Boot("");
+		BoardDefinition socialBlast = game.Director.boardDatabase.GetBoardFromName("Social Blast");
+
+		Run(FacebookUtils.EnsureLoggedInAndUserRegistered(game, game.Director.FacebookClient, game.Director.CloudClient));
+		Assert.False(game.Director.FacebookClient.IsSessionValid);
+		Assert.False(game.Director.FacebookClient.LoginInProgress);
+		Assert.False(game.Director.CloudClient.HasValidUser);
+		Assert.Null(game.Director.UserSettings.Boards.GetEntityFromDefinition(socialBlast));
+		Assert.Empty(CloudServer.Data.Users);
+	}
+
+	[Fact]
+	public void TheLoginNagShowsEveryNthRunUpToItsLimit()
+	{
+		Engine.Reset(); PlayerPrefs.Folder = null;
+		FacebookLoginNagManager nag = new FacebookLoginNagManager();
+		bool[] shown = new bool[7];
+		for (int i = 0; i < shown.Length; i++)
+		{
+			shown[i] = nag.MarkRun(3, 0, 2);
+		}
+		Assert.Equal(new[] { false, false, true, false, false, true, false }, shown);
+		Assert.False(new FacebookLoginNagManager().MarkRun(1, 3600, 5));
 	}
 }
