@@ -9,6 +9,8 @@ using UnityEngine;
 [RequireComponent(typeof(Camera))]
 public class GameStartEnvironment : MonoBehaviour
 {
+	// The menu's camera: a child of its own, so that moving it leaves the rooftop and the views in place.
+	public new Camera camera;
 	public Camera IdleCamera;
 	public Camera BoardCamera;
 	public Camera EventCamera;

@@ -115,6 +115,24 @@ public class LevelTests
 	}
 
 	[Fact]
+	public void ACoinTouchedByThePlayerCountsOnceAndCoinsLeftBehindAreMissed()
+	{
+		Game game = World(Level(Pool(1, "Flat")), out Camera camera);
+		game.Session = new GameSession();
+		Lay(game, camera, 0);
+		BetterList<GameElementTraits> spawned = game.LevelSpawner.GameElementSpawner.SpawnedElements;
+		Coin coin = Enumerable.Range(0, spawned.size).Select(i => spawned[i]).OfType<Coin>().First();
+		game.Player.gameObject.AddComponent<CharacterController>().transform.position = coin.transform.position;
+		Engine.Step();
+		Assert.Equal(1, game.Session.Coins);
+		coin.Pickup(false);
+		Assert.Equal(1, game.Session.Coins);
+
+		Lay(game, camera, 45.5f);
+		Assert.Equal(4, game.Session.CoinStreaksMissed);
+	}
+
+	[Fact]
 	public void TheSeriesWalksThePoolsWithoutRepeatsAndMixesInTheAdditionalLevel()
 	{
 		Engine.Reset();
