@@ -2,7 +2,7 @@ using System.Collections;
 
 /// <summary>
 /// Tells the player's Facebook friends, through an Open Graph action, when the player beats their
-/// own high score while logged in.
+/// own high score while logged in, with the run's score.
 /// </summary>
 public class FacebookOpenGraphManager
 {
@@ -18,7 +18,7 @@ public class FacebookOpenGraphManager
 	{
 		if (gameEvent == GameEventType.BeatOwnHighScore && this.director.FacebookClient.IsSessionValid)
 		{
-			FiberCtrl.Pool.Run(this.director.FacebookClient.PostOpenGraphActionCr("beat", new Hashtable { { "score", amount } }, error => { }), false);
+			FiberCtrl.Pool.Run(this.director.FacebookClient.PostOpenGraphActionCr("beat", new Hashtable { { "score", this.director.Game.Session.ScoreDisplayValue } }, error => { }), false);
 		}
 	}
 }
