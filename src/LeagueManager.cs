@@ -121,21 +121,18 @@ public class LeagueManager
 	}
 
 	/// <summary>
-	/// Fetches the user's league, or without a user refreshes the league held. An unsent local best
-	/// is kept in the standings; once sent, the server's score is authoritative.
+	/// Fetches the user's league. An unsent local best is kept in the standings; once sent, the
+	/// server's score is authoritative.
 	/// </summary>
 	public IEnumerator UpdateActiveLeagueCr()
 	{
-		CloudInterface.LeagueGetScoresResponse response = new CloudInterface.LeagueGetScoresResponse();
-		if (this.cloudClient.HasValidUser)
+		if (!this.cloudClient.HasValidUser)
 		{
-			yield return this.cloudClient.CloudInterface.LeagueGetScores(this.cloudClient.CachedMe.CloudId, response);
-		}
-		else if (this.activeLeague.IsValid)
-		{
-			yield return this.cloudClient.CloudInterface.LeagueGetScoresForSpecificLeague(this.activeLeague.PeriodId, this.activeLeague.LeagueId, response);
+			yield break;
 		}
 		
+		CloudInterface.LeagueGetScoresResponse response = new CloudInterface.LeagueGetScoresResponse();
+		yield return this.cloudClient.CloudInterface.LeagueGetScores(this.cloudClient.CachedMe.CloudId, response);
 		if (response.data == null)
 		{
 			yield break;
@@ -150,7 +147,7 @@ public class LeagueManager
 		{
 			own.Score = this.localScore.Score;
 		}
-		else if (this.cloudClient.HasValidUser && this.localScore.SubmittedToCloud && (own == null || own.Score < this.localScore.Score))
+		else if (this.localScore.SubmittedToCloud && (own == null || own.Score < this.localScore.Score))
 		{
 			// A new period, or another account: the local best follows the server.
 			this.localScore.Score = own != null ? own.Score : 0;
@@ -158,7 +155,7 @@ public class LeagueManager
 		}
 		this.SetActiveLeague(league);
 		
-		if (lastPeriodId != league.PeriodId && this.cloudClient.HasValidUser)
+		if (lastPeriodId != league.PeriodId)
 		{
 			FiberCtrl.Pool.Run(this.UpdateLastLeagueCr(), false);
 		}
