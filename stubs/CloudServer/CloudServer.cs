@@ -48,6 +48,7 @@ public static class CloudServer
 		public Period LastTournament = new Period();
 		public Period League;
 		public Period LastLeague = new Period();
+		[JsonIgnore]
 		public JObject Configuration;
 		public int EventVersion;
 		public DateTime EventEnd;
@@ -67,12 +68,11 @@ public static class CloudServer
 		}
 	}
 
-	// The stand-in's settings: the secret requests are signed with, the length of a tournament and of a league period, the
-	// shipped configuration asset served until the state holds one, and whether game requests fail with a server error.
+	// The stand-in's settings: the secret requests are signed with, the length of a tournament and of a league period, and
+	// whether game requests fail with a server error. The configuration served is the game's shipped one, as changed here.
 	public static string SharedSecret = "placeholder-cloud-shared-secret";
 	public static TimeSpan TournamentLength = TimeSpan.FromDays(7);
 	public static TimeSpan LeagueLength = TimeSpan.FromDays(7);
-	public static string ConfigurationAsset = "Configuration";
 	public static bool Failing;
 
 	private static readonly object sync = new object();
@@ -97,7 +97,7 @@ public static class CloudServer
 		State state = stateFile != null && File.Exists(stateFile) ? JsonConvert.DeserializeObject<State>(File.ReadAllText(stateFile)) : new State();
 		state.Tournament = state.Tournament ?? new Period { Id = 1, End = DateTime.UtcNow + TournamentLength };
 		state.League = state.League ?? new Period { Id = 1, End = DateTime.UtcNow + LeagueLength };
-		state.Configuration = state.Configuration ?? ShippedConfiguration();
+		state.Configuration = ShippedConfiguration();
 		Data = state;
 		Failing = false;
 
@@ -192,7 +192,7 @@ public static class CloudServer
 	{
 		for (DirectoryInfo dir = new DirectoryInfo(Resources.Root ?? AppContext.BaseDirectory); dir != null; dir = dir.Parent)
 		{
-			foreach (string file in new[] { Path.Combine(dir.FullName, ConfigurationAsset + ".json"), Path.Combine(dir.FullName, "Resources", ConfigurationAsset + ".json") })
+			foreach (string file in new[] { Path.Combine(dir.FullName, "Configuration.json"), Path.Combine(dir.FullName, "Resources", "Configuration.json") })
 			{
 				if (File.Exists(file))
 				{
@@ -307,7 +307,7 @@ public static class CloudServer
 				}
 				return LeagueStandings(period, (int)q["leagueId"]);
 			case "special-event/get-info":
-				return new JObject { ["eventId"] = Data.EventVersion, ["ends"] = SecondsLeft(Data.EventEnd), ["draw"] = (int)(Data.EventEnd - DateTime.UnixEpoch).TotalSeconds };
+				return new JObject { ["eventId"] = Data.EventVersion, ["ends"] = SecondsLeft(Data.EventEnd), ["draw"] = Data.EventVersion > 0 ? (int)(Data.EventEnd - DateTime.UnixEpoch).TotalSeconds : 0 };
 			case "special-event/submit":
 				Data.EventEntries.Add(q["entry"]);
 				return new JObject { ["entries"] = Data.EventEntries.Count };
@@ -425,7 +425,7 @@ public static class CloudServer
 
 	private static int SecondsLeft(DateTime end)
 	{
-		return (int)(end - DateTime.UtcNow).TotalSeconds;
+		return (int)Math.Max(0, (end - DateTime.UtcNow).TotalSeconds);
 	}
 
 	// The Facebook account an access token from the Facebook stand-in's login (local:name:session) stands for; gives its Facebook id.
