@@ -209,7 +209,11 @@ public class CloudTests
 		Until(() => settings.Boards.GetEntityFromDefinition(socialBlast) != null);
 		Assert.True(game.Director.FacebookClient.IsSessionValid);
 		Assert.Equal("Ann", game.Director.CloudClient.CachedMe.DisplayName);
-		Assert.Equal(bob, Assert.Single(game.Director.CloudClient.CachedFriends).CloudId);
+		CloudUser friend = Assert.Single(game.Director.CloudClient.CachedFriends);
+		Assert.Equal(bob, friend.CloudId);
+		Texture2D portrait = null;
+		Run(game.Director.FacebookClient.LoadPortrait(friend.FacebookId, (error, texture) => portrait = texture));
+		Assert.Equal(16, portrait.width);
 		Assert.False(game.Director.DailyLoginManager.MarkLogin());
 
 		int boards = settings.Boards.Entities.Count;
