@@ -4,6 +4,17 @@ using UnityEngine;
 // controller input manager and the boot object.
 public static class HostScene
 {
+	// Starts the local stand-in of the game's server and points the game's outside hosts at it.
+	public static int StartServer(string stateFile)
+	{
+		int port = CloudServer.Start(0, stateFile);
+		foreach (string host in new[] { Constants.CLOUD_HOST, "graph.facebook.com", "gamethrive.com" })
+		{
+			WWW.HostMap[host] = "127.0.0.1:" + port;
+		}
+		return port;
+	}
+
 	public static Game Create()
 	{
 		Game game = null;

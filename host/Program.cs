@@ -2,7 +2,8 @@ using System;
 using System.IO;
 using UnityEngine;
 
-// The start's host: plays the engine's part for the game's scripts. Usage: Host [prefs folder]
+// The start's host: plays the engine's part for the game's scripts.
+// Usage: Host [prefs folder] [Facebook player name]
 public static class Program
 {
 	public static int Main(string[] args)
@@ -14,6 +15,8 @@ public static class Program
 		using (StreamWriter log = new StreamWriter(Path.Combine(folder, "log.txt")) { AutoFlush = true })
 		{
 			Console.SetError(log);
+			HostScene.StartServer(Path.Combine(folder, "server.json"));
+			FacebookSdk.PlayerName = args.Length > 1 ? args[1] : "Player";
 			Commands commands = new Commands(HostScene.Create(), Console.Out);
 			string line;
 			while (!commands.Quit && (line = Console.ReadLine()) != null)
@@ -22,6 +25,7 @@ public static class Program
 			}
 			Engine.SendToAll("OnApplicationQuit", null);
 			PlayerPrefs.Save();
+			CloudServer.Stop();
 		}
 		return 0;
 	}
