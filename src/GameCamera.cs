@@ -6,7 +6,7 @@ using UnityEngine;
 /// The run's camera. GameStatePlaying moves it along with the skater; the views (super skate, boost,
 /// game over...) are cameras whose rotation and zoom it blends to.
 /// </summary>
-[RequireComponent(typeof(Camera))]
+[RequireComponent(typeof(Camera)), RequireComponent(typeof(CameraGradient), typeof(GlowEffect))]
 public class GameCamera : MonoBehaviour
 {
 	public Camera SuperSkateView;
