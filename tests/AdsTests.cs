@@ -14,11 +14,7 @@ public class AdsTests
 		Engine.Reset(); PlayerPrefs.Folder = null;
 		DeltaDNA.SDK.Instance.RecordedEvents.Clear();
 		EtceteraAndroid.Notifications.Clear();
-		int port = CloudServer.Start();
-		foreach (string host in new[] { Constants.CLOUD_HOST, "graph.facebook.com", "gamethrive.com" })
-		{
-			WWW.HostMap[host] = "127.0.0.1:" + port;
-		}
+		HostScene.StartServer(null);
 		GameDirector director = Resources.Load<GameDirector>("Game/GameDirector");
 		director.LoadUserSettings();
 		director.InitializeUserSettings();
@@ -176,6 +172,11 @@ public class AdsTests
 			ads.ShowStoreClosedVideo();
 			Engine.Step();
 		}
-		Assert.Equal(new[] { "nx_board_tab", "nx_store_closed", "nx_store_closed" }, Events("videoCompleted"));
+		config.NativexBeatScoreFailFrequency = 2;
+		settings.Stats.RunCompleted(100, 500, 0);
+		game.Session = new GameSession();
+		Assert.Equal(new[] { false, true }, new[] { ads.ShowBestDistanceVideo(), ads.ShowBestDistanceVideo() });
+		Engine.Step();
+		Assert.Equal(new[] { "nx_board_tab", "nx_store_closed", "nx_store_closed", "nx_best_distance" }, Events("videoCompleted"));
 	}
 }
