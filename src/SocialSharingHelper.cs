@@ -17,43 +17,43 @@ public static class SocialSharingHelper
 
 	public static IEnumerator PostGetNewHighscoreStory(Game game, int score, int distance, ServiceType service, Action<bool> didShare)
 	{
-		return Post(service, string.Format(Language.Get("SHARE_NEW_HIGHSCORE"), Language.FormatNumber(score), Language.FormatNumber(distance)), didShare);
+		return Post(game, "score", null, service, string.Format(Language.Get("SHARE_NEW_HIGHSCORE"), Language.FormatNumber(score), Language.FormatNumber(distance)), didShare);
 	}
 
 	public static IEnumerator PostBeatFriendStory(Game game, int score, string friendName, int friendScore, string friendFacebookId, ServiceType service, Action<bool> didShare)
 	{
-		return Post(service, string.Format(Language.Get("SHARE_BEAT_FRIEND"), Language.FormatNumber(score), friendName, Language.FormatNumber(friendScore)), didShare);
+		return Post(game, "beat_friend", friendFacebookId, service, string.Format(Language.Get("SHARE_BEAT_FRIEND"), Language.FormatNumber(score), friendName, Language.FormatNumber(friendScore)), didShare);
 	}
 
 	public static IEnumerator PostPurchaseBoardStory(Game game, Board board, ServiceType service, Action<bool> didShare)
 	{
-		return Post(service, string.Format(Language.Get("SHARE_BUY_BOARD"), board.Definition.Name), didShare);
+		return Post(game, "buy_board", null, service, string.Format(Language.Get("SHARE_BUY_BOARD"), board.Definition.Name), didShare);
 	}
 
 	public static IEnumerator PostUpgradeBoardStory(Game game, Board board, ServiceType service, Action<bool> didShare)
 	{
 		// Level is zero-based, as BoardLevelUpView shows it.
-		return Post(service, string.Format(Language.Get("SHARE_UPGRADE_BOARD"), board.Definition.Name, board.Level + 1), didShare);
+		return Post(game, "upgrade_board", null, service, string.Format(Language.Get("SHARE_UPGRADE_BOARD"), board.Definition.Name, board.Level + 1), didShare);
 	}
 
 	public static IEnumerator PostPurchaseSkaterStory(Game game, Character character, ServiceType service, Action<bool> didShare)
 	{
-		return Post(service, string.Format(Language.Get("SHARE_BUY_SKATER"), character.Definition.Name), didShare);
+		return Post(game, "buy_skater", null, service, string.Format(Language.Get("SHARE_BUY_SKATER"), character.Definition.Name), didShare);
 	}
 
 	public static IEnumerator PostRankUpSkaterStory(Game game, int rank, Character character, ServiceType service, Action<bool> didShare)
 	{
-		return Post(service, string.Format(Language.Get("SHARE_RANK_UP_SKATER"), character.Definition.Name, rank), didShare);
+		return Post(game, "rank_up_skater", null, service, string.Format(Language.Get("SHARE_RANK_UP_SKATER"), character.Definition.Name, rank), didShare);
 	}
 
 	public static IEnumerator PostUnlockPowerupStory(Game game, string title, CharacterDatabase.PowerupValue value, ServiceType service, Action<bool> didShare)
 	{
-		return Post(service, string.Format(Language.Get("SHARE_UNLOCK_POWERUP"), NGUILocalization.Get(title)), didShare);
+		return Post(game, "unlock_powerup", null, service, string.Format(Language.Get("SHARE_UNLOCK_POWERUP"), NGUILocalization.Get(title)), didShare);
 	}
 
 	public static IEnumerator PostUpgradePowerupStory(Game game, string title, CharacterDatabase.PowerupValue value, int points, ServiceType service, Action<bool> didShare)
 	{
-		return Post(service, string.Format(Language.Get("SHARE_UPGRADE_POWERUP"), NGUILocalization.Get(title), points), didShare);
+		return Post(game, "upgrade_powerup", null, service, string.Format(Language.Get("SHARE_UPGRADE_POWERUP"), NGUILocalization.Get(title), points), didShare);
 	}
 
 	public static IEnumerator ShowEveryPlayReplay(Game game, Action<bool> didShare)
@@ -70,7 +70,8 @@ public static class SocialSharingHelper
 		didShare(true);
 	}
 
-	private static IEnumerator Post(ServiceType service, string text, Action<bool> didShare)
+	// A Facebook post is an Open Graph action of the game, naming the friend it is about.
+	private static IEnumerator Post(Game game, string action, string friendFacebookId, ServiceType service, string text, Action<bool> didShare)
 	{
 		bool done = false;
 		bool shared = false;
@@ -85,7 +86,12 @@ public static class SocialSharingHelper
 		switch (service)
 		{
 			case ServiceType.Facebook:
-				FacebookShare.Share(text, answer);
+				Hashtable story = new Hashtable { { "message", text } };
+				if (friendFacebookId != null)
+				{
+					story["tags"] = friendFacebookId;
+				}
+				FiberCtrl.Pool.Run(game.Director.FacebookClient.PostOpenGraphActionCr(action, story, error => answer(error == null)));
 				break;
 			case ServiceType.Twitter:
 				AbstractManager.initialize(typeof(TwitterNativeManager));
