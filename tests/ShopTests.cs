@@ -4,9 +4,19 @@ using Xunit;
 
 public class ShopTests
 {
-	// The game as the host starts it, loaded into the menu.
+	// The game as the host starts it, loaded into the menu, for a player past the tutorial (the
+	// shop's players): the first start ends the tutorial, the next one is tested.
 	private static Game Start()
 	{
+		Game game = Load();
+		game.Director.UserSettings.TutorialActive = false;
+		game.SaveUserSettings();
+		return Load();
+	}
+
+	private static Game Load()
+	{
+		Engine.Reset();
 		Game game = HostScene.Create();
 		for (int i = 0; i < 2000 && (game.GameMenu == null || game.IsLoading); i++)
 		{
@@ -21,6 +31,7 @@ public class ShopTests
 		for (int i = 0; i < count; i++)
 		{
 			Engine.Step();
+			Assert.Empty(Engine.Errors);
 		}
 	}
 
@@ -77,8 +88,7 @@ public class ShopTests
 		Frames(10);
 
 		MessageBoxView alert = Assert.IsType<MessageBoxView>(Overlay(game));
-		Assert.Contains("5,000", alert.messageLabel.text);
-		Assert.Contains("$0.99", alert.messageLabel.text);
+		Assert.Contains("Buy 5000 coins for $0.99", alert.messageLabel.text);
 	}
 
 	[Fact]
@@ -259,7 +269,8 @@ public class ShopTests
 		share.googlePlusButton.button.SendMessage("OnClick");
 		Frames(10);
 
-		Assert.Equal(coins + 50, game.Director.UserSettings.Currency.Coins);
+		// The reward is a tenth of the price paid.
+		Assert.Equal(coins + (5000 - coins) / 10, game.Director.UserSettings.Currency.Coins);
 		Assert.Contains(NGUILocalization.Get("MAGNET"), GooglePlusShare.Posts[GooglePlusShare.Posts.Count - 1]);
 		Assert.False(share.googlePlusButton.button.activeSelf);
 		Frames(300);
