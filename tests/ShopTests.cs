@@ -277,4 +277,28 @@ public class ShopTests
 		Click(view, "Clicked");
 		Assert.True(view.Finished);
 	}
+
+	[Fact]
+	public void NewHighScoreShowsTheScoreAndSharesItAndTheReplay()
+	{
+		Engine.Reset(); PlayerPrefs.Folder = null;
+		Game game = Start();
+		int coins = game.Director.UserSettings.Currency.Coins;
+		int replays = Everyplay.SharingModalsShown;
+		NewHighScoreView view = game.GameMenu.OverlayViews.PushView<NewHighScoreView>();
+		view.Show(4321, 800);
+		Frames(30);
+		Assert.Equal("4,321", view.scoreLabel.text);
+
+		view.shareButton.GetInstanceAs<ShareButton>().googlePlusButton.button.SendMessage("OnClick");
+		view.everyPlayShareButton.GetInstanceAs<EveryPlayShareButton>().GetComponentInChildren<UIButtonSimple>().SendMessage("OnClick");
+		Frames(10);
+
+		Assert.Equal(coins + 1000, game.Director.UserSettings.Currency.Coins);
+		Assert.Contains("4,321", GooglePlusShare.Posts[GooglePlusShare.Posts.Count - 1]);
+		Assert.Equal(replays + 1, Everyplay.SharingModalsShown);
+		Assert.False(view.everyPlayShareButton.GetInstanceAs<EveryPlayShareButton>().gameObject.activeSelf);
+		Click(view, "CloseClicked");
+		Assert.True(view.Finished);
+	}
 }
