@@ -301,4 +301,21 @@ public class ShopTests
 		Click(view, "CloseClicked");
 		Assert.True(view.Finished);
 	}
+
+	[Fact]
+	public void ABoardUpgradeShowsTheBoardsNewLevel()
+	{
+		Engine.Reset(); PlayerPrefs.Folder = null;
+		Game game = Start();
+		game.Director.UserSettings.Currency.Coins = 100000;
+		Board board = game.Director.UserSettings.Boards.Current;
+
+		game.Director.boardDatabase.UpgradeBoard(game, board, success => { });
+		Frames(30);
+
+		BoardLevelUpView view = Assert.IsType<BoardLevelUpView>(Overlay(game));
+		Assert.Equal("2", view.levelLabel.text);
+		Click(view, "CloseClicked");
+		Assert.True(view.Finished);
+	}
 }
