@@ -8,7 +8,7 @@ using System.Collections.Generic;
 /// </summary>
 public abstract class InAppPurchaseManagerBase
 {
-	private List<InAppProduct> products = new List<InAppProduct>();
+	private List<InAppProduct> products;
 
 	protected InAppPurchaseManagerBase(List<InAppProductTactileInfo> products, string publicKey)
 	{
