@@ -25,6 +25,20 @@ public class InGameView : View, IGameView
 		this.superSkateWord.Initialize(this.game);
 		this.grindBonus.Initialize();
 		this.streakBonus.Initialize();
+		this.game.InBoostSelectionModeChanged += this.HandleBoostSelectionModeChanged;
+	}
+
+	// The boost view is on screen while the run's start offers boosts.
+	private void HandleBoostSelectionModeChanged(Game game)
+	{
+		if (game.InBoostSelectionMode)
+		{
+			game.GameMenu.OverlayViews.ShowView<BoostView>();
+		}
+		else
+		{
+			game.GameMenu.GetView<BoostView>().Finished = true;
+		}
 	}
 
 	public bool Finished
