@@ -112,10 +112,10 @@ public class GamePlayer : MonoBehaviour
 		get { return !this.IsDead && !this.IsResurrecting; }
 	}
 
-	// Not moving forward in the last update, as when held back by a wall.
+	// Not set to move forward, as before the run or when dead; a skater held back by a wall is not.
 	public bool StandingStill
 	{
-		get { return !this.StandingStillDisabled && this.velocity.x <= 0f; }
+		get { return !this.StandingStillDisabled && this.movement.x <= 0f; }
 	}
 
 	// How far the skater moved in the last update.
