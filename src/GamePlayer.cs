@@ -124,7 +124,7 @@ public class GamePlayer : MonoBehaviour
 		get { return this.velocity; }
 	}
 
-	// A cloud bridge holds the skater up while the cloud runs or just after a flight.
+	// A cloud bridge carries the skater while the cloud runs or just after a flight.
 	private bool OnRainbow
 	{
 		get { return this.rainbows.Count > 0 && (this.IsPowerUpActive(PowerupType.Cloud) || this.FlyingEndedTimer > 0f); }
@@ -198,9 +198,10 @@ public class GamePlayer : MonoBehaviour
 			GameSettings settings = this.game.Settings;
 			this.movement.x = this.IsDead ? 0f : this.MovementSpeed();
 			this.movement.y = Mathf.Max(this.movement.y - settings.Gravity * this.GravityMultiplier * dt, -settings.MaxJumpVelocity);
-			if (this.OnRainbow && this.movement.y <= 0f)
+			// Inside a cloud bridge the skater floats up to its surface and rolls along it.
+			if (this.OnRainbow && this.movement.y <= 1f)
 			{
-				this.movement.y = 0f;
+				this.movement.y = 1f;
 				this.jumpCount = 0;
 				this.LastGroundedPosition = before;
 			}

@@ -1,27 +1,59 @@
+using System;
 using UnityEngine;
 using Xunit;
 
 public class RunTests
 {
-	private static Game NewGame()
+	private static void Frames(int count)
+	{
+		for (int i = 0; i < count; i++)
+		{
+			Engine.Step();
+		}
+	}
+
+	private static void Until(Func<bool> done, int maxFrames = 1200)
+	{
+		for (int i = 0; i < maxFrames && !done(); i++)
+		{
+			Engine.Step();
+		}
+		Assert.True(done(), "timed out");
+	}
+
+	private static void Click(Component view, string handler)
+	{
+		view.SendMessage(handler, new UIEvent { sender = view.gameObject });
+	}
+
+	// Loads the game as a new player, whose first run is the tutorial.
+	private static Game Boot()
 	{
 		Engine.Reset();
 		PlayerPrefs.Folder = null;
-		Game game = new GameObject("Game").AddComponent<Game>();
-		game.settings = new GameObject("GameSettings").AddComponent<GameSettings>();
-		game.Session = new GameSession();
+		Game game = HostScene.Create();
+		Until(() => game.Session != null);
 		return game;
 	}
 
-	private static GamePlayer NewPlayer(Game game, Vector3 position)
+	// Starts a run from the menu for a player past the tutorial, and skips the boosts.
+	private static Game StartRun()
 	{
-		GamePlayer player = ((GameObject)Object.Instantiate(Resources.Load<GameObject>("GamePlayer"))).GetComponent<GamePlayer>();
-		player.Initialize(game);
-		player.MovementSpeed = () => game.Settings.SkateSpeed;
-		player.SetPosition(position);
-		return player;
+		Game game = Boot();
+		game.Director.UserSettings.TutorialActive = false;
+		game.Director.InitializeAdProviders();
+		game.Director.Initialize();
+		game.CurrentState = Game.State.MainMenu;
+		Frames(5);
+		Click(game.GameMenu.GetView<MainMenuView>(), "PlayClicked");
+		Until(() => game.InBoostSelectionMode);
+		Assert.IsType<BoostView>(game.GameMenu.OverlayViews.ActiveView);
+		Click(game.GameMenu.GetView<BoostView>(), "GoClicked");
+		Until(() => !game.InBoostSelectionMode);
+		return game;
 	}
 
+	// A roof high above the level, for the skater to be put on.
 	private static GameObject Roof(string name, float fromX, float toX, float top)
 	{
 		GameObject roof = new GameObject(name);
@@ -30,30 +62,303 @@ public class RunTests
 		return roof;
 	}
 
-	private static void Run(GamePlayer player, float seconds)
+	private static T Element<T>(Game game, string name, Vector3 position) where T : GameElementTraits
 	{
-		for (float t = 0f; t < seconds; t += 1f / 60f)
+		GameObject prefab = GameElementDatabase.GetDatabase().prefabs.Find(p => p.name == name);
+		T element = ((GameObject)UnityEngine.Object.Instantiate(prefab)).GetComponent<T>();
+		element.transform.position = position;
+		element.EnterGame(game, 0);
+		game.LevelSpawner.GameElementSpawner.SpawnedElements.Add(element);
+		return element;
+	}
+
+	// Lets the continue run out and closes the new best score, back to the menu.
+	private static void EndRun(Game game)
+	{
+		Until(() => game.GameMenu.OverlayViews.ActiveView is ContinueView);
+		Click(game.GameMenu.OverlayViews.ActiveView, "CancelClicked");
+		Until(() => game.CurrentState == Game.State.MainMenu || game.GameMenu.OverlayViews.ActiveView is NewHighScoreView);
+		if (game.CurrentState != Game.State.MainMenu)
 		{
-			player.UpdatePlayer();
-			Engine.Step();
+			Click(game.GameMenu.OverlayViews.ActiveView, "CloseClicked");
+			Until(() => game.CurrentState == Game.State.MainMenu);
 		}
+	}
+
+	// Runs the skater into a spy cam.
+	private static void Die(Game game, float x)
+	{
+		Roof("roof", x - 5f, x + 10f, 50f);
+		Element<SpyCam>(game, "SpyCam", new Vector3(x + 2f, 50f, 0f));
+		PutOnRoof(game, x, 50f);
+		Until(() => game.GameMenu.OverlayViews.ActiveView is ContinueView);
+	}
+
+	private static void PutOnRoof(Game game, float x, float y)
+	{
+		game.Player.SetPosition(new Vector3(x, y + 0.01f, 0f));
+		game.Session.CameraDistance = game.Session.SkateDistance;
 	}
 
 	[Fact]
 	public void JumpCarriesTheSkaterOverAGapOntoTheNextRoof()
 	{
-		Game game = NewGame();
-		Roof("roof1", -5f, 5f, 0f);
-		Roof("roof2", 7f, 30f, 1f);
-		GamePlayer player = NewPlayer(game, new Vector3(0f, 0.1f, 0f));
-		Run(player, 1.1f);
-		Assert.True(player.transform.position.x > 4f && player.transform.position.y < 0.05f);
-		player.Jump(false);
-		Run(player, 0.25f);
-		player.Jump(false);
-		Run(player, 1.5f);
-		Assert.InRange(player.transform.position.y, 1f, 1.05f);
-		Assert.True(player.transform.position.x > 10f);
-		Assert.False(player.IsDead);
+		Game game = StartRun();
+		Roof("roof1", 995f, 1005f, 50f);
+		Roof("roof2", 1007f, 1030f, 50f);
+		PutOnRoof(game, 1000f, 50f);
+		Until(() => game.Player.transform.position.x > 1004.4f);
+		Input.SetKey(KeyCode.Space, true);
+		Frames(1);
+		Input.SetKey(KeyCode.Space, false);
+		Frames(15);
+		Input.SetMouseButton(true);
+		Frames(1);
+		Input.SetMouseButton(false);
+		Until(() => game.Player.transform.position.x > 1009f);
+		Assert.InRange(game.Player.transform.position.y, 50f, 50.05f);
+		Assert.True(game.Session.StreakScore > 0);
+		Assert.False(game.Player.IsDead);
+	}
+
+	[Fact]
+	public void ConesTripTheSkaterAndSpyCamsBounceFromAboveAndKillFromTheSide()
+	{
+		Game game = StartRun();
+		Roof("roof", 995f, 1100f, 50f);
+		PutOnRoof(game, 1000f, 50f);
+		Element<TrafficCone>(game, "TrafficCone", new Vector3(1001f, 50f, 0f));
+		Until(() => game.Player.IsStumbling);
+
+		SpyCam high = Element<SpyCam>(game, "SpyCam", new Vector3(1010f, 50f, 0f));
+		float score = game.Session.Score;
+		game.Player.SetPosition(new Vector3(1009.8f, 50.65f, 0f));
+		Frames(10);
+		Assert.Equal(score + game.Settings.PointsPerEnemy, game.Session.Score, 0);
+		Assert.True(game.Player.Movement.y > 0f && !game.Player.IsDead);
+
+		Element<SpyCam>(game, "SpyCam", new Vector3(1020f, 50f, 0f));
+		PutOnRoof(game, 1018f, 50f);
+		Until(() => game.Player.IsDead);
+		Assert.Equal(GameSession.GameDeathType.Spycam, game.Session.DeathType);
+	}
+
+	[Fact]
+	public void WaterDrownsAndAFallOffTheRoofsFallsDownBeforeTheContinueIsOffered()
+	{
+		Game game = StartRun();
+		Roof("roof", 995f, 1005f, 50f);
+		Element<WaterZone>(game, "WaterZone", new Vector3(1006f, 49.5f, 0f));
+		PutOnRoof(game, 1003f, 50f);
+		Until(() => game.Player.IsDrowning);
+		Until(() => game.GameMenu.OverlayViews.ActiveView is ContinueView);
+		Assert.Equal(Game.State.Playing, game.CurrentState);
+		EndRun(game);
+
+		game = StartRun();
+		Roof("roof", 995f, 1005f, 50f);
+		PutOnRoof(game, 1003f, 50f);
+		Until(() => game.CurrentState == Game.State.FallingDown);
+		Frames(30);
+		Assert.Null(game.GameMenu.OverlayViews.ActiveView);
+		Until(() => game.GameMenu.OverlayViews.ActiveView is ContinueView);
+		Assert.Equal(GameSession.GameDeathType.Falling, game.Session.DeathType);
+	}
+
+	[Fact]
+	public void AContinueIsFreeByVideoOnceThenCostsTwoThenFourBucks()
+	{
+		Game game = StartRun();
+		UserSettingsManager settings = game.Director.UserSettings;
+		settings.Currency.Diamonds = 10;
+		Die(game, 1000f);
+		ContinueView view = (ContinueView)game.GameMenu.OverlayViews.ActiveView;
+		Assert.True(view.freeContinuePivot.activeSelf);
+		Click(view, "FreeContinueClicked");
+		Until(() => game.CurrentState == Game.State.Playing && !game.Player.IsDead && !game.Player.IsResurrecting, 2000);
+		Assert.Equal(10, settings.Currency.Diamonds);
+
+		Die(game, 2000f);
+		Assert.False(view.freeContinuePivot.activeSelf);
+		Assert.Contains("2", view.priceLabel.text);
+		Click(view, "ContinueClicked");
+		Until(() => !game.Player.IsDead);
+		Assert.Equal(8, settings.Currency.Diamonds);
+		Assert.Equal(2, game.Session.ContinuesUsed);
+
+		Die(game, 3000f);
+		Assert.Contains("4", view.priceLabel.text);
+		EndRun(game);
+		Assert.Equal(8, settings.Currency.Diamonds);
+	}
+
+	[Fact]
+	public void TheRunsResultsAreSavedAndANewBestScoreIsCelebrated()
+	{
+		Game game = StartRun();
+		UserSettingsManager settings = game.Director.UserSettings;
+		int coins = settings.Currency.Coins;
+		Frames(120);
+		game.Session.Coins = 7;
+		Die(game, 1000f);
+		Click(game.GameMenu.OverlayViews.ActiveView, "CancelClicked");
+		Until(() => game.GameMenu.OverlayViews.ActiveView is NewHighScoreView);
+		int score = game.Session.FinalScoreAfterGameOverView;
+		Assert.True(score > 0);
+		Assert.Equal(score, settings.Stats.BestScore);
+		Assert.Equal(1, settings.Stats.TotalRuns);
+		Assert.Equal(coins + 7, settings.Currency.Coins);
+		bool loaded;
+		Assert.Equal(1, UserSettingsManager.Load(out loaded).Stats.TotalRuns);
+		Click(game.GameMenu.OverlayViews.ActiveView, "CloseClicked");
+		Until(() => game.CurrentState == Game.State.MainMenu);
+	}
+
+	[Fact]
+	public void TheFirstRunIsTheTutorialWithTheHelicopterAndLeavingTheAppPausesIt()
+	{
+		Game game = Boot();
+		Assert.True(game.Director.UserSettings.TutorialActive);
+		Until(() => game.GameMenu.MainViews.ActiveView is InGameView);
+		Assert.True(game.Helicopter.gameObject.activeSelf);
+		Engine.SendToAll("OnApplicationPause", true);
+		Frames(2);
+		Assert.True(game.Paused);
+		Assert.IsType<PauseMenuView>(game.GameMenu.OverlayViews.ActiveView);
+		Click(game.GameMenu.OverlayViews.ActiveView, "ResumeClicked");
+		Frames(2);
+		Assert.False(game.Paused);
+		for (int i = 0; i < 40 && game.Director.UserSettings.TutorialActive; i++)
+		{
+			Input.SetMouseButton(true);
+			Frames(1);
+			Input.SetMouseButton(false);
+			Frames(30);
+		}
+		Assert.False(game.Director.UserSettings.TutorialActive);
+		Assert.True(game.Session.Coins > 0);
+	}
+
+	[Fact]
+	public void PowerUpsRunForTheirLevelsTimeTheMagnetPullsCoinsAndTheCloudCarriesOverAGap()
+	{
+		Game game = StartRun();
+		int multiple = 0;
+		game.Director.GameEventManager.OnEvent += (m, e, amount, absolute) => multiple += e == GameEventType.MultiplePowerupsActivated ? 1 : 0;
+		Roof("roof1", 995f, 1005f, 50f);
+		Roof("roof2", 1011f, 1040f, 50f);
+		Element<CloudBridge>(game, "CloudBridge", new Vector3(1008f, 49.5f, 0f));
+		Element<Coin>(game, "Coin", new Vector3(1002f, 51.8f, 0f));
+		PutOnRoof(game, 1000f, 50f);
+
+		Powerup magnet = game.UsePowerup(game.Powerups.GetPowerupGUIDFromType(PowerupType.Magnet), game.Player);
+		Assert.Equal(8f, magnet.TimeLeft);
+		game.UsePowerup(game.Powerups.GetPowerupGUIDFromType(PowerupType.Cloud), game.Player);
+		Assert.Equal(1, multiple);
+		Until(() => game.Player.transform.position.x > 1013f);
+		Assert.Equal(1, game.Session.Coins);
+		Assert.InRange(game.Player.transform.position.y, 49.9f, 50.1f);
+		Assert.False(game.Player.IsDead);
+		Frames(300);
+		Assert.False(game.Player.IsPowerUpActive(PowerupType.Magnet));
+	}
+
+	[Fact]
+	public void BoostsBoughtOrGivenByVideoAreUsedAtTheStartAndTheShieldCancelsAGameOver()
+	{
+		Game game = Boot();
+		UserSettingsManager settings = game.Director.UserSettings;
+		settings.TutorialActive = false;
+		game.Director.InitializeAdProviders();
+		game.Director.Initialize();
+		game.CurrentState = Game.State.MainMenu;
+		Frames(5);
+		Click(game.GameMenu.GetView<MainMenuView>(), "PlayClicked");
+		Until(() => game.InBoostSelectionMode);
+		BoostMenu menu = game.GameMenu.GetView<BoostView>().boostMenu;
+		BoostMenuButton shield = Array.Find(menu.GetComponentsInChildren<BoostMenuButton>(), b => b.BoostDefinition.shopItemType == ShopItemType.Shield);
+		Click(shield, "Clicked");
+		Until(() => shield.Boost.Amount == 1);
+		Click(menu, "FreeBoostClicked");
+		Until(() => settings.Boosts.Entities.FindAll(b => b.IsActivated).Count == 2);
+		Click(game.GameMenu.GetView<BoostView>(), "GoClicked");
+		Until(() => !game.InBoostSelectionMode);
+		Assert.Equal(2, game.Player.ActiveBoosts.Count);
+		Assert.True(settings.Boosts.Entities.TrueForAll(b => b.Amount == 0 && !b.IsActivated));
+
+		Roof("roof", 995f, 1005f, 50f);
+		PutOnRoof(game, 1003f, 50f);
+		Until(() => game.CurrentState == Game.State.FallingDown);
+		Until(() => game.CurrentState == Game.State.Playing);
+		Assert.False(game.Player.IsDead);
+		Assert.Null(game.GameMenu.OverlayViews.ActiveView);
+	}
+
+	[Fact]
+	public void TheCurrentPetComesAlongInTheRun()
+	{
+		Game game = Boot();
+		PetManager pets = game.Director.UserSettings.Pets;
+		pets.Current = pets.Create(game.Director.petDatabase.entities[0]);
+		game.CurrentState = Game.State.MainMenu;
+		game.CurrentState = Game.State.Playing;
+		PetBehaviour pet = UnityEngine.Object.FindObjectOfType<PetBehaviour>();
+		Until(() => !game.InBoostSelectionMode && game.Player.transform.position.x > 3f);
+		Frames(60);
+		Assert.True(pet.gameObject.activeInHierarchy);
+		Assert.InRange(pet.transform.position.x - game.Player.transform.position.x, -1.5f, 0f);
+	}
+
+	[Fact]
+	public void TheWordsLastLetterStartsSuperSkateWhichFliesWithoutHarmThenTheNextWordComes()
+	{
+		Game game = StartRun();
+		GameSessionSuperSkate superSkate = game.Session.SuperSkate;
+		string word = superSkate.Word;
+		for (int i = 0; i < word.Length; i++)
+		{
+			superSkate.CollectLetter();
+		}
+		Frames(2);
+		Assert.True(game.Player.SuperSkateModeActive);
+		Assert.IsType<SuperSkateView>(game.GameMenu.OverlayViews.ActiveView);
+		Frames(200);
+		game.Player.Hit(GameSession.GameDeathType.Spycam, true);
+		Assert.False(game.Player.IsDead);
+		float y = game.Player.transform.position.y;
+		Input.SetKey(KeyCode.Space, true);
+		Frames(30);
+		Input.SetKey(KeyCode.Space, false);
+		Assert.True(game.Player.transform.position.y > y);
+		Until(() => !game.Player.SuperSkateModeActive);
+		Assert.False(string.IsNullOrEmpty(superSkate.Word));
+		Assert.NotEqual(word, superSkate.Word);
+		Assert.Equal(1, superSkate.ActivatedCounter);
+	}
+
+	[Fact]
+	public void ARunsTokenPickedUpUnlocksItsBoardOrCharacterAtTheGameOver()
+	{
+		Game game = StartRun();
+		TokenManager tokens = game.Director.UserSettings.Tokens;
+		while (tokens.TokenThisRun == null)
+		{
+			tokens.BeginRun(game);
+		}
+		TokenDefinition token = tokens.TokenThisRun;
+		tokens.IncrementToken(token.ID, token.Amount - 1);
+		game.Session.SkateDistance = 1000f;
+		Roof("roof", 995f, 1010f, 50f);
+		PutOnRoof(game, 1000f, 50f);
+		Element<SuperSkateLetter>(game, "SuperSkateLetter", new Vector3(1001f, 50.3f, 0f));
+		Until(() => tokens.TokenPickedUp == token);
+		Assert.True(tokens.IsTokenUnlocked(token));
+
+		Die(game, 2000f);
+		Click(game.GameMenu.OverlayViews.ActiveView, "CancelClicked");
+		Until(() => game.CurrentState != Game.State.Playing);
+		bool board = game.Director.UserSettings.Boards.Current.Definition.TokenID == token.ID;
+		bool character = game.Director.UserSettings.Characters.Current.Definition.TokenID == token.ID;
+		Assert.True(board || character);
 	}
 }
