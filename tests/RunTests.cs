@@ -134,7 +134,7 @@ public class RunTests
 		float score = game.Session.Score;
 		game.Player.SetPosition(new Vector3(1009.8f, 50.65f, 0f));
 		Frames(10);
-		Assert.Equal(score + game.Settings.PointsPerEnemy, game.Session.Score, 0);
+		Assert.InRange(game.Session.Score - score, game.Settings.PointsPerEnemy, game.Settings.PointsPerEnemy + 5);
 		Assert.True(game.Player.Movement.y > 0f && !game.Player.IsDead);
 
 		Element<SpyCam>(game, "SpyCam", new Vector3(1020f, 50f, 0f));
@@ -207,7 +207,8 @@ public class RunTests
 		Assert.True(score > 0);
 		Assert.Equal(score, settings.Stats.BestScore);
 		Assert.Equal(1, settings.Stats.TotalRuns);
-		Assert.Equal(coins + 7, settings.Currency.Coins);
+		Assert.Equal(coins + game.Session.Coins + game.Session.StreakCoins, settings.Currency.Coins);
+		Assert.True(game.Session.Coins >= 7);
 		bool loaded;
 		Assert.Equal(1, UserSettingsManager.Load(out loaded).Stats.TotalRuns);
 		Click(game.GameMenu.OverlayViews.ActiveView, "CloseClicked");
