@@ -208,7 +208,8 @@ public class GamePlayer : MonoBehaviour
 
 			this.grinding = false;
 			CollisionFlags flags = this.controller.Move(this.movement * dt);
-			if ((flags & CollisionFlags.Below) != 0)
+			// A bounce off what was landed on (OnCollision) is not a landing.
+			if ((flags & CollisionFlags.Below) != 0 && this.movement.y <= 0f)
 			{
 				// Landing a jump cashes in the streak: the meters skated since the last stumble.
 				if (this.jumpCount > 0 && !this.IsDead && this.streakMeters >= 1f)

@@ -21,9 +21,16 @@ public class GameStartEnvironment : MonoBehaviour
 	private Game game;
 	private Fiber fiber = new Fiber(FiberBucket.Manual);
 
+	// The camera is this object: the roof and the places it names are moved out from under it, so
+	// that they stay where they are while the camera moves between views.
 	public void Initialize(Game game)
 	{
 		this.game = game;
+		Transform scene = new GameObject("GameStartScene").transform;
+		foreach (Transform child in this.transform)
+		{
+			child.parent = scene;
+		}
 		this.camera.CopyFrom(this.IdleCamera);
 	}
 
