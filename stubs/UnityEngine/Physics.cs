@@ -108,7 +108,8 @@ namespace UnityEngine
 						continue;
 					}
 					float gap = delta > 0f ? ob.min[axis] - box.max[axis] : ob.max[axis] - box.min[axis];
-					if (delta > 0f ? gap >= delta : gap <= delta)
+					// Boxes out of reach or behind the motion do not stop it.
+					if (delta > 0f ? gap >= delta || ob.max[axis] <= box.min[axis] : gap <= delta || ob.min[axis] >= box.max[axis])
 					{
 						continue;
 					}
