@@ -1,6 +1,7 @@
-// AdColony stand-in: the video network's SDK. Every configured zone has a video, which plays to its end; a rewarded (V4VC) video reports its reward as earned.
+// AdColony stand-in: the video network's SDK. Every configured zone has a video, which plays to its end on the next frame; a rewarded (V4VC) video reports its reward as earned.
 using System;
 using System.Collections.Generic;
+using UnityEngine;
 
 public static class AdColony
 {
@@ -21,12 +22,32 @@ public static class AdColony
 
 	public static void ShowVideoAd(string zoneId)
 	{
-		OnVideoFinished(true);
+		Play(() => OnVideoFinished(true));
 	}
 
 	public static void ShowV4VC(bool popupResult, string zoneId)
 	{
-		OnV4VCResult(true);
-		OnVideoFinished(true);
+		Play(() =>
+		{
+			OnV4VCResult(true);
+			OnVideoFinished(true);
+		});
+	}
+
+	// The SDK calls back once the video has played, never while it is being asked to show.
+	private static void Play(Action finished)
+	{
+		new GameObject("AdColonyVideo").AddComponent<Video>().finished = finished;
+	}
+
+	private class Video : MonoBehaviour
+	{
+		public Action finished;
+
+		private void Update()
+		{
+			this.finished();
+			Destroy(this.gameObject);
+		}
 	}
 }
