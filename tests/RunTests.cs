@@ -36,8 +36,8 @@ public class RunTests
 		return game;
 	}
 
-	// Starts a run from the menu for a player past the tutorial, and skips the boosts.
-	private static Game StartRun()
+	// Takes a player past the tutorial to the menu.
+	private static Game BootToMenu()
 	{
 		Game game = Boot();
 		game.Director.UserSettings.TutorialActive = false;
@@ -45,6 +45,13 @@ public class RunTests
 		game.Director.Initialize();
 		game.CurrentState = Game.State.MainMenu;
 		Frames(5);
+		return game;
+	}
+
+	// Starts a run from the menu and skips the boosts.
+	private static Game StartRun(Game game = null)
+	{
+		game = game ?? BootToMenu();
 		Click(game.GameMenu.GetView<MainMenuView>(), "PlayClicked");
 		Until(() => game.InBoostSelectionMode);
 		Assert.IsType<BoostView>(game.GameMenu.OverlayViews.ActiveView);
@@ -85,12 +92,11 @@ public class RunTests
 		}
 	}
 
-	// Runs the skater into a spy cam.
-	private static void Die(Game game, float x)
+	// Runs the skater into a spy cam on the level, or into the gap it may jump towards.
+	private static void Die(Game game)
 	{
-		Roof("roof", x - 5f, x + 10f, 50f);
-		Element<SpyCam>(game, "SpyCam", new Vector3(x + 2f, 50f, 0f));
-		PutOnRoof(game, x, 50f);
+		Vector3 position = game.Player.transform.position;
+		Element<SpyCam>(game, "SpyCam", new Vector3(position.x + 1.5f, game.Player.LastGroundedPosition.y, 0f));
 		Until(() => game.GameMenu.OverlayViews.ActiveView is ContinueView);
 	}
 
@@ -133,9 +139,9 @@ public class RunTests
 		SpyCam high = Element<SpyCam>(game, "SpyCam", new Vector3(1010f, 50f, 0f));
 		float score = game.Session.Score;
 		game.Player.SetPosition(new Vector3(1009.8f, 50.65f, 0f));
-		Frames(10);
+		Frames(5);
 		Assert.InRange(game.Session.Score - score, game.Settings.PointsPerEnemy, game.Settings.PointsPerEnemy + 5);
-		Assert.True(game.Player.Movement.y > 0f && !game.Player.IsDead);
+		Assert.True(game.Player.transform.position.y > 50.8f && !game.Player.IsDead);
 
 		Element<SpyCam>(game, "SpyCam", new Vector3(1020f, 50f, 0f));
 		PutOnRoof(game, 1018f, 50f);
@@ -171,14 +177,14 @@ public class RunTests
 		Game game = StartRun();
 		UserSettingsManager settings = game.Director.UserSettings;
 		settings.Currency.Diamonds = 10;
-		Die(game, 1000f);
+		Die(game);
 		ContinueView view = (ContinueView)game.GameMenu.OverlayViews.ActiveView;
 		Assert.True(view.freeContinuePivot.activeSelf);
 		Click(view, "FreeContinueClicked");
 		Until(() => game.CurrentState == Game.State.Playing && !game.Player.IsDead && !game.Player.IsResurrecting, 2000);
 		Assert.Equal(10, settings.Currency.Diamonds);
 
-		Die(game, 2000f);
+		Die(game);
 		Assert.False(view.freeContinuePivot.activeSelf);
 		Assert.Contains("2", view.priceLabel.text);
 		Click(view, "ContinueClicked");
@@ -186,7 +192,7 @@ public class RunTests
 		Assert.Equal(8, settings.Currency.Diamonds);
 		Assert.Equal(2, game.Session.ContinuesUsed);
 
-		Die(game, 3000f);
+		Die(game);
 		Assert.Contains("4", view.priceLabel.text);
 		EndRun(game);
 		Assert.Equal(8, settings.Currency.Diamonds);
@@ -200,7 +206,7 @@ public class RunTests
 		int coins = settings.Currency.Coins;
 		Frames(120);
 		game.Session.Coins = 7;
-		Die(game, 1000f);
+		Die(game);
 		Click(game.GameMenu.OverlayViews.ActiveView, "CancelClicked");
 		Until(() => game.GameMenu.OverlayViews.ActiveView is NewHighScoreView);
 		int score = game.Session.FinalScoreAfterGameOverView;
@@ -246,18 +252,19 @@ public class RunTests
 		Game game = StartRun();
 		int multiple = 0;
 		game.Director.GameEventManager.OnEvent += (m, e, amount, absolute) => multiple += e == GameEventType.MultiplePowerupsActivated ? 1 : 0;
+		Element<Coin>(game, "Coin", game.Player.transform.position + new Vector3(0.8f, 1.4f, 0f));
+		int coins = game.Session.Coins;
+		Powerup magnet = game.UsePowerup(game.Powerups.GetPowerupGUIDFromType(PowerupType.Magnet), game.Player);
+		Assert.Equal(8f, magnet.TimeLeft);
+		Until(() => game.Session.Coins == coins + 1, 20);
+
 		Roof("roof1", 995f, 1005f, 50f);
 		Roof("roof2", 1011f, 1040f, 50f);
 		Element<CloudBridge>(game, "CloudBridge", new Vector3(1008f, 49.5f, 0f));
-		Element<Coin>(game, "Coin", new Vector3(1002f, 51.8f, 0f));
 		PutOnRoof(game, 1000f, 50f);
-
-		Powerup magnet = game.UsePowerup(game.Powerups.GetPowerupGUIDFromType(PowerupType.Magnet), game.Player);
-		Assert.Equal(8f, magnet.TimeLeft);
 		game.UsePowerup(game.Powerups.GetPowerupGUIDFromType(PowerupType.Cloud), game.Player);
 		Assert.Equal(1, multiple);
 		Until(() => game.Player.transform.position.x > 1013f);
-		Assert.Equal(1, game.Session.Coins);
 		Assert.InRange(game.Player.transform.position.y, 49.9f, 50.1f);
 		Assert.False(game.Player.IsDead);
 		Frames(300);
@@ -267,13 +274,8 @@ public class RunTests
 	[Fact]
 	public void BoostsBoughtOrGivenByVideoAreUsedAtTheStartAndTheShieldCancelsAGameOver()
 	{
-		Game game = Boot();
+		Game game = BootToMenu();
 		UserSettingsManager settings = game.Director.UserSettings;
-		settings.TutorialActive = false;
-		game.Director.InitializeAdProviders();
-		game.Director.Initialize();
-		game.CurrentState = Game.State.MainMenu;
-		Frames(5);
 		Click(game.GameMenu.GetView<MainMenuView>(), "PlayClicked");
 		Until(() => game.InBoostSelectionMode);
 		BoostMenu menu = game.GameMenu.GetView<BoostView>().boostMenu;
@@ -298,16 +300,16 @@ public class RunTests
 	[Fact]
 	public void TheCurrentPetComesAlongInTheRun()
 	{
-		Game game = Boot();
+		Game game = BootToMenu();
 		PetManager pets = game.Director.UserSettings.Pets;
 		pets.Current = pets.Create(game.Director.petDatabase.entities[0]);
-		game.CurrentState = Game.State.MainMenu;
-		game.CurrentState = Game.State.Playing;
+		StartRun(game);
+		Roof("roof", 995f, 1100f, 50f);
+		PutOnRoof(game, 1000f, 50f);
 		PetBehaviour pet = UnityEngine.Object.FindObjectOfType<PetBehaviour>();
-		Until(() => !game.InBoostSelectionMode && game.Player.transform.position.x > 3f);
 		Frames(60);
 		Assert.True(pet.gameObject.activeInHierarchy);
-		Assert.InRange(pet.transform.position.x - game.Player.transform.position.x, -1.5f, 0f);
+		Assert.InRange(game.Player.transform.position.x - pet.transform.position.x, 0.5f, 2f);
 	}
 
 	[Fact]
@@ -355,7 +357,7 @@ public class RunTests
 		Until(() => tokens.TokenPickedUp == token);
 		Assert.True(tokens.IsTokenUnlocked(token));
 
-		Die(game, 2000f);
+		Die(game);
 		Click(game.GameMenu.OverlayViews.ActiveView, "CancelClicked");
 		Until(() => game.CurrentState != Game.State.Playing);
 		bool board = game.Director.UserSettings.Boards.Current.Definition.TokenID == token.ID;
