@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -11,12 +12,28 @@ public class CloudTests
 	private static void Reset()
 	{
 		Engine.Reset(); PlayerPrefs.Folder = null;
+		// Games of earlier tests still listen for the app coming back to the front.
+		typeof(ActivityManager).GetField("onResumeEvent", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 		int port = CloudServer.Start();
 		foreach (string host in new[] { Constants.CLOUD_HOST, "graph.facebook.com", "gamethrive.com" })
 		{
 			WWW.HostMap[host] = "127.0.0.1:" + port;
 		}
 		Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+	}
+
+	// The game as the host starts it, by a player who ends the tutorial, in the menu, the start's sync done.
+	private static Game Boot(string player)
+	{
+		FacebookSdk.PlayerName = player;
+		Game game = HostScene.Create();
+		Until(() => game.GameMenu != null && !game.IsLoading);
+		game.Director.UserSettings.TutorialActive = false;
+		game.CurrentState = Game.State.MainMenu;
+		game.Director.Initialize();
+		Until(() => game.Director.CloudClient.HasValidDevice);
+		Frames(30);
+		return game;
 	}
 
 	// The player logged in to Facebook and registered with the server.
@@ -64,28 +81,30 @@ public class CloudTests
 	}
 
 	[Fact]
-	public void TournamentScoresAreKeptSubmittedRankedAndTheEndedOneComesBack()
+	public void TournamentScoresAreSubmittedRankedRemindedAndTheEndedOneShowsItsPrizeOnce()
 	{
 		Reset();
 		string bob = CloudServer.AddPlayer("Bob");
 		CloudServer.SubmitScore(bob, 300, false);
-		CloudClient cloud = LoggedIn("Ann");
-		TournamentManager tournament = new TournamentManager(cloud);
-		Frames(30);
+		Game game = Boot("Ann");
+		GameDirector director = game.Director;
+		Run(FacebookUtils.EnsureLoggedInAndUserRegistered(game, director.FacebookClient, director.CloudClient));
+		TournamentManager tournament = director.TournamentManager;
 
+		EtceteraAndroid.Notifications.Clear();
 		tournament.SubmitScore(500);
 		Until(() => tournament.LocalScore.SubmittedToCloud);
 		Run(tournament.UpdateActiveTournamentCr());
 		Assert.Equal(new[] { 500, 300 }, tournament.ActiveTournament.Scores.ConvertAll(s => s.Score));
-		Assert.Equal(cloud.CachedMe.CloudId, tournament.ActiveTournament.Scores[0].UserId);
+		Assert.Equal(director.CloudClient.CachedMe.CloudId, tournament.ActiveTournament.Scores[0].UserId);
+		Assert.Contains(EtceteraAndroid.Notifications.Values, n => n.ExtraData == "tournamentEndsIn12Hours");
 
-		int ended = 0;
-		tournament.LastTournamentDataAvailable += () => ended++;
 		CloudServer.EndTournament();
 		Run(tournament.UpdateActiveTournamentCr());
-		Until(() => ended == 1);
-		Assert.Equal(new[] { 500, 300 }, tournament.LastTournament.Scores.ConvertAll(s => s.Score));
-		Assert.Empty(tournament.ActiveTournament.Scores);
+		Until(() => game.GameMenu.OverlayViews.ActiveView is TournamentEndedView);
+		TournamentEndedView ended = (TournamentEndedView)game.GameMenu.OverlayViews.ActiveView;
+		Assert.Contains(Language.FormatNumber(1000), ended.prizeLabel.text);
+		Assert.Empty(tournament.LastTournament.Scores);
 		Assert.Equal(0, tournament.LocalScore.Score);
 		Assert.Empty(Engine.Errors);
 	}
@@ -145,24 +164,123 @@ public class CloudTests
 	}
 
 	[Fact]
-	public void AFailingServerKeepsTheLocalScoreForTheNextSync()
+	public void AServerDownOrFailingLeavesTheGamePlayableAndTheScoreForTheNextSync()
 	{
 		Reset();
-		CloudClient cloud = LoggedIn("Ann");
-		TournamentManager tournament = new TournamentManager(cloud);
-		Frames(30);
+		Game game = Boot("Ann");
+		GameDirector director = game.Director;
+		Run(FacebookUtils.EnsureLoggedInAndUserRegistered(game, director.FacebookClient, director.CloudClient));
+		TournamentManager tournament = director.TournamentManager;
 
-		CloudServer.Failing = true;
+		string server = WWW.HostMap[Constants.CLOUD_HOST];
+		WWW.HostMap[Constants.CLOUD_HOST] = "127.0.0.1:1";
 		tournament.SubmitScore(700);
-		Frames(30);
-		Run(tournament.UpdateActiveTournamentCr());
+		ActivityManager.Resume();
+		Frames(300);
+		WWW.HostMap[Constants.CLOUD_HOST] = server;
+		CloudServer.Failing = true;
+		ActivityManager.Resume();
+		Frames(300);
 		Assert.Equal(700, tournament.LocalScore.Score);
 		Assert.False(tournament.LocalScore.SubmittedToCloud);
+		Assert.True(director.CloudClient.HasValidUser);
+		Assert.Equal(Game.State.MainMenu, game.CurrentState);
 
 		CloudServer.Failing = false;
-		Run(tournament.SubmitLocalScoreCr());
-		Assert.True(tournament.LocalScore.SubmittedToCloud);
-		Assert.Equal(700, CloudServer.Data.Tournament.Scores[cloud.CachedMe.CloudId]);
+		ActivityManager.Resume();
+		Until(() => tournament.LocalScore.SubmittedToCloud);
+		Assert.Equal(700, CloudServer.Data.Tournament.Scores[director.CloudClient.CachedMe.CloudId]);
 		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void FacebookLoginFromTheMenuRegistersTheUserWithFriendsAndGivesTheBoardOnce()
+	{
+		Reset();
+		string bob = CloudServer.AddPlayer("Bob");
+		TactilePlayerPrefs.SetInt("DailyLoginManagerDayID", DateHelper.GetDayID() - 1);
+		Game game = Boot("Ann");
+		UserSettingsManager settings = game.Director.UserSettings;
+		BoardDefinition socialBlast = game.Director.boardDatabase.GetBoardFromName("Social Blast");
+		Assert.Null(settings.Boards.GetEntityFromDefinition(socialBlast));
+
+		MainMenuView menu = (MainMenuView)game.GameMenu.MainViews.ActiveView;
+		menu.FacebookLoginClicked(null);
+		Until(() => settings.Boards.GetEntityFromDefinition(socialBlast) != null);
+		Assert.True(game.Director.FacebookClient.IsSessionValid);
+		Assert.Equal("Ann", game.Director.CloudClient.CachedMe.DisplayName);
+		CloudUser friend = Assert.Single(game.Director.CloudClient.CachedFriends);
+		Assert.Equal(bob, friend.CloudId);
+		Texture2D portrait = null;
+		Run(game.Director.FacebookClient.LoadPortrait(friend.FacebookId, (error, texture) => portrait = texture));
+		Assert.Equal(16, portrait.width);
+		Assert.False(game.Director.DailyLoginManager.MarkLogin());
+
+		int boards = settings.Boards.Entities.Count;
+		menu.FacebookLoginClicked(null);
+		Frames(60);
+		Assert.Equal(boards, settings.Boards.Entities.Count);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void SyncIsFullAtStartAndResumeFastInBetweenAndClearsTheUserWithoutASession()
+	{
+		Reset();
+		CloudServer.Data.Configuration["LoginNagEveryNthRun"] = 7;
+		Game game = Boot("Ann");
+		GameDirector director = game.Director;
+		Until(() => director.ConfigurationManager.Config.LoginNagEveryNthRun == 7);
+		Run(FacebookUtils.EnsureLoggedInAndUserRegistered(game, director.FacebookClient, director.CloudClient));
+		int updates = 0;
+		director.ConfigurationManager.ConfigurationUpdated += config => updates++;
+
+		CloudServer.Data.Configuration["LoginNagEveryNthRun"] = 8;
+		director.SyncCloud();
+		Frames(120);
+		Assert.Equal(0, updates);
+		ActivityManager.Resume();
+		Until(() => updates == 1);
+		Assert.Equal(8, director.ConfigurationManager.Config.LoginNagEveryNthRun);
+
+		director.TournamentManager.SubmitScore(100);
+		Until(() => director.TournamentManager.ActiveTournament.Scores.Count == 1);
+		CloudServer.RevokeAccessToken(director.FacebookClient.AccessToken);
+		ActivityManager.Resume();
+		Until(() => !director.FacebookClient.IsSessionValid);
+		ActivityManager.Resume();
+		Until(() => !director.CloudClient.HasValidUser);
+		Assert.Empty(director.TournamentManager.ActiveTournament.Scores);
+		Assert.Null(new CloudClient(director.FacebookClient).CachedMe);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void ACancelledLoginLeavesThePlayerLoggedOutWithoutTheBoard()
+	{
+		Reset();
+		Game game = Boot("");
+		BoardDefinition socialBlast = game.Director.boardDatabase.GetBoardFromName("Social Blast");
+
+		Run(FacebookUtils.EnsureLoggedInAndUserRegistered(game, game.Director.FacebookClient, game.Director.CloudClient));
+		Assert.False(game.Director.FacebookClient.IsSessionValid);
+		Assert.False(game.Director.FacebookClient.LoginInProgress);
+		Assert.False(game.Director.CloudClient.HasValidUser);
+		Assert.Null(game.Director.UserSettings.Boards.GetEntityFromDefinition(socialBlast));
+		Assert.Empty(CloudServer.Data.Users);
+	}
+
+	[Fact]
+	public void TheLoginNagShowsEveryNthRunUpToItsLimit()
+	{
+		Engine.Reset(); PlayerPrefs.Folder = null;
+		FacebookLoginNagManager nag = new FacebookLoginNagManager();
+		bool[] shown = new bool[7];
+		for (int i = 0; i < shown.Length; i++)
+		{
+			shown[i] = nag.MarkRun(3, 0, 2);
+		}
+		Assert.Equal(new[] { false, false, true, false, false, true, false }, shown);
+		Assert.False(new FacebookLoginNagManager().MarkRun(1, 3600, 5));
 	}
 }
