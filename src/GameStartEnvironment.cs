@@ -6,7 +6,6 @@ using UnityEngine;
 /// The rooftop where the menu stands and the run starts: its camera moves between the menu's views,
 /// and the level is laid from ModuleSpawnLocation.
 /// </summary>
-[RequireComponent(typeof(Camera))]
 public class GameStartEnvironment : MonoBehaviour
 {
 	// The menu's camera: a child of its own, so that moving it leaves the rooftop and the views in place.
@@ -23,16 +22,9 @@ public class GameStartEnvironment : MonoBehaviour
 	private Game game;
 	private Fiber fiber = new Fiber(FiberBucket.Manual);
 
-	// The camera is this object: the roof and the places it names are moved out from under it, so
-	// that they stay where they are while the camera moves between views.
 	public void Initialize(Game game)
 	{
 		this.game = game;
-		Transform scene = new GameObject("GameStartScene").transform;
-		foreach (Transform child in this.transform)
-		{
-			child.parent = scene;
-		}
 		this.camera.CopyFrom(this.IdleCamera);
 	}
 
