@@ -107,7 +107,7 @@ public class RunTests
 	}
 
 	[Fact]
-	public void JumpCarriesTheSkaterOverAGapOntoTheNextRoof()
+	public void JumpsCarryTheSkaterOverAGapAndARailGivesTheGrindBonus()
 	{
 		Game game = StartRun();
 		Roof("roof1", 995f, 1005f, 50f);
@@ -124,6 +124,11 @@ public class RunTests
 		Until(() => game.Player.transform.position.x > 1009f);
 		Assert.InRange(game.Player.transform.position.y, 50f, 50.05f);
 		Assert.True(game.Session.StreakScore > 0);
+
+		Element<Prop>(game, "GrindRail", new Vector3(1016f, 50.5f, 0f)).transform.localScale = new Vector3(4f, 1f, 1f);
+		game.Player.SetPosition(new Vector3(1014.5f, 50.7f, 0f));
+		Until(() => game.Player.IsGrinding);
+		Until(() => game.Session.GrindScore > 0);
 		Assert.False(game.Player.IsDead);
 	}
 
