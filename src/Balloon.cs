@@ -6,12 +6,10 @@ using System;
 [Serializable]
 public class Balloon : Powerup
 {
-	public float gravityMultiplier = 0.4f;
-
 	public override void Begin(Game game, GamePlayer player)
 	{
 		base.Begin(game, player);
-		player.GravityMultiplier = this.gravityMultiplier;
+		player.GravityMultiplier = 0.4f;
 	}
 
 	protected override void OnEnd()

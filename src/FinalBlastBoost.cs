@@ -5,8 +5,6 @@ using UnityEngine;
 /// </summary>
 public class FinalBlastBoost : BoostBehaviour
 {
-	public float meters = 150f;
-
 	private bool used;
 
 	public override void OnGameOver(ref bool shouldCancel)
@@ -20,6 +18,6 @@ public class FinalBlastBoost : BoostBehaviour
 		this.player.HitPoints = 1;
 		this.game.Session.CameraDistance = this.game.Session.SkateDistance;
 		new BombLogic(this.game).BombEnemies(this.player.transform.position, 9f);
-		HeadStartBoost.RocketFlight(this.game, this.player, this.meters);
+		HeadStartBoost.RocketFlight(this.game, this.player, 150f);
 	}
 }

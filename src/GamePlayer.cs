@@ -29,7 +29,7 @@ public class GamePlayer : MonoBehaviour
 	public TrailEffect trailEffect;
 
 	// A stumble slows the skater down for this long.
-	public float StumbleDuration = 1.5f;
+	private const float StumbleDuration = 1.5f;
 
 	private Game game;
 	private Vector3 movement;
@@ -93,12 +93,12 @@ public class GamePlayer : MonoBehaviour
 
 	public bool IsStumbling
 	{
-		get { return this.stumbling && this.stumbleTimer < this.StumbleDuration; }
+		get { return this.stumbling && this.stumbleTimer < StumbleDuration; }
 	}
 
 	public float StumblingProgress
 	{
-		get { return Mathf.Clamp01(this.stumbleTimer / this.StumbleDuration); }
+		get { return Mathf.Clamp01(this.stumbleTimer / StumbleDuration); }
 	}
 
 	public Vector3 Movement

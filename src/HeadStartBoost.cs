@@ -1,16 +1,14 @@
 using UnityEngine;
 
 /// <summary>
-/// Starts the run with a rocket flight of the given length in meters.
+/// Starts the run with a rocket flight of 250 meters.
 /// </summary>
 public class HeadStartBoost : BoostBehaviour
 {
-	public float meters = 250f;
-
 	public override void Begin(Game game, GamePlayer player)
 	{
 		base.Begin(game, player);
-		RocketFlight(game, player, this.meters);
+		RocketFlight(game, player, 250f);
 	}
 
 	// A rocket flight that is not a pickup.

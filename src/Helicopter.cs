@@ -7,8 +7,8 @@ using UnityEngine;
 /// </summary>
 public class Helicopter : MonoBehaviour
 {
-	public Vector3 chaseOffset = new Vector3(-3f, 3f, 2f);
-	public Vector3 awayOffset = new Vector3(-12f, 12f, 2f);
+	private static readonly Vector3 ChaseOffset = new Vector3(-3f, 3f, 2f);
+	private static readonly Vector3 AwayOffset = new Vector3(-12f, 12f, 2f);
 
 	private Game game;
 	private bool chasing;
@@ -36,7 +36,7 @@ public class Helicopter : MonoBehaviour
 	{
 		if (this.chasing && this.game.CurrentState == Game.State.Playing)
 		{
-			Vector3 target = this.game.gameCamera.transform.position + (this.ChopperAllowed ? this.chaseOffset : this.awayOffset);
+			Vector3 target = this.game.gameCamera.transform.position + (this.ChopperAllowed ? ChaseOffset : AwayOffset);
 			this.transform.position = Vector3.Lerp(this.transform.position, target, 2f * Time.deltaTime);
 		}
 	}

@@ -8,7 +8,7 @@ using UnityEngine;
 public class Jet : Powerup
 {
 	// How high above the camera the rocket flies.
-	public float height = 2f;
+	private const float Height = 2f;
 
 	private FlyLogic flyLogic;
 
@@ -21,7 +21,7 @@ public class Jet : Powerup
 
 	public override void Update()
 	{
-		this.flyLogic.FlyTowards(this.game.gameCamera.transform.TransformPoint(new Vector3(0f, this.height, 0f)));
+		this.flyLogic.FlyTowards(this.game.gameCamera.transform.TransformPoint(new Vector3(0f, Height, 0f)));
 		if (this.timeLeft <= 0f)
 		{
 			this.End();

@@ -5,20 +5,20 @@ using UnityEngine;
 /// </summary>
 public class PetBehaviour : MonoBehaviour
 {
-	public Vector3 offset = new Vector3(-0.8f, 1.2f, 0f);
+	private static readonly Vector3 Offset = new Vector3(-0.8f, 1.2f, 0f);
 
 	private GamePlayer player;
 
 	public void Begin(Game game, GamePlayer player)
 	{
 		this.player = player;
-		this.transform.position = player.transform.position + this.offset;
+		this.transform.position = player.transform.position + Offset;
 		this.gameObject.SetActive(true);
 	}
 
 	public void Step()
 	{
-		this.transform.position = Vector3.Lerp(this.transform.position, this.player.transform.position + this.offset, 5f * Time.deltaTime);
+		this.transform.position = Vector3.Lerp(this.transform.position, this.player.transform.position + Offset, 5f * Time.deltaTime);
 	}
 
 	public void End()

@@ -7,7 +7,7 @@ using UnityEngine;
 public class ShieldBoost : BoostBehaviour
 {
 	public GameObject visuals;
-	public float regenerateTime = 30f;
+	private const float RegenerateTime = 30f;
 
 	private bool active;
 	private float inactiveTimer;
@@ -57,7 +57,7 @@ public class ShieldBoost : BoostBehaviour
 		if (!this.active && this.game.IsSpecialAbilityActive(SpecialAbility.RegenerateShield))
 		{
 			this.inactiveTimer += Time.deltaTime;
-			if (this.inactiveTimer >= this.regenerateTime)
+			if (this.inactiveTimer >= RegenerateTime)
 			{
 				this.Activate();
 			}
