@@ -29,7 +29,7 @@ public class GamePlayer : MonoBehaviour
 	public TrailEffect trailEffect;
 
 	// A stumble slows the skater down for this long.
-	public float StumbleDuration = 1.5f;
+	private const float StumbleDuration = 1.5f;
 
 	private Game game;
 	private Vector3 movement;
@@ -93,12 +93,12 @@ public class GamePlayer : MonoBehaviour
 
 	public bool IsStumbling
 	{
-		get { return this.stumbling && this.stumbleTimer < this.StumbleDuration; }
+		get { return this.stumbling && this.stumbleTimer < StumbleDuration; }
 	}
 
 	public float StumblingProgress
 	{
-		get { return Mathf.Clamp01(this.stumbleTimer / this.StumbleDuration); }
+		get { return Mathf.Clamp01(this.stumbleTimer / StumbleDuration); }
 	}
 
 	public Vector3 Movement
@@ -112,10 +112,10 @@ public class GamePlayer : MonoBehaviour
 		get { return !this.IsDead && !this.IsResurrecting; }
 	}
 
-	// Not moving forward in the last update, as when held back by a wall.
+	// Not set to move forward, as before the run or when dead; a skater held back by a wall is not.
 	public bool StandingStill
 	{
-		get { return !this.StandingStillDisabled && this.velocity.x <= 0f; }
+		get { return !this.StandingStillDisabled && this.movement.x <= 0f; }
 	}
 
 	// How far the skater moved in the last update.
@@ -124,7 +124,7 @@ public class GamePlayer : MonoBehaviour
 		get { return this.velocity; }
 	}
 
-	// A cloud bridge holds the skater up while the cloud runs or just after a flight.
+	// A cloud bridge carries the skater while the cloud runs or just after a flight.
 	private bool OnRainbow
 	{
 		get { return this.rainbows.Count > 0 && (this.IsPowerUpActive(PowerupType.Cloud) || this.FlyingEndedTimer > 0f); }
@@ -198,16 +198,18 @@ public class GamePlayer : MonoBehaviour
 			GameSettings settings = this.game.Settings;
 			this.movement.x = this.IsDead ? 0f : this.MovementSpeed();
 			this.movement.y = Mathf.Max(this.movement.y - settings.Gravity * this.GravityMultiplier * dt, -settings.MaxJumpVelocity);
-			if (this.OnRainbow && this.movement.y <= 0f)
+			// Inside a cloud bridge the skater floats up to its surface and rolls along it.
+			if (this.OnRainbow && this.movement.y <= 1f)
 			{
-				this.movement.y = 0f;
+				this.movement.y = 1f;
 				this.jumpCount = 0;
 				this.LastGroundedPosition = before;
 			}
 
 			this.grinding = false;
 			CollisionFlags flags = this.controller.Move(this.movement * dt);
-			if ((flags & CollisionFlags.Below) != 0)
+			// A bounce off what was landed on (OnCollision) is not a landing.
+			if ((flags & CollisionFlags.Below) != 0 && this.movement.y <= 0f)
 			{
 				// Landing a jump cashes in the streak: the meters skated since the last stumble.
 				if (this.jumpCount > 0 && !this.IsDead && this.streakMeters >= 1f)
