@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public class SuperSkateDatabase
@@ -34,13 +35,8 @@ public class SuperSkateDatabase
 
         for (int i = 0; i < Words.Count; i++)
         {
-            Words[i].Sort((x, y) =>
-            {
-                if (rnd.NextDouble() < 0.5)
-                    return -1;
-                else
-                    return 1;
-            });
+            // Ordered by a random key per word: a sort with a random comparer may throw on .NET.
+            Words[i] = Words[i].OrderBy(x => rnd.NextDouble()).ToList();
         }
 
         wordIndex = 0;
