@@ -6,7 +6,6 @@ using UnityEngine;
 /// The rooftop where the menu stands and the run starts: its camera moves between the menu's views,
 /// and the level is laid from ModuleSpawnLocation.
 /// </summary>
-[RequireComponent(typeof(Camera))]
 public class GameStartEnvironment : MonoBehaviour
 {
 	// The menu's camera: a child of its own, so that moving it leaves the rooftop and the views in place.
