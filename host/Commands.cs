@@ -145,7 +145,7 @@ public class Commands
 			this.output.WriteLine("no view " + viewName + " on screen");
 			return;
 		}
-		if (!HasHandler(view.GetType(), handler))
+		if (!Array.Exists(view.GetComponentsInChildren<MonoBehaviour>(), c => HasHandler(c.GetType(), handler)))
 		{
 			this.output.WriteLine(viewName + " has no handler " + handler);
 			return;
@@ -160,7 +160,8 @@ public class Commands
 		}
 		int number;
 		object value = payload == null ? null : int.TryParse(payload, out number) ? (object)number : payload;
-		view.gameObject.SendMessage(handler, new UIEvent { sender = sender, payload = value });
+		// The view's parts (tabs, pages, rows) handle their own buttons, so every active part that has the handler gets it.
+		view.gameObject.BroadcastMessage(handler, new UIEvent { sender = sender, payload = value }, SendMessageOptions.DontRequireReceiver);
 		this.Frames(1);
 	}
 

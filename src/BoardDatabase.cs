@@ -84,7 +84,7 @@ public class BoardDatabase : EntityDatabase<BoardDefinition>
 	private IEnumerator UpgradeBoardCr(Game game, Board board, Action<bool> callback)
 	{
 		bool success = false;
-		int price = this.upgradeBasePrice + board.Level * this.upgradePriceStep;
+		int price = this.GetUpgradePrice(board);
 		if (board.Level < this.MaxLevel)
 		{
 			yield return game.Director.InAppPurchaseManager.DoSoftCurrencyPurchase(price, error => success = error == null);
@@ -100,6 +100,11 @@ public class BoardDatabase : EntityDatabase<BoardDefinition>
 		{
 			yield return AdProviderKiip.ShowBoardLevelUpView(game, board, price);
 		}
+	}
+
+	public int GetUpgradePrice(Board board)
+	{
+		return this.upgradeBasePrice + board.Level * this.upgradePriceStep;
 	}
 
 	/// <summary>

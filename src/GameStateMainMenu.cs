@@ -1,14 +1,72 @@
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// The main menu: the current character stands in the start scene on the current board while the
+/// main menu view is shown; entering it again shows the menu's pop-ups.
+/// </summary>
 public class GameStateMainMenu : GameState
 {
-	public MainMenuCharacter ActiveCharacter { get { throw new NotImplementedException(); } }
+	private readonly Dictionary<CharacterDefinition, MainMenuCharacter> characters = new Dictionary<CharacterDefinition, MainMenuCharacter>();
 
-	public void EnsureGameAnimationsLoadedForActiveCharacter() { throw new NotImplementedException(); }
-	public void FocusCharacter(Character character) { throw new NotImplementedException(); }
-	public void HideAllCharacters() { throw new NotImplementedException(); }
-	public void UpdateCharacterBoards() { throw new NotImplementedException(); }
+	private bool firstTime = true;
+
+	public MainMenuCharacter ActiveCharacter { get; private set; }
+
+	protected override void OnEnabled()
+	{
+		this.FocusCharacter(this.game.Director.UserSettings.Characters.Current);
+	}
+
+	protected override IEnumerator Logic()
+	{
+		MainMenuView view = this.game.GameMenu.MainViews.ShowView<MainMenuView>();
+		view.Show(this.firstTime);
+		view.TryShowAnyPopups(this.firstTime);
+		this.firstTime = false;
+		while (true)
+		{
+			yield return null;
+		}
+	}
+
+	public void EnsureGameAnimationsLoadedForActiveCharacter()
+	{
+		this.game.Director.UserSettings.Characters.Current.Definition.SkinModel.animationPlayer.Load(Resources.Load<AnimationDatabase>("Animations/Game"));
+	}
+
+	/// <summary>
+	/// Shows only the character's menu figure, made on first use, wearing its skin and the current
+	/// board.
+	/// </summary>
+	public void FocusCharacter(Character character)
+	{
+		this.HideAllCharacters();
+		MainMenuCharacter menuCharacter;
+		if (!this.characters.TryGetValue(character.Definition, out menuCharacter))
+		{
+			menuCharacter = new GameObject("MainMenuCharacter " + character.Definition.Name).AddComponent<MainMenuCharacter>();
+			this.characters.Add(character.Definition, menuCharacter);
+		}
+		this.ActiveCharacter = menuCharacter;
+		menuCharacter.Show(character.Definition.SkinModel, this.game.StartEnvironment.PlayerLocation.position);
+		menuCharacter.SetBoard(this.game.Director.UserSettings.Boards.Current.Definition);
+	}
+
+	public void HideAllCharacters()
+	{
+		foreach (MainMenuCharacter character in this.characters.Values)
+		{
+			character.gameObject.SetActive(false);
+		}
+	}
+
+	public void UpdateCharacterBoards()
+	{
+		foreach (MainMenuCharacter character in this.characters.Values)
+		{
+			character.SetBoard(this.game.Director.UserSettings.Boards.Current.Definition);
+		}
+	}
 }

@@ -1,11 +1,66 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// The characters tab: the current character's missions, and its outfits, of which one that can
+/// be equipped may be put on. The outfits button's badge tells of outfits newly unlocked.
+/// </summary>
 public class MainMenuCharactersTab : MonoBehaviour
 {
 	public MainMenuTabButton outfitsButton;
 
-	public void Initialize(Game game) { throw new NotImplementedException(); }
+	public MissionPanel missionPanel;
+
+	public UILabel outfitLabel;
+
+	private Game game;
+
+	public void Initialize(Game game)
+	{
+		this.game = game;
+		game.Director.UserSettings.Characters.OnCurrentChanged += this.Refresh;
+		this.missionPanel.RankedUp += this.UpdateOutfits;
+		this.Refresh();
+	}
+
+	private void OnEnable()
+	{
+		if (this.game != null)
+		{
+			this.Refresh();
+		}
+	}
+
+	private void Refresh()
+	{
+		this.missionPanel.Initialize(this.game, true);
+		this.UpdateOutfits();
+	}
+
+	private void UpdateOutfits()
+	{
+		Character character = this.game.Director.UserSettings.Characters.Current;
+		bool hasOutfits = character.Definition.Outfits.Count > 1;
+		this.outfitsButton.gameObject.SetActive(hasOutfits);
+		this.missionPanel.SetOutfitsButtonAvailable(hasOutfits);
+		this.outfitsButton.SetBadge(character.IsNewOutfitsAvailable(this.game.Director.rankDatabase));
+		this.outfitLabel.text = character.CurrentOutfit.Name;
+	}
+
+	/// <summary>
+	/// The payload is the outfit's ID; an outfit still locked by rank, or not bought, stays off.
+	/// </summary>
+	private void OutfitClicked(UIEvent e)
+	{
+		Character character = this.game.Director.UserSettings.Characters.Current;
+		CharacterDefinition.Outfit outfit = character.Definition.GetOutfitFromID((string)e.payload);
+		if (!outfit.CanBeEquipped(character, this.game.Director.rankDatabase))
+		{
+			return;
+		}
+		character.CurrentOutfitID = outfit.ID;
+		character.ClaimOutfit(outfit.ID);
+		character.Definition.ApplyOutfit(outfit.ID);
+		this.game.SaveUserSettings();
+		this.UpdateOutfits();
+	}
 }

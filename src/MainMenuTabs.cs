@@ -77,7 +77,6 @@ public class MainMenuTabs : MonoBehaviour
 			UIButtonSimple button = this.tabs[i].button.GetComponent<UIButtonSimple>();
 			button.receiver = this.gameObject;
 			button.methodName = "TabClicked";
-			button.ID = i;
 			this.tabs[i].button.gameObject.SetActive(!this.tabs[i].hidden);
 		}
 		this.ShowPages();
@@ -146,17 +145,21 @@ public class MainMenuTabs : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A tab button sends its index; the host may name the tab instead.
+	/// A tab's button selects its tab; the host names the tab instead.
 	/// </summary>
 	private void TabClicked(UIEvent e)
 	{
-		if (e.payload is int)
+		if (e.payload is string)
 		{
-			this.SelectedTab = (int)e.payload;
+			this.ShowTab((string)e.payload);
 		}
 		else
 		{
-			this.ShowTab((string)e.payload);
+			int index = this.tabs.FindIndex(tab => tab.button.gameObject == e.sender);
+			if (index >= 0)
+			{
+				this.SelectedTab = index;
+			}
 		}
 	}
 }

@@ -232,7 +232,7 @@ public class MainMenuView : View, IGameView
                 }
                 else
                 {
-                    tabs.ShowTab("TournamentFriends");
+                    tabs.ShowTab("Tournament");
                 }
             }
         }
