@@ -14,6 +14,27 @@ public class GameStateMainMenu : GameState
 
 	public MainMenuCharacter ActiveCharacter { get; private set; }
 
+	/// <summary>
+	/// The character stands ready from the start, as the tutorial's run begins where it stands.
+	/// </summary>
+	protected override void Initialize(Game game)
+	{
+		this.FocusCharacter(game.Director.UserSettings.Characters.Current);
+		game.Director.UserSettings.Boards.OnCurrentChanged += this.BoardChanged;
+	}
+
+	/// <summary>
+	/// A board chosen in the menu goes under the characters and is kept.
+	/// </summary>
+	private void BoardChanged()
+	{
+		if (this.Enabled)
+		{
+			this.UpdateCharacterBoards();
+			this.game.SaveUserSettings();
+		}
+	}
+
 	protected override void OnEnabled()
 	{
 		this.FocusCharacter(this.game.Director.UserSettings.Characters.Current);

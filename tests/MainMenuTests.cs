@@ -1,0 +1,149 @@
+using System;
+using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+
+public class MainMenuTests
+{
+	private readonly ITestOutputHelper output;
+
+	public MainMenuTests(ITestOutputHelper output)
+	{
+		this.output = output;
+	}
+
+	// The saved settings of a player who has played the tutorial.
+	private static string pastTutorial;
+
+	// The game as the host starts it, loaded into the menu, by a player past the tutorial.
+	private static Game Boot()
+	{
+		if (pastTutorial == null)
+		{
+			Load(null).Director.UserSettings.TutorialActive = false;
+			GameDirector.StaticUserSettings.Save();
+			pastTutorial = TactilePlayerPrefs.GetSecuredString("UserSettings", null);
+		}
+		Game game = Load(pastTutorial);
+		ViewTests.Step(60);
+		return game;
+	}
+
+	private static Game Load(string settings)
+	{
+		Engine.Reset();
+		PlayerPrefs.Folder = null;
+		if (settings != null)
+		{
+			TactilePlayerPrefs.SetSecuredString("UserSettings", settings);
+		}
+		Game game = HostScene.Create();
+		for (int i = 0; i < 2000 && (game.GameMenu == null || game.IsLoading); i++)
+		{
+			Engine.Step();
+		}
+		return game;
+	}
+
+	// What the host's click does: the view's parts that have the handler get it.
+	private static void Click(View view, string handler, object payload = null)
+	{
+		view.BroadcastMessage(handler, new UIEvent { sender = view.gameObject, payload = payload }, SendMessageOptions.DontRequireReceiver);
+		ViewTests.Step(60);
+	}
+
+	private static MainMenuView Menu(Game game)
+	{
+		return (MainMenuView)game.GameMenu.MainViews.ActiveView;
+	}
+
+	private static View Overlay(Game game)
+	{
+		return game.GameMenu.OverlayViews.ActiveView;
+	}
+
+	private static UserSettingsManager Saved()
+	{
+		bool loaded;
+		return UserSettingsManager.Load(out loaded);
+	}
+
+	[Fact]
+	public void MenuShowsThePlayerTabsShowTheirPagesAndPlayStartsARun()
+	{
+		Game game = Boot();
+		MainMenuView menu = Menu(game);
+		Assert.Equal(Language.FormatNumber(game.Director.UserSettings.Currency.Coins), menu.currencyBar.GetInstanceAs<CurrencyBar>().coinsLabel.text);
+		Assert.Equal(game.Director.UserSettings.Characters.Current.Definition.Name, menu.characters.nameLabel.text);
+
+		Click(menu, "TabClicked", "Boards");
+		Assert.True(menu.boards.gameObject.activeInHierarchy && !menu.tournament.gameObject.activeInHierarchy);
+		Assert.Equal("STREET DECK", menu.boards.nameLabel.text);
+
+		Click(menu, "LeagueButtonClicked");
+		Assert.IsType<EquipView>(Overlay(game));
+		Click(Overlay(game), "CloseClicked");
+		Click(menu, "TournamentButtonClicked");
+		ViewTests.Step(120);
+		Assert.Equal(Game.State.Playing, game.CurrentState);
+	}
+
+	[Fact]
+	public void BoardsAreBoughtWithCoinsUpgradedAndSelected()
+	{
+		Game game = Boot();
+		MainMenuView menu = Menu(game);
+		BoardManager boards = game.Director.UserSettings.Boards;
+		game.Director.UserSettings.Currency.Coins = 10000;
+		Click(menu, "TabClicked", "Boards");
+
+		Click(menu, "BoardClicked", "Gold Rush");
+		Click(menu, "BuyBoardClicked");
+		Assert.Equal("Gold Rush", boards.Current.Definition.Name);
+		Assert.Equal(5000, game.Director.UserSettings.Currency.Coins);
+		Assert.IsType<BoardBoughtView>(Overlay(game));
+		Click(Overlay(game), "CloseClicked");
+
+		float bonus = boards.GetModifierValueOfType(game, boards.Current.Definition);
+		Click(menu, "UpgradeBoardClicked");
+		Assert.Equal(1, boards.Current.Level);
+		Assert.Equal(4500, game.Director.UserSettings.Currency.Coins);
+		Assert.True(boards.GetModifierValueOfType(game, boards.Current.Definition) > bonus);
+		Click(Overlay(game), "CloseClicked");
+
+		Click(menu, "BoardClicked", "Street Deck");
+		Assert.Equal("Street Deck", boards.Current.Definition.Name);
+		BoardManager saved = Saved().Boards;
+		saved.Initialize(game.Director.boardDatabase);
+		Assert.Equal("Street Deck", saved.Current.Definition.Name);
+	}
+
+	[Fact]
+	public void CharactersAreBoughtAndOnlyOutfitsThatCanBeWornArePutOn()
+	{
+		Game game = Boot();
+		MainMenuView menu = Menu(game);
+		CharacterManager characters = game.Director.UserSettings.Characters;
+		game.Director.UserSettings.Currency.Coins = 30000;
+
+		Click(menu, "CharacterClicked", "Mia");
+		Assert.True(menu.characters.buyButton.activeSelf);
+		Click(menu, "BuyCharacterClicked");
+		Assert.Equal("Mia", characters.Current.Definition.Name);
+		Assert.Equal(5000, game.Director.UserSettings.Currency.Coins);
+		Assert.IsType<CharacterBoughtView>(Overlay(game));
+		Assert.Equal("Characters", menu.tabs.SelectedTabName);
+		Click(Overlay(game), "CloseClicked");
+
+		Click(menu, "OutfitClicked", "mia_punk");
+		Assert.Equal("mia_street", characters.Current.CurrentOutfitID);
+
+		Click(menu, "CharacterClicked", "Matt");
+		Character matt = characters.Current;
+		matt.Medals = game.Director.rankDatabase.GetMedalsToReachRank(5);
+		matt.BoughtOutfits.Add("matt_hoodie");
+		Click(menu, "OutfitClicked", "matt_hoodie");
+		Assert.Equal("matt_hoodie", matt.CurrentOutfitID);
+		Assert.Equal("matt_hoodie", matt.Definition.SkinModel.Outfit.ID);
+	}
+}
