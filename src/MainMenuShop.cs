@@ -2,14 +2,12 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// The shop tab: the configuration's shop items, one of them expanded with its title, description
-/// and price, and bought with its buy button.
+/// The shop tab: the configuration's shop items, one of them expanded with its title and price,
+/// and bought with its buy button.
 /// </summary>
 public class MainMenuShop : MonoBehaviour
 {
 	public UILabel titleLabel;
-
-	public UILabel descriptionLabel;
 
 	public UILabel priceLabel;
 
@@ -43,7 +41,6 @@ public class MainMenuShop : MonoBehaviour
 	{
 		this.expanded = item;
 		this.titleLabel.text = Language.Get(item.Title);
-		this.descriptionLabel.text = item.GetFormattedSubtitle(this.game);
 		this.priceLabel.text = item.GetFormattedPrice(this.game.Director.InAppPurchaseManager, this.game);
 	}
 

@@ -146,4 +146,43 @@ public class MainMenuTests
 		Assert.Equal("matt_hoodie", matt.CurrentOutfitID);
 		Assert.Equal("matt_hoodie", matt.Definition.SkinModel.Outfit.ID);
 	}
+
+	[Fact]
+	public void MissionsAreClaimedIntoARankSkippedByBuyingAndACappedRankIsUnlocked()
+	{
+		Game game = Boot();
+		MainMenuView menu = Menu(game);
+		Character character = game.Director.UserSettings.Characters.Current;
+		RankDatabase ranks = game.Director.rankDatabase;
+		character.Medals = ranks.GetMedalsToReachRank(1) - 1;
+		Mission done = character.Missions.ActiveMissions[0];
+		done.Progress = done.Definition.Amount;
+		Click(menu, "TabClicked", "Characters");
+
+		Click(menu, "ClaimMissionClicked", 0);
+		Assert.IsType<CharacterRankUpView>(Overlay(game));
+		Click(Overlay(game), "ClaimClicked");
+		Assert.IsType<GearBoxView>(Overlay(game));
+		Click(Overlay(game), "Clicked");
+		ViewTests.Step(120);
+		Click(Overlay(game), "Clicked");
+		ViewTests.Step(120);
+		Assert.Equal(1, character.GetRank(ranks).rank);
+		Assert.Equal(ranks.GetMedalsToReachRank(1) - 1 + done.Definition.Medals, character.Medals);
+		Assert.DoesNotContain(done, character.Missions.ActiveMissions);
+
+		game.Director.UserSettings.Currency.Diamonds = 10;
+		Mission skipped = menu.charactersTab.missionPanel.missions[1].GetInstanceAs<MissionItem>().CurrentMission;
+		Click(menu, "SkipMissionClicked", 1);
+		ViewTests.Step(60);
+		Assert.DoesNotContain(skipped, character.Missions.ActiveMissions);
+		Assert.Equal(8, game.Director.UserSettings.Currency.Diamonds);
+
+		character.Medals = ranks.GetMedalsToReachRank(24);
+		Click(menu, "TabClicked", "Shop");
+		Click(menu, "TabClicked", "Characters");
+		Click(menu, "BucksUnlockClicked");
+		Assert.Equal(50, character.MaxRank);
+		Assert.Equal(3, game.Director.UserSettings.Currency.Diamonds);
+	}
 }

@@ -195,12 +195,13 @@ namespace UnityEngine
 			{
 				return;
 			}
-			Propagate(go, !wasActive);
+			Propagate(go, !wasActive, true);
 		}
 
-		private static void Propagate(GameObject go, bool active)
+		// An inactive child keeps its scripts as they are; the object switched itself is always reached, even as it turns off.
+		private static void Propagate(GameObject go, bool active, bool switched = false)
 		{
-			if (!go.activeSelf)
+			if (!switched && !go.activeSelf)
 			{
 				return;
 			}
