@@ -16,7 +16,7 @@ public class MainMenuTests
 	private static string pastTutorial;
 
 	// The game as the host starts it, loaded into the menu, by a player past the tutorial.
-	private static Game Boot()
+	private static Game Boot(Action seed = null)
 	{
 		if (pastTutorial == null)
 		{
@@ -24,18 +24,22 @@ public class MainMenuTests
 			GameDirector.StaticUserSettings.Save();
 			pastTutorial = TactilePlayerPrefs.GetSecuredString("UserSettings", null);
 		}
-		Game game = Load(pastTutorial);
+		Game game = Load(pastTutorial, seed);
 		ViewTests.Step(60);
 		return game;
 	}
 
-	private static Game Load(string settings)
+	private static Game Load(string settings, Action seed = null)
 	{
 		Engine.Reset();
 		PlayerPrefs.Folder = null;
 		if (settings != null)
 		{
 			TactilePlayerPrefs.SetSecuredString("UserSettings", settings);
+		}
+		if (seed != null)
+		{
+			seed();
 		}
 		Game game = HostScene.Create();
 		for (int i = 0; i < 2000 && (game.GameMenu == null || game.IsLoading); i++)
@@ -184,5 +188,70 @@ public class MainMenuTests
 		Click(menu, "BucksUnlockClicked");
 		Assert.Equal(50, character.MaxRank);
 		Assert.Equal(3, game.Director.UserSettings.Currency.Diamonds);
+	}
+
+	[Fact]
+	public void SettingsSwitchesAreSavedCreditsOpenAndGameServicesShow()
+	{
+		Game game = Boot();
+		GameServices.Shown.Clear();
+		bool sound = game.Director.UserSettings.Settings.SoundsEnabled;
+		Click(Menu(game), "SettingsButtonClicked");
+		SettingsView settings = Assert.IsType<SettingsView>(Overlay(game));
+		Click(settings, "ToggleClicked", "sound");
+		Click(settings, "ToggleClicked", "notifications");
+		Assert.Equal(!sound, Saved().Settings.SoundsEnabled);
+		Assert.False(LocalNotificationManager.Enabled);
+
+		Click(settings, "CreditsClicked");
+		Click(Assert.IsType<CreditsView>(Overlay(game)), "CloseClicked");
+		Assert.Same(settings, Overlay(game));
+		Click(settings, "LeaderboardsClicked");
+		Click(settings, "AchievementsClicked");
+		Assert.Equal(new[] { "leaderboards", "achievements" }, GameServices.Shown);
+	}
+
+	[Fact]
+	public void EscapeInTheMenuAsksToQuit()
+	{
+		Game game = Boot();
+		Input.SetKey(KeyCode.Escape, true);
+		ViewTests.Step(1);
+		Input.SetKey(KeyCode.Escape, false);
+		MessageBoxView box = Assert.IsType<MessageBoxView>(Overlay(game));
+		Assert.Equal("Do you really want to quit?", box.messageLabel.text);
+		Click(box, "Button0Clicked");
+		Assert.True(Application.isQuitting);
+	}
+
+	[Fact]
+	public void EnteringTheMenuGivesTheDailyBonusOnceADayAndOffersTheStarterPackEveryNthVisit()
+	{
+		Game game = Boot(() =>
+		{
+			int port = CloudServer.Start();
+			WWW.HostMap[Constants.CLOUD_HOST] = WWW.HostMap["graph.facebook.com"] = "127.0.0.1:" + port;
+			TactilePlayerPrefs.SetInt("DailyLoginManagerDayID", DateHelper.GetDayID() - 1);
+		});
+		FiberCtrl.Pool.Run(game.Director.FacebookClient.Login());
+		for (int i = 0; i < 3000 && !game.Director.FacebookClient.IsSessionValid; i++)
+		{
+			ViewTests.Step(1);
+			System.Threading.Thread.Sleep(1);
+		}
+		int bucks = game.Director.UserSettings.Currency.Diamonds;
+		for (int visit = 1; visit <= 8; visit++)
+		{
+			game.CurrentState = Game.State.MainMenu;
+			ViewTests.Step(60);
+			Type expected = visit == 1 ? typeof(DailyLoginBonusView) : visit == 8 ? typeof(StarterPackView) : null;
+			Assert.Equal(expected, Overlay(game) == null ? null : Overlay(game).GetType());
+			if (Overlay(game) != null)
+			{
+				Click(Overlay(game), visit == 1 ? "CloseClicked" : "CancelClicked");
+			}
+		}
+		Assert.Equal(bucks + 1, game.Director.UserSettings.Currency.Diamonds);
+		Assert.Contains(EtceteraAndroid.Notifications.Values, n => n.ExtraData == "dailyLoginBonusReady" && n.UtcFireTime > DateTime.UtcNow);
 	}
 }

@@ -35,8 +35,8 @@ namespace UnityEngine
 
 		public static int targetFrameRate { get; set; } = -1;
 
-		// Set by Quit; the host reads it and stops stepping the player loop.
-		public static bool isQuitting { get; private set; }
+		// Set by Quit, cleared by Engine.Reset; the host reads it and stops stepping the player loop.
+		public static bool isQuitting { get; internal set; }
 
 		public static event Action quitting;
 

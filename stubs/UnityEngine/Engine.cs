@@ -128,6 +128,7 @@ namespace UnityEngine
 			Time.Reset();
 			Input.Reset();
 			Resources.Reset();
+			Application.isQuitting = false;
 		}
 
 		internal static IEnumerable<GameObject> SceneObjects()
