@@ -16,7 +16,7 @@ public class MainMenuTests
 	private static string pastTutorial;
 
 	// The game as the host starts it, loaded into the menu, by a player past the tutorial.
-	private static Game Boot(Action seed = null)
+	internal static Game Boot(Action seed = null)
 	{
 		if (pastTutorial == null)
 		{
@@ -54,6 +54,23 @@ public class MainMenuTests
 	{
 		view.BroadcastMessage(handler, new UIEvent { sender = view.gameObject, payload = payload }, SendMessageOptions.DontRequireReceiver);
 		ViewTests.Step(60);
+	}
+
+	// The local server answers for the game's server and Facebook.
+	private static void Serve()
+	{
+		int port = CloudServer.Start();
+		WWW.HostMap[Constants.CLOUD_HOST] = WWW.HostMap["graph.facebook.com"] = "127.0.0.1:" + port;
+	}
+
+	// Steps frames, giving the server time to answer, until the condition holds.
+	private static void Until(Func<bool> condition)
+	{
+		for (int i = 0; i < 3000 && !condition(); i++)
+		{
+			ViewTests.Step(1);
+			System.Threading.Thread.Sleep(1);
+		}
 	}
 
 	private static MainMenuView Menu(Game game)
@@ -229,16 +246,11 @@ public class MainMenuTests
 	{
 		Game game = Boot(() =>
 		{
-			int port = CloudServer.Start();
-			WWW.HostMap[Constants.CLOUD_HOST] = WWW.HostMap["graph.facebook.com"] = "127.0.0.1:" + port;
+			Serve();
 			TactilePlayerPrefs.SetInt("DailyLoginManagerDayID", DateHelper.GetDayID() - 1);
 		});
 		FiberCtrl.Pool.Run(game.Director.FacebookClient.Login());
-		for (int i = 0; i < 3000 && !game.Director.FacebookClient.IsSessionValid; i++)
-		{
-			ViewTests.Step(1);
-			System.Threading.Thread.Sleep(1);
-		}
+		Until(() => game.Director.FacebookClient.IsSessionValid);
 		int bucks = game.Director.UserSettings.Currency.Diamonds;
 		for (int visit = 1; visit <= 8; visit++)
 		{
@@ -253,5 +265,25 @@ public class MainMenuTests
 		}
 		Assert.Equal(bucks + 1, game.Director.UserSettings.Currency.Diamonds);
 		Assert.Contains(EtceteraAndroid.Notifications.Values, n => n.ExtraData == "dailyLoginBonusReady" && n.UtcFireTime > DateTime.UtcNow);
+	}
+
+	[Fact]
+	public void AFinishedTournamentShowsThePlayersPlaceAndPaysItsPrize()
+	{
+		Game game = Boot(Serve);
+		Click(Menu(game), "FacebookLoginClicked");
+		Until(() => game.Director.CloudClient.HasValidUser);
+		game.Director.TournamentManager.SubmitScore(500);
+		Until(() => game.Director.TournamentManager.LocalScore.SubmittedToCloud);
+		CloudServer.EndTournament();
+		FiberCtrl.Pool.Run(game.Director.TournamentManager.UpdateActiveTournamentCr());
+		Until(() => Overlay(game) is TournamentEndedView);
+
+		TournamentEndedView view = (TournamentEndedView)Overlay(game);
+		Assert.Equal("You placed #1", view.placementLabel.text);
+		int coins = game.Director.UserSettings.Currency.Coins;
+		Click(view, "ClaimClicked");
+		Assert.Equal(coins + 1000, game.Director.UserSettings.Currency.Coins);
+		Assert.Null(Overlay(game));
 	}
 }

@@ -79,19 +79,20 @@ public class ViewTests
 	}
 
 	[Fact]
-	public void NotificationsQueueAndLeaveWhenTheirTimeIsUp()
+	public void CoinAndBuckGainsQueueNoticesThatLeaveWhenTheirTimeIsUp()
 	{
-		GameMenu menu = Menu(typeof(NotificationView));
-		NotificationView view = menu.Notification.ShowView<NotificationView>();
-		view.ShowNotification("+100", "", NotificationView.MessageType.Coins, 1f);
-		menu.Notification.ShowView<NotificationView>().ShowNotification("Mission complete!", "Jump 10 times");
-		Assert.Equal("+100", view.titleLabel.text);
+		Game game = MainMenuTests.Boot();
+		game.Director.UserSettings.Currency.Coins += 1500;
+		game.Director.UserSettings.Currency.Diamonds += 2;
+		game.Director.UserSettings.Currency.Coins -= 100;
+		NotificationView view = Assert.IsType<NotificationView>(game.GameMenu.Notification.ActiveView);
+		Assert.Equal("+1,500", view.titleLabel.text);
 		Assert.Equal("Coins", view.icon.spriteName);
-		Step(65);
-		Assert.Equal("Jump 10 times", view.textLabel.text);
-		Assert.Same(view, menu.Notification.ActiveView);
-		Step(210);
-		Assert.True(menu.Notification.NoViewShown);
+		Step(125);
+		Assert.Equal("+2", view.titleLabel.text);
+		Assert.Equal("Bucks", view.icon.spriteName);
+		Step(125);
+		Assert.True(game.GameMenu.Notification.NoViewShown);
 	}
 
 	[Fact]
