@@ -48,12 +48,14 @@ public static class CloudServer
 		public Period LastTournament = new Period();
 		public Period League;
 		public Period LastLeague = new Period();
+		[JsonIgnore]
 		public JObject Configuration;
 		public int EventVersion;
 		public DateTime EventEnd;
 		public List<JToken> EventEntries = new List<JToken>();
 		public Dictionary<string, JObject> PushPlayers = new Dictionary<string, JObject>();
 		public List<JObject> OpenGraphActions = new List<JObject>();
+		public List<string> RevokedTokens = new List<string>();
 	}
 
 	private class Refusal : Exception
@@ -66,12 +68,11 @@ public static class CloudServer
 		}
 	}
 
-	// The stand-in's settings: the secret requests are signed with, the length of a tournament and of a league period, the
-	// shipped configuration asset served until the state holds one, and whether game requests fail with a server error.
+	// The stand-in's settings: the secret requests are signed with, the length of a tournament and of a league period, and
+	// whether game requests fail with a server error. The configuration served is the game's shipped one, as changed here.
 	public static string SharedSecret = "placeholder-cloud-shared-secret";
 	public static TimeSpan TournamentLength = TimeSpan.FromDays(7);
 	public static TimeSpan LeagueLength = TimeSpan.FromDays(7);
-	public static string ConfigurationAsset = "Configuration";
 	public static bool Failing;
 
 	private static readonly object sync = new object();
@@ -96,7 +97,7 @@ public static class CloudServer
 		State state = stateFile != null && File.Exists(stateFile) ? JsonConvert.DeserializeObject<State>(File.ReadAllText(stateFile)) : new State();
 		state.Tournament = state.Tournament ?? new Period { Id = 1, End = DateTime.UtcNow + TournamentLength };
 		state.League = state.League ?? new Period { Id = 1, End = DateTime.UtcNow + LeagueLength };
-		state.Configuration = state.Configuration ?? ShippedConfiguration();
+		state.Configuration = ShippedConfiguration();
 		Data = state;
 		Failing = false;
 
@@ -138,7 +139,7 @@ public static class CloudServer
 	{
 		lock (sync)
 		{
-			return UserFor(Account("local:" + Uri.EscapeDataString(name))).CloudId;
+			return UserFor(Account("local:" + Uri.EscapeDataString(name) + ":0")).CloudId;
 		}
 	}
 
@@ -168,6 +169,15 @@ public static class CloudServer
 		}
 	}
 
+	// Ends a Facebook session: the Graph API and registration refuse its access token from now on.
+	public static void RevokeAccessToken(string token)
+	{
+		lock (sync)
+		{
+			Data.RevokedTokens.Add(token);
+		}
+	}
+
 	// Runs a special event of this version (0 for none), with an image per language, until the given time from now.
 	public static void SetSpecialEvent(int version, TimeSpan length)
 	{
@@ -182,7 +192,7 @@ public static class CloudServer
 	{
 		for (DirectoryInfo dir = new DirectoryInfo(Resources.Root ?? AppContext.BaseDirectory); dir != null; dir = dir.Parent)
 		{
-			foreach (string file in new[] { Path.Combine(dir.FullName, ConfigurationAsset + ".json"), Path.Combine(dir.FullName, "Resources", ConfigurationAsset + ".json") })
+			foreach (string file in new[] { Path.Combine(dir.FullName, "Configuration.json"), Path.Combine(dir.FullName, "Resources", "Configuration.json") })
 			{
 				if (File.Exists(file))
 				{
@@ -297,7 +307,7 @@ public static class CloudServer
 				}
 				return LeagueStandings(period, (int)q["leagueId"]);
 			case "special-event/get-info":
-				return new JObject { ["eventId"] = Data.EventVersion, ["ends"] = SecondsLeft(Data.EventEnd), ["draw"] = (int)(Data.EventEnd - DateTime.UnixEpoch).TotalSeconds };
+				return new JObject { ["eventId"] = Data.EventVersion, ["ends"] = SecondsLeft(Data.EventEnd), ["draw"] = Data.EventVersion > 0 ? (int)(Data.EventEnd - DateTime.UnixEpoch).TotalSeconds : 0 };
 			case "special-event/submit":
 				Data.EventEntries.Add(q["entry"]);
 				return new JObject { ["entries"] = Data.EventEntries.Count };
@@ -415,17 +425,18 @@ public static class CloudServer
 
 	private static int SecondsLeft(DateTime end)
 	{
-		return (int)(end - DateTime.UtcNow).TotalSeconds;
+		return (int)Math.Max(0, (end - DateTime.UtcNow).TotalSeconds);
 	}
 
-	// The Facebook account an access token from the Facebook stand-in's login stands for; gives its Facebook id.
+	// The Facebook account an access token from the Facebook stand-in's login (local:name:session) stands for; gives its Facebook id.
 	private static string Account(string token)
 	{
-		if (token == null || !token.StartsWith("local:") || token.Length == 6)
+		string[] parts = (token ?? "").Split(':');
+		if (parts.Length != 3 || parts[0] != "local" || parts[1].Length == 0 || Data.RevokedTokens.Contains(token))
 		{
 			throw new Refusal(401, "Invalid access token");
 		}
-		string name = Uri.UnescapeDataString(token.Substring(6));
+		string name = Uri.UnescapeDataString(parts[1]);
 		string id = "fb-" + new string(name.ToLowerInvariant().Select(c => char.IsLetterOrDigit(c) ? c : '-').ToArray());
 		Data.Accounts[id] = name;
 		return id;
