@@ -56,11 +56,9 @@ public class MainMenuTests
 		ViewTests.Step(60);
 	}
 
-	// The local server answers for the game's server and Facebook.
 	private static void Serve()
 	{
-		int port = CloudServer.Start();
-		WWW.HostMap[Constants.CLOUD_HOST] = WWW.HostMap["graph.facebook.com"] = "127.0.0.1:" + port;
+		HostScene.StartServer(null);
 	}
 
 	// Steps frames, giving the server time to answer, until the condition holds.
@@ -268,22 +266,23 @@ public class MainMenuTests
 	}
 
 	[Fact]
-	public void AFinishedTournamentShowsThePlayersPlaceAndPaysItsPrize()
+	public void AFinishedLeagueShowsThePlayersPlaceAndPaysItsPrize()
 	{
 		Game game = Boot(Serve);
 		Click(Menu(game), "FacebookLoginClicked");
 		Until(() => game.Director.CloudClient.HasValidUser);
-		game.Director.TournamentManager.SubmitScore(500);
-		Until(() => game.Director.TournamentManager.LocalScore.SubmittedToCloud);
-		CloudServer.EndTournament();
-		FiberCtrl.Pool.Run(game.Director.TournamentManager.UpdateActiveTournamentCr());
+		game.Director.LeagueManager.SubmitScore(3000);
+		Until(() => game.Director.LeagueManager.ActiveLeague.Scores.Count == 1);
+		CloudServer.EndLeague();
+		FiberCtrl.Pool.Run(game.Director.LeagueManager.UpdateActiveLeagueCr());
 		Until(() => Overlay(game) is TournamentEndedView);
 
 		TournamentEndedView view = (TournamentEndedView)Overlay(game);
+		Assert.Equal("The league has ended!", view.titleLabel.text);
 		Assert.Equal("You placed #1", view.placementLabel.text);
-		int coins = game.Director.UserSettings.Currency.Coins;
+		int coins = game.Director.UserSettings.Currency.Coins, bucks = game.Director.UserSettings.Currency.Diamonds;
 		Click(view, "ClaimClicked");
-		Assert.Equal(coins + 1000, game.Director.UserSettings.Currency.Coins);
-		Assert.Null(Overlay(game));
+		Assert.Equal(coins + 10000, game.Director.UserSettings.Currency.Coins);
+		Assert.Equal(bucks + 10, game.Director.UserSettings.Currency.Diamonds);
 	}
 }
