@@ -1,17 +1,9 @@
 using System;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 public class MainMenuTests
 {
-	private readonly ITestOutputHelper output;
-
-	public MainMenuTests(ITestOutputHelper output)
-	{
-		this.output = output;
-	}
-
 	// The saved settings of a player who has played the tutorial.
 	private static string pastTutorial;
 
@@ -41,6 +33,12 @@ public class MainMenuTests
 		{
 			seed();
 		}
+		return Start();
+	}
+
+	// The host starting the game on what the device has kept.
+	private static Game Start()
+	{
 		Game game = HostScene.Create();
 		for (int i = 0; i < 2000 && (game.GameMenu == null || game.IsLoading); i++)
 		{
@@ -190,6 +188,9 @@ public class MainMenuTests
 		Assert.Equal(ranks.GetMedalsToReachRank(1) - 1 + done.Definition.Medals, character.Medals);
 		Assert.DoesNotContain(done, character.Missions.ActiveMissions);
 
+		character.Medals = ranks.GetMedalsToReachRank(4);
+		Click(menu, "TabClicked", "Shop");
+		Click(menu, "TabClicked", "Characters");
 		game.Director.UserSettings.Currency.Diamonds = 10;
 		Mission skipped = menu.charactersTab.missionPanel.missions[1].GetInstanceAs<MissionItem>().CurrentMission;
 		Click(menu, "SkipMissionClicked", 1);
@@ -242,17 +243,21 @@ public class MainMenuTests
 	[Fact]
 	public void EnteringTheMenuGivesTheDailyBonusOnceADayAndOffersTheStarterPackEveryNthVisit()
 	{
-		Game game = Boot(() =>
-		{
-			Serve();
-			TactilePlayerPrefs.SetInt("DailyLoginManagerDayID", DateHelper.GetDayID() - 1);
-		});
-		FiberCtrl.Pool.Run(game.Director.FacebookClient.Login());
-		Until(() => game.Director.FacebookClient.IsSessionValid);
+		Game game = Boot(Serve);
+		Click(Menu(game), "FacebookLoginClicked");
+		Until(() => game.Director.CloudClient.HasValidUser);
 		int bucks = game.Director.UserSettings.Currency.Diamonds;
+		game.SaveUserSettings();
+		// The next day the game starts again on the same device.
+		Engine.Reset();
+		TactilePlayerPrefs.SetInt("DailyLoginManagerDayID", DateHelper.GetDayID() - 1);
+		game = Start();
 		for (int visit = 1; visit <= 8; visit++)
 		{
-			game.CurrentState = Game.State.MainMenu;
+			if (visit > 1)
+			{
+				game.CurrentState = Game.State.MainMenu;
+			}
 			ViewTests.Step(60);
 			Type expected = visit == 1 ? typeof(DailyLoginBonusView) : visit == 8 ? typeof(StarterPackView) : null;
 			Assert.Equal(expected, Overlay(game) == null ? null : Overlay(game).GetType());
