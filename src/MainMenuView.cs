@@ -231,7 +231,7 @@ public class MainMenuView : View, IGameView
                 }
                 else
                 {
-                    tabs.ShowTab("TournamentFriends");
+                    tabs.ShowTab("Tournament");
                 }
             }
         }

@@ -1,0 +1,293 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+public class MainMenuTests
+{
+	// The saved settings of a player who has played the tutorial.
+	private static string pastTutorial;
+
+	// The game as the host starts it, loaded into the menu, by a player past the tutorial.
+	internal static Game Boot(Action seed = null)
+	{
+		if (pastTutorial == null)
+		{
+			Load(null).Director.UserSettings.TutorialActive = false;
+			GameDirector.StaticUserSettings.Save();
+			pastTutorial = TactilePlayerPrefs.GetSecuredString("UserSettings", null);
+		}
+		Game game = Load(pastTutorial, seed);
+		ViewTests.Step(60);
+		return game;
+	}
+
+	private static Game Load(string settings, Action seed = null)
+	{
+		Engine.Reset();
+		PlayerPrefs.Folder = null;
+		if (settings != null)
+		{
+			TactilePlayerPrefs.SetSecuredString("UserSettings", settings);
+		}
+		if (seed != null)
+		{
+			seed();
+		}
+		return Start();
+	}
+
+	// The host starting the game on what the device has kept.
+	private static Game Start()
+	{
+		Game game = HostScene.Create();
+		for (int i = 0; i < 2000 && (game.GameMenu == null || game.IsLoading); i++)
+		{
+			Engine.Step();
+		}
+		return game;
+	}
+
+	// What the host's click does: the view's parts that have the handler get it.
+	private static void Click(View view, string handler, object payload = null)
+	{
+		view.BroadcastMessage(handler, new UIEvent { sender = view.gameObject, payload = payload }, SendMessageOptions.DontRequireReceiver);
+		ViewTests.Step(60);
+	}
+
+	private static void Serve()
+	{
+		HostScene.StartServer(null);
+	}
+
+	// Steps frames, giving the server time to answer, until the condition holds.
+	private static void Until(Func<bool> condition)
+	{
+		for (int i = 0; i < 3000 && !condition(); i++)
+		{
+			ViewTests.Step(1);
+			System.Threading.Thread.Sleep(1);
+		}
+	}
+
+	private static MainMenuView Menu(Game game)
+	{
+		return (MainMenuView)game.GameMenu.MainViews.ActiveView;
+	}
+
+	private static View Overlay(Game game)
+	{
+		return game.GameMenu.OverlayViews.ActiveView;
+	}
+
+	private static UserSettingsManager Saved()
+	{
+		bool loaded;
+		return UserSettingsManager.Load(out loaded);
+	}
+
+	[Fact]
+	public void MenuShowsThePlayerTabsShowTheirPagesAndPlayStartsARun()
+	{
+		Game game = Boot();
+		MainMenuView menu = Menu(game);
+		Assert.Equal(Language.FormatNumber(game.Director.UserSettings.Currency.Coins), menu.currencyBar.GetInstanceAs<CurrencyBar>().coinsLabel.text);
+		Assert.Equal(game.Director.UserSettings.Characters.Current.Definition.Name, menu.characters.nameLabel.text);
+
+		Click(menu, "TabClicked", "Boards");
+		Assert.True(menu.boards.gameObject.activeInHierarchy && !menu.tournament.gameObject.activeInHierarchy);
+		Assert.Equal("STREET DECK", menu.boards.nameLabel.text);
+
+		Click(menu, "LeagueButtonClicked");
+		Assert.IsType<EquipView>(Overlay(game));
+		Click(Overlay(game), "CloseClicked");
+		Click(menu, "TournamentButtonClicked");
+		ViewTests.Step(120);
+		Assert.Equal(Game.State.Playing, game.CurrentState);
+	}
+
+	[Fact]
+	public void BoardsAreBoughtWithCoinsUpgradedAndSelected()
+	{
+		Game game = Boot();
+		MainMenuView menu = Menu(game);
+		BoardManager boards = game.Director.UserSettings.Boards;
+		game.Director.UserSettings.Currency.Coins = 10000;
+		Click(menu, "TabClicked", "Boards");
+
+		Click(menu, "BoardClicked", "Gold Rush");
+		Click(menu, "BuyBoardClicked");
+		Assert.Equal("Gold Rush", boards.Current.Definition.Name);
+		Assert.Equal(5000, game.Director.UserSettings.Currency.Coins);
+		Assert.IsType<BoardBoughtView>(Overlay(game));
+		Click(Overlay(game), "CloseClicked");
+
+		float bonus = boards.GetModifierValueOfType(game, boards.Current.Definition);
+		Click(menu, "UpgradeBoardClicked");
+		Assert.Equal(1, boards.Current.Level);
+		Assert.Equal(4500, game.Director.UserSettings.Currency.Coins);
+		Assert.True(boards.GetModifierValueOfType(game, boards.Current.Definition) > bonus);
+		Click(Overlay(game), "CloseClicked");
+
+		Click(menu, "BoardClicked", "Street Deck");
+		Assert.Equal("Street Deck", boards.Current.Definition.Name);
+		BoardManager saved = Saved().Boards;
+		saved.Initialize(game.Director.boardDatabase);
+		Assert.Equal("Street Deck", saved.Current.Definition.Name);
+	}
+
+	[Fact]
+	public void CharactersAreBoughtAndOnlyOutfitsThatCanBeWornArePutOn()
+	{
+		Game game = Boot();
+		MainMenuView menu = Menu(game);
+		CharacterManager characters = game.Director.UserSettings.Characters;
+		game.Director.UserSettings.Currency.Coins = 30000;
+
+		Click(menu, "CharacterClicked", "Mia");
+		Assert.True(menu.characters.buyButton.activeSelf);
+		Click(menu, "BuyCharacterClicked");
+		Assert.Equal("Mia", characters.Current.Definition.Name);
+		Assert.Equal(5000, game.Director.UserSettings.Currency.Coins);
+		Assert.IsType<CharacterBoughtView>(Overlay(game));
+		Assert.Equal("Characters", menu.tabs.SelectedTabName);
+		Click(Overlay(game), "CloseClicked");
+
+		Click(menu, "OutfitClicked", "mia_punk");
+		Assert.Equal("mia_street", characters.Current.CurrentOutfitID);
+
+		Click(menu, "CharacterClicked", "Matt");
+		Character matt = characters.Current;
+		matt.Medals = game.Director.rankDatabase.GetMedalsToReachRank(5);
+		matt.BoughtOutfits.Add("matt_hoodie");
+		Click(menu, "OutfitClicked", "matt_hoodie");
+		Assert.Equal("matt_hoodie", matt.CurrentOutfitID);
+		Assert.Equal("matt_hoodie", matt.Definition.SkinModel.Outfit.ID);
+	}
+
+	[Fact]
+	public void MissionsAreClaimedIntoARankSkippedByBuyingAndACappedRankIsUnlocked()
+	{
+		Game game = Boot();
+		MainMenuView menu = Menu(game);
+		Character character = game.Director.UserSettings.Characters.Current;
+		RankDatabase ranks = game.Director.rankDatabase;
+		character.Medals = ranks.GetMedalsToReachRank(1) - 1;
+		Mission done = character.Missions.ActiveMissions[0];
+		done.Progress = done.Definition.Amount;
+		Click(menu, "TabClicked", "Characters");
+
+		Click(menu, "ClaimMissionClicked", 0);
+		Assert.IsType<CharacterRankUpView>(Overlay(game));
+		Click(Overlay(game), "ClaimClicked");
+		Assert.IsType<GearBoxView>(Overlay(game));
+		Click(Overlay(game), "Clicked");
+		ViewTests.Step(120);
+		Click(Overlay(game), "Clicked");
+		ViewTests.Step(120);
+		Assert.Equal(1, character.GetRank(ranks).rank);
+		Assert.Equal(ranks.GetMedalsToReachRank(1) - 1 + done.Definition.Medals, character.Medals);
+		Assert.DoesNotContain(done, character.Missions.ActiveMissions);
+
+		character.Medals = ranks.GetMedalsToReachRank(4);
+		Click(menu, "TabClicked", "Shop");
+		Click(menu, "TabClicked", "Characters");
+		game.Director.UserSettings.Currency.Diamonds = 10;
+		Mission skipped = menu.charactersTab.missionPanel.missions[1].GetInstanceAs<MissionItem>().CurrentMission;
+		Click(menu, "SkipMissionClicked", 1);
+		ViewTests.Step(60);
+		Assert.DoesNotContain(skipped, character.Missions.ActiveMissions);
+		Assert.Equal(8, game.Director.UserSettings.Currency.Diamonds);
+
+		character.Medals = ranks.GetMedalsToReachRank(24);
+		Click(menu, "TabClicked", "Shop");
+		Click(menu, "TabClicked", "Characters");
+		Click(menu, "BucksUnlockClicked");
+		Assert.Equal(50, character.MaxRank);
+		Assert.Equal(3, game.Director.UserSettings.Currency.Diamonds);
+	}
+
+	[Fact]
+	public void SettingsSwitchesAreSavedCreditsOpenAndGameServicesShow()
+	{
+		Game game = Boot();
+		GameServices.Shown.Clear();
+		bool sound = game.Director.UserSettings.Settings.SoundsEnabled;
+		Click(Menu(game), "SettingsButtonClicked");
+		SettingsView settings = Assert.IsType<SettingsView>(Overlay(game));
+		Click(settings, "ToggleClicked", "sound");
+		Click(settings, "ToggleClicked", "notifications");
+		Assert.Equal(!sound, Saved().Settings.SoundsEnabled);
+		Assert.False(LocalNotificationManager.Enabled);
+
+		Click(settings, "CreditsClicked");
+		Click(Assert.IsType<CreditsView>(Overlay(game)), "CloseClicked");
+		Assert.Same(settings, Overlay(game));
+		Click(settings, "LeaderboardsClicked");
+		Click(settings, "AchievementsClicked");
+		Assert.Equal(new[] { "leaderboards", "achievements" }, GameServices.Shown);
+	}
+
+	[Fact]
+	public void EscapeInTheMenuAsksToQuit()
+	{
+		Game game = Boot();
+		Input.SetKey(KeyCode.Escape, true);
+		ViewTests.Step(1);
+		Input.SetKey(KeyCode.Escape, false);
+		MessageBoxView box = Assert.IsType<MessageBoxView>(Overlay(game));
+		Assert.Equal("Do you really want to quit?", box.messageLabel.text);
+		Click(box, "Button0Clicked");
+		Assert.True(Application.isQuitting);
+	}
+
+	[Fact]
+	public void EnteringTheMenuGivesTheDailyBonusOnceADayAndOffersTheStarterPackEveryNthVisit()
+	{
+		Game game = Boot(Serve);
+		Click(Menu(game), "FacebookLoginClicked");
+		Until(() => game.Director.CloudClient.HasValidUser);
+		int bucks = game.Director.UserSettings.Currency.Diamonds;
+		game.SaveUserSettings();
+		// The next day the game starts again on the same device.
+		Engine.Reset();
+		TactilePlayerPrefs.SetInt("DailyLoginManagerDayID", DateHelper.GetDayID() - 1);
+		game = Start();
+		for (int visit = 1; visit <= 8; visit++)
+		{
+			if (visit > 1)
+			{
+				game.CurrentState = Game.State.MainMenu;
+			}
+			ViewTests.Step(60);
+			Type expected = visit == 1 ? typeof(DailyLoginBonusView) : visit == 8 ? typeof(StarterPackView) : null;
+			Assert.Equal(expected, Overlay(game) == null ? null : Overlay(game).GetType());
+			if (Overlay(game) != null)
+			{
+				Click(Overlay(game), visit == 1 ? "CloseClicked" : "CancelClicked");
+			}
+		}
+		Assert.Equal(bucks + 1, game.Director.UserSettings.Currency.Diamonds);
+		Assert.Contains(EtceteraAndroid.Notifications.Values, n => n.ExtraData == "dailyLoginBonusReady" && n.UtcFireTime > DateTime.UtcNow);
+	}
+
+	[Fact]
+	public void AFinishedLeagueShowsThePlayersPlaceAndPaysItsPrize()
+	{
+		Game game = Boot(Serve);
+		Click(Menu(game), "FacebookLoginClicked");
+		Until(() => game.Director.CloudClient.HasValidUser);
+		game.Director.LeagueManager.SubmitScore(3000);
+		Until(() => game.Director.LeagueManager.ActiveLeague.Scores.Count == 1);
+		CloudServer.EndLeague();
+		FiberCtrl.Pool.Run(game.Director.LeagueManager.UpdateActiveLeagueCr());
+		Until(() => Overlay(game) is TournamentEndedView);
+
+		TournamentEndedView view = (TournamentEndedView)Overlay(game);
+		Assert.Equal("The league has ended!", view.titleLabel.text);
+		Assert.Equal("You placed #1", view.placementLabel.text);
+		int coins = game.Director.UserSettings.Currency.Coins, bucks = game.Director.UserSettings.Currency.Diamonds;
+		Click(view, "ClaimClicked");
+		Assert.Equal(coins + 10000, game.Director.UserSettings.Currency.Coins);
+		Assert.Equal(bucks + 10, game.Director.UserSettings.Currency.Diamonds);
+	}
+}
