@@ -71,6 +71,7 @@ public class GameStateMainMenu : GameState
 			this.characters.Add(character.Definition, menuCharacter);
 		}
 		this.ActiveCharacter = menuCharacter;
+		this.game.MusicPlayer.StartMenu(this.game.Music, character.Definition.Name);
 		menuCharacter.Show(character.Definition.SkinModel, this.game.StartEnvironment.PlayerLocation.position);
 		menuCharacter.SetBoard(this.game.Director.UserSettings.Boards.Current.Definition);
 	}

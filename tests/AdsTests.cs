@@ -5,8 +5,14 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-public class AdsTests
+public class AdsTests : IDisposable
 {
+	// The local server a boot starts is not left to the tests that follow.
+	public void Dispose()
+	{
+		CloudServer.Stop();
+	}
+
 	// A player past the tutorial starts the game, with the local server answering for the game's
 	// hosts; steps until the main menu is up.
 	internal static Game Boot()

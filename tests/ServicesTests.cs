@@ -4,8 +4,14 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-public class ServicesTests
+public class ServicesTests : IDisposable
 {
+	// The local server a boot starts is not left to the tests that follow.
+	public void Dispose()
+	{
+		CloudServer.Stop();
+	}
+
 	private class Sign : MonoBehaviour
 	{
 		[ShowInPrefab]
