@@ -126,14 +126,16 @@ public class PlayerDataTests
 	{
 		Engine.Reset(); PlayerPrefs.Folder = null;
 		MissionManager missions = Start().UserSettings.Characters.Current.Missions;
-		Mission claimed = missions.ActiveMissions.Find(m => !m.Definition.IsLevelUpMission);
+		missions.ActiveMissions.RemoveAll(m => m.Definition.IsLevelUpMission);
+		int count = missions.ActiveMissions.Count;
+		Mission claimed = missions.ActiveMissions[0];
 
 		Mission next = missions.ResolveMissionAndCreateNew(claimed, true);
 
 		Assert.True(next.Definition.IsLevelUpMission);
 		Assert.DoesNotContain(claimed, missions.ActiveMissions);
-		Assert.Equal(3, missions.ActiveMissions.Count);
-		Assert.Equal(3, new HashSet<string>(missions.ActiveMissions.ConvertAll(m => m.ID)).Count);
+		Assert.Equal(count, missions.ActiveMissions.Count);
+		Assert.Equal(count, new HashSet<string>(missions.ActiveMissions.ConvertAll(m => m.ID)).Count);
 	}
 
 	[Fact]

@@ -167,8 +167,8 @@ public class RunTests
 		EndRun(game);
 
 		game = StartRun();
-		Roof("roof", 995f, 1005f, 50f);
-		PutOnRoof(game, 1003f, 50f);
+		Roof("roof", 995f, 1005f, -20f);
+		PutOnRoof(game, 1003f, -20f);
 		Until(() => game.CurrentState == Game.State.FallingDown);
 		Frames(30);
 		Assert.Null(game.GameMenu.OverlayViews.ActiveView);
@@ -294,8 +294,8 @@ public class RunTests
 		Assert.Equal(2, game.Player.ActiveBoosts.Count);
 		Assert.True(settings.Boosts.Entities.TrueForAll(b => b.Amount == 0 && !b.IsActivated));
 
-		Roof("roof", 995f, 1005f, 50f);
-		PutOnRoof(game, 1003f, 50f);
+		Roof("roof", 995f, 1005f, -20f);
+		PutOnRoof(game, 1003f, -20f);
 		Until(() => game.CurrentState == Game.State.FallingDown);
 		Until(() => game.CurrentState == Game.State.Playing);
 		Assert.False(game.Player.IsDead);

@@ -126,6 +126,7 @@ namespace UnityEngine
 			pendingDestroy.Clear();
 			Errors.Clear();
 			Time.Reset();
+			Random.Reset();
 			Input.Reset();
 			Resources.Reset();
 			Application.isQuitting = false;

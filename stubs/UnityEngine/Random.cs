@@ -7,6 +7,11 @@ namespace UnityEngine
 		// A fixed seed, so that runs stepped by the host repeat exactly.
 		private static System.Random generator = new System.Random(12345);
 
+		internal static void Reset()
+		{
+			generator = new System.Random(12345);
+		}
+
 		// [0, 1], both ends included, as in Unity.
 		public static float value
 		{

@@ -14,18 +14,6 @@ namespace UnityEngine
 
 		public static RenderTexture active { get; set; }
 
-		public override int width
-		{
-			get { return this.m_Width; }
-			set { this.m_Width = value; }
-		}
-
-		public override int height
-		{
-			get { return this.m_Height; }
-			set { this.m_Height = value; }
-		}
-
 		public int depth { get; set; }
 	}
 }

@@ -1,5 +1,4 @@
 // Part of the Unity engine stand-in.
-using System;
 
 namespace UnityEngine
 {
@@ -12,16 +11,14 @@ namespace UnityEngine
 		{
 		}
 
-		public virtual int width
+		public int width
 		{
 			get { return this.m_Width; }
-			set { throw new NotImplementedException(); }
 		}
 
-		public virtual int height
+		public int height
 		{
 			get { return this.m_Height; }
-			set { throw new NotImplementedException(); }
 		}
 	}
 }
