@@ -207,6 +207,8 @@ public class ServicesTests : IDisposable
 		game.Director.Analytics.LogValidatedPurchase(new InAppProduct { Identifier = "coins_pack", TactileInfo = new InAppProductTactileInfo { Price = 0.99f } }, 1, "order-2");
 		ActivityManager.Resume();
 		AdsTests.Until(() => player["on_purchase"] != null && player["on_session"] != null);
+		AdsTests.Run(FiberHelper.Wait(1f));
+		Assert.Single(CloudServer.Data.PushPlayers);
 	}
 
 	[Fact]

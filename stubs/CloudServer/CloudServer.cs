@@ -484,15 +484,24 @@ public static class CloudServer
 		throw new Refusal(404, "Not found");
 	}
 
-	// The push service: registers players and counts their sessions and purchases.
+	// The push service: registers players, one for each device identifier, and counts their sessions and purchases.
 	private static JObject Push(string path, string body)
 	{
 		JObject answer = new JObject { ["success"] = true };
 		string[] parts = path.Split('/');
 		if (parts.Length == 4)
 		{
-			string id = Guid.NewGuid().ToString();
-			Data.PushPlayers[id] = JObject.Parse(body);
+			JObject sent = JObject.Parse(body);
+			string id = Data.PushPlayers.FirstOrDefault(p => (string)p.Value["identifier"] == (string)sent["identifier"]).Key;
+			if (id == null)
+			{
+				id = Guid.NewGuid().ToString();
+				Data.PushPlayers[id] = sent;
+			}
+			else
+			{
+				Data.PushPlayers[id].Merge(sent);
+			}
 			answer["id"] = id;
 			return answer;
 		}
