@@ -1,8 +1,8 @@
 using System.Collections;
 
 /// <summary>
-/// The run is over: its results go to the player's data and are saved, a new best score is
-/// celebrated, and the menu returns.
+/// The run is over: its results go to the player's data and are saved, a new best score and a friend
+/// passed are celebrated, and the menu returns.
 /// </summary>
 public class GameStateGameOver : GameState
 {
@@ -32,7 +32,18 @@ public class GameStateGameOver : GameState
 		{
 			this.game.Director.GameEventManager.FireEvent(GameEventType.BeatOwnHighScore);
 		}
-		this.game.Director.TournamentManager.SubmitScore(score);
+		// A skateboard plays the friends' tournament, any other board the league.
+		TournamentManager tournament = this.game.Director.TournamentManager;
+		CloudScore own = tournament.GetActiveTournamentScore();
+		int oldScore = own != null ? own.Score : 0;
+		if (userSettings.Boards.Current.Definition.boardClass == BoardDefinition.BoardClass.Skateboard)
+		{
+			tournament.SubmitScore(score);
+		}
+		else
+		{
+			this.game.Director.LeagueManager.SubmitScore(score);
+		}
 		Module module = this.game.LevelSpawner.GameElementSpawner.CurrentModule;
 		this.game.Director.Analytics.LogEOR(module != null ? module.ID : string.Empty, session.DeathPosition, session.SkateDistance, session.Score, session.TimePlayed, session.Coins, session.DeathType);
 		this.game.SaveUserSettings();
@@ -42,6 +53,20 @@ public class GameStateGameOver : GameState
 		{
 			NewHighScoreView view = this.game.GameMenu.OverlayViews.PushView<NewHighScoreView>();
 			view.Show(score, distance);
+			while (!view.Finished)
+			{
+				yield return null;
+			}
+		}
+
+		// The friend right below the own score in the sorted standings was passed by this run.
+		own = tournament.GetActiveTournamentScore();
+		int rank = own != null ? tournament.ActiveTournament.Scores.IndexOf(own) : -1;
+		CloudScore friend = rank >= 0 && rank + 1 < tournament.ActiveTournament.Scores.Count ? tournament.ActiveTournament.Scores[rank + 1] : null;
+		if (friend != null && friend.Score > oldScore && friend.Score < score)
+		{
+			BeatFriendsView view = this.game.GameMenu.OverlayViews.PushView<BeatFriendsView>();
+			view.Show(new CloudScore { UserId = own.UserId, Score = oldScore }, friend, rank, score);
 			while (!view.Finished)
 			{
 				yield return null;

@@ -142,6 +142,49 @@ public class CloudTests
 	}
 
 	[Fact]
+	public void AScooterRunsScoreGoesToTheLeague()
+	{
+		Reset();
+		Game game = Boot("Ann");
+		GameDirector director = game.Director;
+		Run(FacebookUtils.EnsureLoggedInAndUserRegistered(game, director.FacebookClient, director.CloudClient));
+		director.UserSettings.Boards.Current = director.UserSettings.Boards.Create(director.boardDatabase.entities.Find(b => b.boardClass == BoardDefinition.BoardClass.Scooter));
+		game.Session.Score = 2500;
+		game.CurrentState = Game.State.GameOver;
+		Until(() => CloudServer.Data.League.Scores.ContainsKey(director.CloudClient.CachedMe.CloudId));
+		Assert.Equal(game.Session.FinalScoreAfterGameOverView, CloudServer.Data.League.Scores[director.CloudClient.CachedMe.CloudId]);
+		Assert.Equal(0, director.TournamentManager.LocalScore.Score);
+	}
+
+	[Fact]
+	public void ARunPassingAFriendsScoreShowsTheFriendPassedAndSharingPaysOnce()
+	{
+		Reset();
+		CloudServer.SubmitScore(CloudServer.AddPlayer("Bob"), 300, false);
+		Game game = Boot("Ann");
+		GameDirector director = game.Director;
+		Run(FacebookUtils.EnsureLoggedInAndUserRegistered(game, director.FacebookClient, director.CloudClient));
+		director.TournamentManager.SubmitScore(100);
+		Until(() => director.TournamentManager.LocalScore.SubmittedToCloud);
+		Run(director.TournamentManager.UpdateActiveTournamentCr());
+		game.Session.Score = 500;
+		game.CurrentState = Game.State.GameOver;
+		Until(() => game.GameMenu.OverlayViews.ActiveView is NewHighScoreView);
+		game.GameMenu.OverlayViews.ActiveView.SendMessage("CloseClicked", null);
+		Until(() => game.GameMenu.OverlayViews.ActiveView is BeatFriendsView);
+		BeatFriendsView view = (BeatFriendsView)game.GameMenu.OverlayViews.ActiveView;
+		Assert.Equal("Bob", view.friendScoreInstantiator.GetInstanceAs<MainMenuScoreBoardItem>().nameLabel.text);
+		int coins = director.UserSettings.Currency.Coins;
+		ShareButton share = view.shareButton.GetInstanceAs<ShareButton>();
+		share.googlePlusButton.button.SendMessage("OnClick");
+		Frames(10);
+		Assert.Equal(coins + 1000, director.UserSettings.Currency.Coins);
+		Assert.False(share.googlePlusButton.button.activeSelf);
+		view.SendMessage("CloseClicked", null);
+		Assert.True(view.Finished);
+	}
+
+	[Fact]
 	public void TheSpecialEventImageFollowsTheServersConfigurationVersion()
 	{
 		Reset();
