@@ -17,11 +17,17 @@ public class BombLogic
 		BetterList<GameElementTraits> elements = this.game.LevelSpawner.GameElementSpawner.SpawnedElements;
 		for (int i = 0; i < elements.size; i++)
 		{
-			IEnemy enemy = elements[i] as IEnemy;
-			if (enemy != null && elements[i].gameObject.activeInHierarchy && (elements[i].transform.position - position).magnitude <= radius)
-			{
-				enemy.Explode();
-			}
+			Bomb(elements[i], position, radius);
+		}
+		Bomb(this.game.Helicopter.missile, position, radius);
+	}
+
+	private static void Bomb(Component element, Vector3 position, float radius)
+	{
+		IEnemy enemy = element as IEnemy;
+		if (enemy != null && element.gameObject.activeInHierarchy && (element.transform.position - position).magnitude <= radius)
+		{
+			enemy.Explode();
 		}
 	}
 }

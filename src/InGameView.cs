@@ -14,6 +14,7 @@ public class InGameView : View, IGameView
 	public InGameSuperSkateWord superSkateWord;
 	public InGameBonusWidget grindBonus;
 	public InGameBonusWidget streakBonus;
+	public InGameViewWarningSign warningSign;
 
 	private Game game;
 	private GameSession session;
@@ -26,6 +27,17 @@ public class InGameView : View, IGameView
 		this.grindBonus.Initialize();
 		this.streakBonus.Initialize();
 		this.game.InBoostSelectionModeChanged += this.HandleBoostSelectionModeChanged;
+		this.game.WarningEmitted += this.HandleWarningEmitted;
+	}
+
+	// A missile's warning: a sign at the screen's edge at the missile's height, gone when shown.
+	private void HandleWarningEmitted(Game game, Vector3 position)
+	{
+		InGameViewWarningSign sign = Instantiate(this.warningSign);
+		sign.transform.parent = this.transform;
+		sign.gameObject.SetActive(true);
+		sign.WillDestroy = () => Destroy(sign.gameObject);
+		sign.StartAnimate(position, game.GameMenu);
 	}
 
 	// The boost view is on screen while the run's start offers boosts.

@@ -177,6 +177,19 @@ public class RunTests
 	}
 
 	[Fact]
+	public void TheHelicopterWarnsThenFiresAMissileThatKills()
+	{
+		Game game = StartRun();
+		Roof("roof", 995f, 1200f, 50f);
+		PutOnRoof(game, 1000f, 50f);
+		Until(() => UnityEngine.Object.FindObjectOfType<InGameViewWarningSign>() != null);
+		Assert.False(game.Player.IsDead);
+		Until(() => game.Player.IsDead, 120);
+		Assert.Equal(GameSession.GameDeathType.Missile, game.Session.DeathType);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
 	public void AContinueIsFreeByVideoOnceThenCostsTwoThenFourBucks()
 	{
 		Game game = StartRun();
