@@ -216,7 +216,7 @@ public class Commands
 		}
 		if (this.game.CurrentState == Game.State.Playing && this.game.Session != null)
 		{
-			this.output.WriteLine(string.Format("run: score {0:0}, distance {1:0} m, coins {2}", this.game.Session.Score, this.game.Session.SkateDistance, this.game.Session.Coins));
+			this.output.WriteLine(string.Format("run: score {0:0}, distance {1} m, coins {2}", this.game.Session.Score, this.game.Session.SkateDistanceDisplayValue, this.game.Session.Coins));
 		}
 	}
 }
