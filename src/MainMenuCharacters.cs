@@ -40,7 +40,8 @@ public class MainMenuCharacters : MonoBehaviour
 		bool owned = this.game.Director.UserSettings.Characters.GetEntityFromDefinition(definition) != null;
 		this.nameLabel.text = definition.Name;
 		this.mottoLabel.text = definition.MottoLocalized;
-		this.buyButton.SetActive(!owned);
+		// A character whose time has run out can no longer be bought.
+		this.buyButton.SetActive(!owned && !definition.HasExpired(this.game.Director.ConfigurationManager.Config));
 		this.priceLabel.text = owned ? string.Empty : definition.Price.CoinPrice > 0 ? string.Format("{0} {1}", Language.FormatNumber(definition.Price.CoinPrice), Language.Get("COINS")) : string.Format("{0} {1}", Language.FormatNumber(definition.Price.BucksPrice), Language.Get("BUCK_PLURAL"));
 	}
 

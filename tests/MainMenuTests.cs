@@ -162,6 +162,10 @@ public class MainMenuTests
 		Click(menu, "OutfitClicked", "matt_hoodie");
 		Assert.Equal("matt_hoodie", matt.CurrentOutfitID);
 		Assert.Equal("matt_hoodie", matt.Definition.SkinModel.Outfit.ID);
+
+		game.Director.ConfigurationManager.Config.TheoExpireDay = DateHelper.GetDayID();
+		Click(menu, "CharacterClicked", "Theo");
+		Assert.False(menu.characters.buyButton.activeSelf);
 	}
 
 	[Fact]
