@@ -5,7 +5,6 @@ namespace UnityEngine
 	public enum BlendWeights
 	{
 		OneBone = 1,
-		TwoBones = 2,
-		FourBones = 4
+		TwoBones = 2
 	}
 }

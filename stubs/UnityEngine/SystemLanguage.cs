@@ -44,8 +44,6 @@ namespace UnityEngine
 		Turkish,
 		Ukrainian,
 		Vietnamese,
-		ChineseSimplified,
-		ChineseTraditional,
-		Unknown
+		ChineseSimplified
 	}
 }
