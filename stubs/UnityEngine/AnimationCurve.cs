@@ -18,16 +18,6 @@ namespace UnityEngine
 			this.keys = keys ?? new Keyframe[0];
 		}
 
-		public int length
-		{
-			get { return this.keys == null ? 0 : this.keys.Length; }
-		}
-
-		public Keyframe this[int index]
-		{
-			get { return this.keys[index]; }
-		}
-
 		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
 		{
 			if (timeStart == timeEnd)

@@ -22,12 +22,6 @@ namespace UnityEngine
 			set { this.m_Center = value; }
 		}
 
-		public Vector3 size
-		{
-			get { return this.m_Extents * 2f; }
-			set { this.m_Extents = value * 0.5f; }
-		}
-
 		public Vector3 extents
 		{
 			get { return this.m_Extents; }
@@ -52,31 +46,9 @@ namespace UnityEngine
 			this.m_Center = min + this.m_Extents;
 		}
 
-		public bool Contains(Vector3 point)
-		{
-			Vector3 lo = this.min;
-			Vector3 hi = this.max;
-			return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
-		}
-
 		public Vector3 ClosestPoint(Vector3 point)
 		{
 			return Vector3.Max(this.min, Vector3.Min(this.max, point));
-		}
-
-		public bool Intersects(Bounds bounds)
-		{
-			Vector3 lo = this.min;
-			Vector3 hi = this.max;
-			Vector3 otherLo = bounds.min;
-			Vector3 otherHi = bounds.max;
-			return lo.x <= otherHi.x && hi.x >= otherLo.x && lo.y <= otherHi.y && hi.y >= otherLo.y && lo.z <= otherHi.z && hi.z >= otherLo.z;
-		}
-
-		public bool IntersectRay(Ray ray)
-		{
-			float distance;
-			return this.IntersectRay(ray, out distance);
 		}
 
 		// Slab test; the distance is negative when the ray starts inside the box, as in Unity.
@@ -127,23 +99,6 @@ namespace UnityEngine
 		public void Encapsulate(Vector3 point)
 		{
 			this.SetMinMax(Vector3.Min(this.min, point), Vector3.Max(this.max, point));
-		}
-
-		public void Encapsulate(Bounds bounds)
-		{
-			this.Encapsulate(bounds.center - bounds.extents);
-			this.Encapsulate(bounds.center + bounds.extents);
-		}
-
-		public void Expand(float amount)
-		{
-			amount *= 0.5f;
-			this.m_Extents += new Vector3(amount, amount, amount);
-		}
-
-		public void Expand(Vector3 amount)
-		{
-			this.m_Extents += amount * 0.5f;
 		}
 
 		public static bool operator ==(Bounds lhs, Bounds rhs)

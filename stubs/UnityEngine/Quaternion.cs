@@ -27,72 +27,6 @@ namespace UnityEngine
 			get { return new Quaternion(0f, 0f, 0f, 1f); }
 		}
 
-		// Unity's Euler angles: degrees, applied around Z first, then X, then Y (q = qy * qx * qz),
-		// each returned in [0, 360).
-		public Vector3 eulerAngles
-		{
-			get
-			{
-				float xx = this.x * this.x;
-				float yy = this.y * this.y;
-				float zz = this.z * this.z;
-				float m02 = 2f * (this.x * this.z + this.w * this.y);
-				float m12 = 2f * (this.y * this.z - this.w * this.x);
-				float m22 = 1f - 2f * (xx + yy);
-				float m10 = 2f * (this.x * this.y + this.w * this.z);
-				float m11 = 1f - 2f * (xx + zz);
-				float m00 = 1f - 2f * (yy + zz);
-				float m20 = 2f * (this.x * this.z - this.w * this.y);
-				float sinX = Mathf.Clamp(-m12, -1f, 1f);
-				float ex = (float)Math.Asin(sinX);
-				float ey;
-				float ez;
-				if (Math.Abs(sinX) < 0.99999f)
-				{
-					ey = (float)Math.Atan2(m02, m22);
-					ez = (float)Math.Atan2(m10, m11);
-				}
-				else
-				{
-					// Gimbal lock: only Y and Z together are known, so Z is taken as zero.
-					ey = (float)Math.Atan2(-m20, m00);
-					ez = 0f;
-				}
-				return new Vector3(NormalizeAngle(ex * Mathf.Rad2Deg), NormalizeAngle(ey * Mathf.Rad2Deg), NormalizeAngle(ez * Mathf.Rad2Deg));
-			}
-			set
-			{
-				this = Quaternion.Euler(value);
-			}
-		}
-
-		public Quaternion normalized
-		{
-			get { return Quaternion.Normalize(this); }
-		}
-
-		public void Set(float newX, float newY, float newZ, float newW)
-		{
-			this.x = newX;
-			this.y = newY;
-			this.z = newZ;
-			this.w = newW;
-		}
-
-		private static float NormalizeAngle(float angle)
-		{
-			angle = angle % 360f + 0f;
-			if (angle < 0f)
-			{
-				angle += 360f;
-			}
-			if (angle >= 360f)
-			{
-				angle -= 360f;
-			}
-			return angle;
-		}
-
 		public static Quaternion Euler(float x, float y, float z)
 		{
 			float hx = x * Mathf.Deg2Rad * 0.5f;
@@ -209,12 +143,6 @@ namespace UnityEngine
 			return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
 		}
 
-		public static float Angle(Quaternion a, Quaternion b)
-		{
-			float dot = Math.Min(Math.Abs(Quaternion.Dot(a, b)), 1f);
-			return dot > 1f - kEpsilon ? 0f : (float)Math.Acos(dot) * 2f * Mathf.Rad2Deg;
-		}
-
 		public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
 		{
 			return Quaternion.SlerpUnclamped(a, b, Mathf.Clamp01(t));
@@ -243,16 +171,6 @@ namespace UnityEngine
 				wb = (float)Math.Sin(t * theta) / sinTheta;
 			}
 			return Quaternion.Normalize(new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb));
-		}
-
-		public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			if (Quaternion.Dot(a, b) < 0f)
-			{
-				b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-			}
-			return Quaternion.Normalize(new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t));
 		}
 
 		public static Quaternion operator *(Quaternion lhs, Quaternion rhs)

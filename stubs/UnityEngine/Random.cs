@@ -18,12 +18,6 @@ namespace UnityEngine
 			get { return generator.Next(0, 16777217) / 16777216f; }
 		}
 
-		// [min, max], both ends included.
-		public static float Range(float min, float max)
-		{
-			return min + (max - min) * Random.value;
-		}
-
 		// [min, max): max is excluded; with max below min the result lies in (max, min].
 		public static int Range(int min, int max)
 		{

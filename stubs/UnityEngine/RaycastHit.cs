@@ -5,13 +5,7 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Vector3 point;
-		public Vector3 normal;
 		public float distance;
 		public Collider collider;
-
-		public Transform transform
-		{
-			get { return this.collider != null ? this.collider.transform : null; }
-		}
 	}
 }

@@ -19,11 +19,6 @@ namespace UnityEngine
 			set { this.SetParent(value, true); }
 		}
 
-		public void SetParent(Transform newParent)
-		{
-			this.SetParent(newParent, true);
-		}
-
 		public void SetParent(Transform newParent, bool worldPositionStays)
 		{
 			if (ReferenceEquals(newParent, this.parentValue))
@@ -58,11 +53,6 @@ namespace UnityEngine
 			return b == 0f ? a : a / b;
 		}
 
-		public Transform root
-		{
-			get { return this.parentValue == null ? this : this.parentValue.root; }
-		}
-
 		public Vector3 position
 		{
 			get { return this.parentValue == null ? this.localPosition : this.parentValue.TransformPoint(this.localPosition); }
@@ -75,36 +65,9 @@ namespace UnityEngine
 			set { this.localRotation = this.parentValue == null ? value : Quaternion.Inverse(this.parentValue.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles
-		{
-			get { return this.rotation.eulerAngles; }
-			set { this.rotation = Quaternion.Euler(value); }
-		}
-
-		public Vector3 localEulerAngles
-		{
-			get { return this.localRotation.eulerAngles; }
-			set { this.localRotation = Quaternion.Euler(value); }
-		}
-
 		public Vector3 lossyScale
 		{
 			get { return this.parentValue == null ? this.localScale : Vector3.Scale(this.parentValue.lossyScale, this.localScale); }
-		}
-
-		public Vector3 forward
-		{
-			get { return this.rotation * Vector3.forward; }
-		}
-
-		public Vector3 right
-		{
-			get { return this.rotation * Vector3.right; }
-		}
-
-		public Vector3 up
-		{
-			get { return this.rotation * Vector3.up; }
 		}
 
 		public Vector3 TransformPoint(Vector3 point)
@@ -125,29 +88,9 @@ namespace UnityEngine
 			return new Vector3(Divide(unrotated.x, this.localScale.x), Divide(unrotated.y, this.localScale.y), Divide(unrotated.z, this.localScale.z));
 		}
 
-		public Vector3 TransformDirection(Vector3 direction)
-		{
-			return this.rotation * direction;
-		}
-
-		public Vector3 InverseTransformDirection(Vector3 direction)
-		{
-			return Quaternion.Inverse(this.rotation) * direction;
-		}
-
-		public void Translate(Vector3 translation)
-		{
-			this.position += this.rotation * translation;
-		}
-
 		public void Rotate(Vector3 eulerAngles)
 		{
 			this.localRotation = this.localRotation * Quaternion.Euler(eulerAngles);
-		}
-
-		public void Rotate(float x, float y, float z)
-		{
-			this.Rotate(new Vector3(x, y, z));
 		}
 
 		public void LookAt(Vector3 worldPosition)
@@ -190,18 +133,6 @@ namespace UnityEngine
 				current = next;
 			}
 			return current;
-		}
-
-		public bool IsChildOf(Transform other)
-		{
-			for (Transform t = this; t != null; t = t.parentValue)
-			{
-				if (ReferenceEquals(t, other))
-				{
-					return true;
-				}
-			}
-			return false;
 		}
 
 		public IEnumerator GetEnumerator()
