@@ -9,16 +9,6 @@ namespace UnityEngine
 		private string playing;
 		private readonly List<string> queued = new List<string>();
 
-		public bool isPlaying
-		{
-			get { return this.playing != null; }
-		}
-
-		public bool IsPlaying(string name)
-		{
-			return this.playing != null && this.playing == name;
-		}
-
 		public bool Play(string animation)
 		{
 			this.queued.Clear();

@@ -24,11 +24,6 @@ namespace UnityEngine
 			set { this.aspectValue = value; }
 		}
 
-		public static Camera main
-		{
-			get { return Object.FindObjectOfType<Camera>(); }
-		}
-
 		public void CopyFrom(Camera other)
 		{
 			this.fieldOfView = other.fieldOfView;
@@ -44,10 +39,6 @@ namespace UnityEngine
 			this.targetTexture = other.targetTexture;
 			this.transform.position = other.transform.position;
 			this.transform.rotation = other.transform.rotation;
-		}
-
-		public void Render()
-		{
 		}
 
 		public void RenderWithShader(Shader shader, string replacementTag)

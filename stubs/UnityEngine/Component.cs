@@ -1,6 +1,4 @@
 // Unity engine stand-in: components, behaviours and scripts with their life cycle and coroutines.
-using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -32,40 +30,14 @@ namespace UnityEngine
 			}
 		}
 
-		public string tag
-		{
-			get { return this.owner.tag; }
-			set { this.owner.tag = value; }
-		}
-
 		public Camera camera
 		{
 			get { return this.owner.GetComponent<Camera>(); }
 		}
 
-		public Collider collider
-		{
-			get { return this.owner.GetComponent<Collider>(); }
-		}
-
-		public Renderer renderer
-		{
-			get { return this.owner.GetComponent<Renderer>(); }
-		}
-
 		public T GetComponent<T>()
 		{
 			return this.owner.GetComponent<T>();
-		}
-
-		public Component GetComponent(Type type)
-		{
-			return this.owner.GetComponent(type);
-		}
-
-		public T[] GetComponents<T>()
-		{
-			return this.owner.GetComponents<T>();
 		}
 
 		public T GetComponentInChildren<T>()
@@ -81,11 +53,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
 			return this.owner.GetComponentsInChildren<T>(includeInactive);
-		}
-
-		public T GetComponentInParent<T>()
-		{
-			return this.owner.GetComponentInParent<T>();
 		}
 
 		public void SendMessage(string methodName)
@@ -107,11 +74,6 @@ namespace UnityEngine
 		{
 			this.owner.BroadcastMessage(methodName, value, options);
 		}
-
-		public bool CompareTag(string tag)
-		{
-			return this.owner.CompareTag(tag);
-		}
 	}
 
 	public class Behaviour : Component
@@ -131,11 +93,6 @@ namespace UnityEngine
 				Engine.EnabledChanged(this);
 			}
 		}
-
-		public bool isActiveAndEnabled
-		{
-			get { return this.enabledValue && this.gameObject != null && this.gameObject.activeInHierarchy; }
-		}
 	}
 
 	public sealed class Coroutine
@@ -149,65 +106,14 @@ namespace UnityEngine
 		internal bool started;
 		internal bool enableCalled;
 		internal readonly List<Engine.Routine> routines = new List<Engine.Routine>();
-
-		public bool useGUILayout { get; set; }
-
-		public Coroutine StartCoroutine(IEnumerator routine)
-		{
-			return Engine.StartCoroutine(this, routine);
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			this.routines.RemoveAll(r => r.Root == routine);
-		}
-
-		public void StopAllCoroutines()
-		{
-			this.routines.Clear();
-		}
-
-		public void Invoke(string methodName, float time)
-		{
-			this.StartCoroutine(this.InvokeLater(methodName, time));
-		}
-
-		private IEnumerator InvokeLater(string methodName, float time)
-		{
-			yield return new WaitForSeconds(time);
-			this.SendMessage(methodName, null, SendMessageOptions.DontRequireReceiver);
-		}
-
-		public static void print(object message)
-		{
-			Debug.Log(message);
-		}
 	}
 
 	public class WaitForSeconds
 	{
 		internal float seconds;
-
-		public WaitForSeconds(float seconds)
-		{
-			this.seconds = seconds;
-		}
-	}
-
-	public class WaitForEndOfFrame
-	{
 	}
 
 	public class AsyncOperation
 	{
-		public bool isDone
-		{
-			get { return true; }
-		}
-
-		public float progress
-		{
-			get { return 1f; }
-		}
 	}
 }

@@ -11,37 +11,12 @@ namespace UnityEngine
 			Console.Error.WriteLine(message);
 		}
 
-		public static void Log(object message, Object context)
-		{
-			Console.Error.WriteLine(message);
-		}
-
-		public static void LogWarning(object message)
-		{
-			Console.Error.WriteLine("Warning: " + message);
-		}
-
-		public static void LogWarning(object message, Object context)
-		{
-			Console.Error.WriteLine("Warning: " + message);
-		}
-
 		public static void LogError(object message)
 		{
 			Console.Error.WriteLine("Error: " + message);
 		}
 
-		public static void LogError(object message, Object context)
-		{
-			Console.Error.WriteLine("Error: " + message);
-		}
-
 		public static void LogException(Exception exception)
-		{
-			Console.Error.WriteLine("Exception: " + exception);
-		}
-
-		public static void LogException(Exception exception, Object context)
 		{
 			Console.Error.WriteLine("Exception: " + exception);
 		}

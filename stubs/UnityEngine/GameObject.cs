@@ -78,11 +78,6 @@ namespace UnityEngine
 			get { return this.GetComponent<Renderer>(); }
 		}
 
-		public Camera camera
-		{
-			get { return this.GetComponent<Camera>(); }
-		}
-
 		public void SetActive(bool value)
 		{
 			if (this.activeSelfValue == value)
@@ -144,18 +139,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public Component GetComponent(string typeName)
-		{
-			foreach (Component c in this.components)
-			{
-				if (c.GetType().Name == typeName && !c.destroyed)
-				{
-					return c;
-				}
-			}
-			return null;
-		}
-
 		public T[] GetComponents<T>()
 		{
 			List<T> result = new List<T>();
@@ -200,19 +183,6 @@ namespace UnityEngine
 			}
 		}
 
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = this.transform; t != null; t = t.parent)
-			{
-				T c = t.gameObject.GetComponent<T>();
-				if (c != null)
-				{
-					return c;
-				}
-			}
-			return default(T);
-		}
-
 		public void SendMessage(string methodName)
 		{
 			this.SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
@@ -234,16 +204,6 @@ namespace UnityEngine
 			{
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 			}
-		}
-
-		public void BroadcastMessage(string methodName)
-		{
-			this.BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, object value)
-		{
-			this.BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver);
 		}
 
 		public void BroadcastMessage(string methodName, SendMessageOptions options)
@@ -332,11 +292,6 @@ namespace UnityEngine
 				}
 			}
 			return null;
-		}
-
-		public bool CompareTag(string tag)
-		{
-			return this.tag == tag;
 		}
 	}
 }

@@ -5,10 +5,6 @@ namespace UnityEngine
 	// Nothing is drawn.
 	public static class Graphics
 	{
-		public static void Blit(Texture source, RenderTexture dest)
-		{
-		}
-
 		public static void Blit(Texture source, RenderTexture dest, Material mat)
 		{
 		}

@@ -62,11 +62,6 @@ namespace UnityEngine
 			return button == 0 && mouseHeld && !mouseHeldLastFrame;
 		}
 
-		public static bool GetMouseButtonUp(int button)
-		{
-			return button == 0 && !mouseHeld && mouseHeldLastFrame;
-		}
-
 		internal static void EndFrame()
 		{
 			heldLastFrame.Clear();

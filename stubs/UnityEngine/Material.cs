@@ -13,11 +13,6 @@ namespace UnityEngine
 		{
 		}
 
-		public Material(Shader shader)
-		{
-			this.shader = shader;
-		}
-
 		public Material(Material source)
 		{
 			this.name = source.name;

@@ -1,6 +1,5 @@
 // Unity engine stand-in: the base of every engine object, with Unity's null semantics for destroyed objects.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -77,18 +76,6 @@ namespace UnityEngine
 		public static Object Instantiate(Object original)
 		{
 			return Serialization.Clone(original);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			Object clone = Serialization.Clone(original);
-			Transform t = clone is GameObject ? ((GameObject)clone).transform : (clone as Component)?.transform;
-			if (t != null)
-			{
-				t.position = position;
-				t.rotation = rotation;
-			}
-			return clone;
 		}
 
 		public static T Instantiate<T>(T original) where T : Object

@@ -56,16 +56,6 @@ namespace UnityEngine
 		public Vector3 normal { get; internal set; }
 		public Vector3 moveDirection { get; internal set; }
 		public float moveLength { get; internal set; }
-
-		public GameObject gameObject
-		{
-			get { return this.collider.gameObject; }
-		}
-
-		public Transform transform
-		{
-			get { return this.collider.transform; }
-		}
 	}
 
 	public class CharacterController : Collider

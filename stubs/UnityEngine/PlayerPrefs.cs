@@ -51,12 +51,6 @@ namespace UnityEngine
 			Save();
 		}
 
-		public static void DeleteAll()
-		{
-			Values.Clear();
-			Save();
-		}
-
 		public static string GetString(string key, string defaultValue = "")
 		{
 			object value;
@@ -69,12 +63,6 @@ namespace UnityEngine
 			return Values.TryGetValue(key, out value) && value is long ? (int)(long)value : defaultValue;
 		}
 
-		public static float GetFloat(string key, float defaultValue = 0f)
-		{
-			object value;
-			return Values.TryGetValue(key, out value) && value is double ? (float)(double)value : defaultValue;
-		}
-
 		public static void SetString(string key, string value)
 		{
 			Values[key] = value;
@@ -84,12 +72,6 @@ namespace UnityEngine
 		public static void SetInt(string key, int value)
 		{
 			Values[key] = (long)value;
-			Save();
-		}
-
-		public static void SetFloat(string key, float value)
-		{
-			Values[key] = (double)value;
 			Save();
 		}
 

@@ -14,11 +14,6 @@ namespace UnityEngine
 		// The folder that holds the assets; when unset, the nearest Resources folder above the program's.
 		public static string Root;
 
-		public static Object Load(string path)
-		{
-			return Load(path, typeof(Object));
-		}
-
 		public static T Load<T>(string path) where T : Object
 		{
 			return Load(path, typeof(T)) as T;
