@@ -95,22 +95,12 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class Coroutine
-	{
-		internal bool done;
-	}
-
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool awakened;
 		internal bool started;
 		internal bool enableCalled;
 		internal readonly List<Engine.Routine> routines = new List<Engine.Routine>();
-	}
-
-	public class WaitForSeconds
-	{
-		internal float seconds;
 	}
 
 	public class AsyncOperation

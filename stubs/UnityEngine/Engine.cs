@@ -21,11 +21,8 @@ namespace UnityEngine
 
 		internal class Routine
 		{
-			public IEnumerator Root;
 			public readonly Stack<IEnumerator> Stack = new Stack<IEnumerator>();
-			public float WaitUntil;
 			public Func<bool> WaitFor;
-			public Coroutine Handle = new Coroutine();
 		}
 
 		public static void Step()
@@ -54,7 +51,7 @@ namespace UnityEngine
 				{
 					foreach (Routine r in mb.routines.ToArray())
 					{
-						if ((r.WaitFor == null || r.WaitFor()) && Time.time >= r.WaitUntil && !Advance(r))
+						if ((r.WaitFor == null || r.WaitFor()) && !Advance(r))
 						{
 							mb.routines.Remove(r);
 						}
@@ -347,23 +344,20 @@ namespace UnityEngine
 			c.destroyed = true;
 		}
 
-		internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine)
+		private static void StartCoroutine(MonoBehaviour mb, IEnumerator routine)
 		{
 			Routine r = new Routine();
-			r.Root = routine;
 			r.Stack.Push(routine);
 			if (Advance(r))
 			{
 				mb.routines.Add(r);
 			}
-			return r.Handle;
 		}
 
 		// Runs a coroutine to its next yield; false when it has ended.
 		private static bool Advance(Routine r)
 		{
 			r.WaitFor = null;
-			r.WaitUntil = 0f;
 			while (r.Stack.Count > 0)
 			{
 				IEnumerator top = r.Stack.Peek();
@@ -390,23 +384,13 @@ namespace UnityEngine
 					r.Stack.Push((IEnumerator)yielded);
 					continue;
 				}
-				if (yielded is WaitForSeconds)
-				{
-					r.WaitUntil = Time.time + ((WaitForSeconds)yielded).seconds;
-				}
-				else if (yielded is Coroutine)
-				{
-					Coroutine other = (Coroutine)yielded;
-					r.WaitFor = () => other.done;
-				}
-				else if (yielded is WWW)
+				if (yielded is WWW)
 				{
 					WWW www = (WWW)yielded;
 					r.WaitFor = () => www.isDone;
 				}
 				return true;
 			}
-			r.Handle.done = true;
 			return false;
 		}
 
