@@ -8,11 +8,8 @@ public static class StoreBilling
 	private const string OwnedKey = "StoreBillingOwned";
 	private static bool payNext;
 
-	public static string PublicKey { get; private set; }
-
 	public static void Init(string publicKey)
 	{
-		PublicKey = publicKey;
 	}
 
 	// Only a test calls this: the user pays for the next purchase.

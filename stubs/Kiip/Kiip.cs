@@ -13,16 +13,11 @@ public class Kiip : MonoBehaviour
 
 	public static event Action<Kiip.Content> onContentEvent;
 
-	public static string AppKey { get; private set; }
-	public static string AppSecret { get; private set; }
-
 	// Every moment saved, oldest first.
 	public static readonly List<string> SavedMoments = new List<string>();
 
 	public static void init(string appKey, string appSecret)
 	{
-		AppKey = appKey;
-		AppSecret = appSecret;
 	}
 
 	public static void saveMoment(string momentId)

@@ -19,8 +19,6 @@ public class UICamera : MonoBehaviour
 	public int eventReceiverMask = -1;
 	public bool isMainViewCamera = true;
 
-	public static bool IsInputEnabled { get; private set; } = true;
-
 	private void OnEnable()
 	{
 		if (!list.Contains(this))
@@ -79,12 +77,10 @@ public class UICamera : MonoBehaviour
 
 	public static void DisableInput()
 	{
-		IsInputEnabled = false;
 	}
 
 	public static void EnableInput()
 	{
-		IsInputEnabled = true;
 	}
 
 	// Casts the ray past the given object: only the box colliders of its children are tested, and the nearest hit is reported.
@@ -109,7 +105,6 @@ public class UICamera : MonoBehaviour
 				found = true;
 				hit.collider = box;
 				hit.distance = distance;
-				hit.point = ray.GetPoint(distance);
 			}
 		}
 		return found;

@@ -6,21 +6,6 @@ public class UIWidget : UIRect
 	[SerializeField]
 	protected Color mColor = Color.white;
 
-	protected bool mChanged = true;
-
-	public Color color
-	{
-		get { return this.mColor; }
-		set
-		{
-			if (this.mColor != value)
-			{
-				this.mColor = value;
-				this.mChanged = true;
-			}
-		}
-	}
-
 	public float alpha
 	{
 		get { return this.mColor.a; }
@@ -28,22 +13,19 @@ public class UIWidget : UIRect
 		{
 			Color c = this.mColor;
 			c.a = value;
-			this.color = c;
+			this.mColor = c;
 		}
 	}
 
 	public virtual void Awake()
 	{
-		this.mChanged = true;
 	}
 
 	public virtual void MarkAsChanged()
 	{
-		this.mChanged = true;
 	}
 
 	public void ForceUpdate()
 	{
-		this.mChanged = false;
 	}
 }

@@ -46,11 +46,6 @@ namespace UnityEngine
 			this.m_Center = min + this.m_Extents;
 		}
 
-		public Vector3 ClosestPoint(Vector3 point)
-		{
-			return Vector3.Max(this.min, Vector3.Min(this.max, point));
-		}
-
 		// Slab test; the distance is negative when the ray starts inside the box, as in Unity.
 		public bool IntersectRay(Ray ray, out float distance)
 		{

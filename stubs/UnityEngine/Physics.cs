@@ -52,10 +52,7 @@ namespace UnityEngine
 	{
 		public CharacterController controller { get; internal set; }
 		public Collider collider { get; internal set; }
-		public Vector3 point { get; internal set; }
 		public Vector3 normal { get; internal set; }
-		public Vector3 moveDirection { get; internal set; }
-		public float moveLength { get; internal set; }
 	}
 
 	public class CharacterController : Collider
@@ -65,10 +62,6 @@ namespace UnityEngine
 		public float radius = 0.5f;
 		public float stepOffset = 0.3f;
 		public float skinWidth = 0.01f;
-
-		public bool isGrounded { get; private set; }
-		public Vector3 velocity { get; private set; }
-		public CollisionFlags collisionFlags { get; private set; }
 
 		public override Bounds bounds
 		{
@@ -81,7 +74,6 @@ namespace UnityEngine
 			CollisionFlags flags = CollisionFlags.None;
 			List<ControllerColliderHit> hits = new List<ControllerColliderHit>();
 			List<Collider> solids = Physics.Solids(this);
-			Vector3 start = this.transform.position;
 			for (int axis = 0; axis < 3; axis++)
 			{
 				float delta = motion[axis];
@@ -115,15 +107,12 @@ namespace UnityEngine
 					Vector3 normal = Vector3.zero;
 					normal[axis] = motion[axis] > 0f ? -1f : 1f;
 					flags |= axis == 1 ? (motion.y < 0f ? CollisionFlags.Below : CollisionFlags.Above) : CollisionFlags.Sides;
-					hits.Add(new ControllerColliderHit { controller = this, collider = other, normal = normal, point = ob.ClosestPoint(box.center), moveDirection = motion.normalized, moveLength = motion.magnitude });
+					hits.Add(new ControllerColliderHit { controller = this, collider = other, normal = normal });
 				}
 				Vector3 p = this.transform.position;
 				p[axis] += delta;
 				this.transform.position = p;
 			}
-			this.collisionFlags = flags;
-			this.isGrounded = (flags & CollisionFlags.Below) != 0;
-			this.velocity = Time.deltaTime > 0f ? (this.transform.position - start) / Time.deltaTime : Vector3.zero;
 			foreach (ControllerColliderHit hit in hits)
 			{
 				this.gameObject.SendMessage("OnControllerColliderHit", hit, SendMessageOptions.DontRequireReceiver);

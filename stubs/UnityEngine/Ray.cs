@@ -26,11 +26,6 @@ namespace UnityEngine
 			set { this.m_Direction = value.normalized; }
 		}
 
-		public Vector3 GetPoint(float distance)
-		{
-			return this.m_Origin + this.m_Direction * distance;
-		}
-
 		public override string ToString()
 		{
 			return string.Format(CultureInfo.InvariantCulture, "Origin: {0}, Dir: {1}", this.m_Origin, this.m_Direction);

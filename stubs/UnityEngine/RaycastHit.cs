@@ -4,7 +4,6 @@ namespace UnityEngine
 {
 	public struct RaycastHit
 	{
-		public Vector3 point;
 		public float distance;
 		public Collider collider;
 	}

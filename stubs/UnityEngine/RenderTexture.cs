@@ -9,11 +9,8 @@ namespace UnityEngine
 		{
 			this.m_Width = width;
 			this.m_Height = height;
-			this.depth = depth;
 		}
 
 		public static RenderTexture active { get; set; }
-
-		public int depth { get; set; }
 	}
 }

@@ -13,7 +13,6 @@ namespace UnityEngine
 		private static readonly byte[] pngMagic = { 0x89, (byte)'P', (byte)'N', (byte)'G', 0x0D, 0x0A, 0x1A, 0x0A };
 
 		private Color[] pixels;
-		private byte[] imageData;
 
 		public Texture2D() : this(4, 4)
 		{
@@ -127,7 +126,6 @@ namespace UnityEngine
 
 		public bool LoadImage(byte[] data)
 		{
-			this.imageData = data;
 			if (data == null)
 			{
 				return true;

@@ -9,14 +9,12 @@ namespace UnityEngine
 		public static float maximumDeltaTime = 0.3333333f;
 		public static float deltaTime { get; private set; }
 		public static float time { get; private set; }
-		public static float unscaledDeltaTime { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
 		public static int frameCount { get; private set; }
 
 		internal static void Advance()
 		{
 			frameCount++;
-			unscaledDeltaTime = FrameLength;
 			realtimeSinceStartup += FrameLength;
 			deltaTime = FrameLength * timeScale;
 			time += deltaTime;
