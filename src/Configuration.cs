@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// The game's settings that the server may change: the shop, the boxes, prizes, tokens and the
-/// ad, review and login-nag rules.
+/// The game's settings that the server may change: the shop, the boxes, prizes, tokens, the daily
+/// events and the ad, review and login-nag rules.
 /// </summary>
 public class Configuration
 {
@@ -48,6 +48,8 @@ public class Configuration
 	public List<ParticipationRewardDefinition> LeagueParticipationRewards { get; set; }
 	[JsonSerializable("Tokens", JsonOption.Container, typeof(TokenDefinition))]
 	public List<TokenDefinition> Tokens { get; set; }
+	[JsonSerializable("DailyEvents", JsonOption.Container, typeof(DailyEventDefinition))]
+	public List<DailyEventDefinition> DailyEvents { get; set; }
 
 	[JsonSerializable("MinSecondsBeforeFirstAd")]
 	public int MinSecondsBeforeFirstAd { get; set; }

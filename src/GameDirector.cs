@@ -238,6 +238,9 @@ public class GameDirector : MonoBehaviour
 		using (new BasicProfilerTimer("GameDirector 9.2"))
 		{
 			this.leagueManager = new LeagueManager(cloudClient);
+			// A finished tournament or league period starts its participation rewards over.
+			this.tournamentManager.LastTournamentDataAvailable += this.UserSettings.TournamentParticipationRewards.Reset;
+			this.leagueManager.LastLeagueDataAvailable += this.UserSettings.LeagueParticipationRewards.Reset;
 		}
 		using (new BasicProfilerTimer("GameDirector 10"))
 		{

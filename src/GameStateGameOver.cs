@@ -33,6 +33,8 @@ public class GameStateGameOver : GameState
 			this.game.Director.GameEventManager.FireEvent(GameEventType.BeatOwnHighScore);
 		}
 		this.game.Director.TournamentManager.SubmitScore(score);
+		// A skateboard run counts for the tournament's participation rewards, any other for the league's.
+		(userSettings.Boards.Current.Definition.boardClass == BoardDefinition.BoardClass.Skateboard ? userSettings.TournamentParticipationRewards : userSettings.LeagueParticipationRewards).MarkRun();
 		Module module = this.game.LevelSpawner.GameElementSpawner.CurrentModule;
 		this.game.Director.Analytics.LogEOR(module != null ? module.ID : string.Empty, session.DeathPosition, session.SkateDistance, session.Score, session.TimePlayed, session.Coins, session.DeathType);
 		this.game.SaveUserSettings();

@@ -67,8 +67,9 @@ public class MainMenuTabs : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Shows the buttons of the tabs that are not hidden, wires them to select their tab, and
-	/// shows the selected page only.
+	/// Shows the buttons of the tabs that are not hidden, wires them to select their tab, sets up
+	/// the pages the view does not set up itself (pets, daily event), and shows the selected page
+	/// only.
 	/// </summary>
 	public void InitializePages(Game game)
 	{
@@ -78,6 +79,16 @@ public class MainMenuTabs : MonoBehaviour
 			button.receiver = this.gameObject;
 			button.methodName = "TabClicked";
 			this.tabs[i].button.gameObject.SetActive(!this.tabs[i].hidden);
+		}
+		MainMenuPets pets = this.GetTab<MainMenuPets>();
+		if (pets != null)
+		{
+			pets.Initialize(game.GameMenu);
+		}
+		MainMenuDailyEvent dailyEvent = this.GetTab<MainMenuDailyEvent>();
+		if (dailyEvent != null)
+		{
+			dailyEvent.Initialize(game.GameMenu);
 		}
 		this.ShowPages();
 	}

@@ -66,6 +66,11 @@ public class MissionManager
 		}
 	}
 
+	public void ActivateMissions(List<string> ids)
+	{
+		ids.ForEach(id => this.ActiveMissions.Add(new Mission { Definition = this.database.GetMission(id) }));
+	}
+
 	public void CompleteMission(Mission mission)
 	{
 		this.ActiveMissions.Remove(mission);

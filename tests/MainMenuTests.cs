@@ -1,4 +1,5 @@
 using System;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -25,6 +26,8 @@ public class MainMenuTests
 	{
 		Engine.Reset();
 		PlayerPrefs.Folder = null;
+		// A server an earlier test left running would answer this game too.
+		CloudServer.Stop();
 		if (settings != null)
 		{
 			TactilePlayerPrefs.SetSecuredString("UserSettings", settings);
@@ -271,17 +274,19 @@ public class MainMenuTests
 	}
 
 	[Fact]
-	public void AFinishedLeagueShowsThePlayersPlaceAndPaysItsPrize()
+	public void AFinishedLeagueShowsThePlayersPlacePaysItsPrizeAndStartsItsParticipationRunsOver()
 	{
 		Game game = Boot(Serve);
 		Click(Menu(game), "FacebookLoginClicked");
 		Until(() => game.Director.CloudClient.HasValidUser);
+		game.Director.UserSettings.LeagueParticipationRewards.Runs = 3;
 		game.Director.LeagueManager.SubmitScore(3000);
 		Until(() => game.Director.LeagueManager.ActiveLeague.Scores.Count == 1);
 		CloudServer.EndLeague();
 		FiberCtrl.Pool.Run(game.Director.LeagueManager.UpdateActiveLeagueCr());
 		Until(() => Overlay(game) is TournamentEndedView);
 
+		Assert.Equal(0, game.Director.UserSettings.LeagueParticipationRewards.Runs);
 		TournamentEndedView view = (TournamentEndedView)Overlay(game);
 		Assert.Equal("The league has ended!", view.titleLabel.text);
 		Assert.Equal("You placed #1", view.placementLabel.text);
@@ -289,5 +294,86 @@ public class MainMenuTests
 		Click(view, "ClaimClicked");
 		Assert.Equal(coins + 10000, game.Director.UserSettings.Currency.Coins);
 		Assert.Equal(bucks + 10, game.Director.UserSettings.Currency.Diamonds);
+	}
+
+	[Fact]
+	public void PetsAreBoughtWithCoinsSelectedAndComeAlongInTheNextRun()
+	{
+		Game game = Boot();
+		MainMenuView menu = Menu(game);
+		PetManager pets = game.Director.UserSettings.Pets;
+		game.Director.UserSettings.Currency.Coins = 25000;
+		Click(menu, "TabClicked", "Pets");
+
+		Click(menu, "PetClicked", "parrot");
+		Click(menu, "Buy");
+		Assert.Equal(5000, game.Director.UserSettings.Currency.Coins);
+		Click(menu, "Deselect");
+		Assert.Null(pets.Current);
+		Click(menu, "Select");
+		Assert.Equal("parrot", pets.Current.Definition.ID);
+		PetManager saved = Saved().Pets;
+		saved.Initialize(game.Director.petDatabase);
+		Assert.Equal("parrot", saved.Current.Definition.ID);
+
+		Click(menu, "TournamentButtonClicked");
+		ViewTests.Step(120);
+		Assert.Equal(Game.State.Playing, game.CurrentState);
+		Assert.Null(GameObject.Find("Parrot(Clone)").transform.parent);
+	}
+
+	[Fact]
+	public void TheDaysEventMissionsCompleteAndItsPrizeIsClaimedOnce()
+	{
+		DateTime today = DateTime.Now;
+		Game game = Boot(() =>
+		{
+			Serve();
+			JToken definition = CloudServer.Data.Configuration["DailyEvents"][0];
+			definition["day"] = today.Day;
+			definition["month"] = today.Month;
+			definition["year"] = today.Year;
+		});
+		DailyEventManager dailyEvent = game.Director.UserSettings.DailyEvent;
+		Until(() => dailyEvent.Missions.ActiveMissions.Count == 2);
+		foreach (Mission mission in dailyEvent.Missions.ActiveMissions)
+		{
+			game.Director.GameEventManager.FireEvent(mission.Definition.Objective, mission.Definition.Amount);
+		}
+		Assert.True(dailyEvent.NeedBadge);
+
+		MainMenuView menu = Menu(game);
+		Click(menu, "TabClicked", "DailyEvent");
+		MainMenuDailyEvent page = menu.tabs.GetTab<MainMenuDailyEvent>();
+		Assert.Equal("3 bucks", page.prizeLabel.text);
+		int bucks = game.Director.UserSettings.Currency.Diamonds;
+		Click(menu, "ClaimDailyEventClicked");
+		Click(menu, "ClaimDailyEventClicked");
+		Assert.Equal(bucks + 3, game.Director.UserSettings.Currency.Diamonds);
+		Assert.False(page.claimButton.activeSelf);
+	}
+
+	[Fact]
+	public void TheLoginNagShowsOnTheConfiguredNthVisitAndItsButtonsEndIt()
+	{
+		Game game = Boot();
+		Configuration config = game.Director.ConfigurationManager.Config;
+		config.LoginNagEveryNthRun = 2;
+		config.LoginNagMinInterval = 0;
+		for (int visit = 1; visit <= 4; visit++)
+		{
+			game.CurrentState = Game.State.MainMenu;
+			ViewTests.Step(60);
+			Assert.Equal(visit % 2 == 0, Overlay(game) is LoginNagView);
+			if (visit == 2)
+			{
+				Click(Overlay(game), "CloseClicked");
+				Assert.Null(Overlay(game));
+			}
+		}
+		LoginNagView nag = (LoginNagView)Overlay(game);
+		Click(nag, "LoginClicked");
+		Assert.True(nag.Finished);
+		Assert.True(game.Director.FacebookClient.IsSessionValid);
 	}
 }

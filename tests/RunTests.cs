@@ -369,4 +369,24 @@ public class RunTests
 		bool character = game.Director.UserSettings.Characters.Current.Definition.TokenID == token.ID;
 		Assert.True(board || character);
 	}
+
+	[Fact]
+	public void ARunCountsTowardTheTournamentsParticipationRewardWhichTheTabPays()
+	{
+		Game game = BootToMenu();
+		ParticipationRewardManager rewards = game.Director.UserSettings.TournamentParticipationRewards;
+		rewards.Runs = 4;
+		StartRun(game);
+		Die(game);
+		EndRun(game);
+		Assert.Equal(5, rewards.Runs);
+
+		MainMenuView menu = game.GameMenu.GetView<MainMenuView>();
+		menu.tabs.ShowTab("Shop");
+		menu.tabs.ShowTab("Tournament");
+		int coins = game.Director.UserSettings.Currency.Coins;
+		Click(menu.tournament.participationRewardMenuInstantiator.GetInstanceAs<ParticipationRewardMenu>(), "ClaimRewardClicked");
+		Assert.Equal(coins + 500, game.Director.UserSettings.Currency.Coins);
+		Assert.False(rewards.IsThereAnythingThatNeedsClaiming());
+	}
 }
