@@ -1,78 +1,17 @@
-using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Threading;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
-public class AdsTests : IDisposable
+public class AdsTests
 {
-	// The local server a boot starts is not left to the tests that follow.
-	public void Dispose()
-	{
-		CloudServer.Stop();
-	}
-
-	// A player past the tutorial starts the game, with the local server answering for the game's
-	// hosts; steps until the main menu is up.
-	internal static Game Boot()
-	{
-		Engine.Reset(); PlayerPrefs.Folder = null;
-		DeltaDNA.SDK.Instance.RecordedEvents.Clear();
-		EtceteraAndroid.Notifications.Clear();
-		HostScene.StartServer(null);
-		GameDirector director = Resources.Load<GameDirector>("Game/GameDirector");
-		director.LoadUserSettings();
-		director.InitializeUserSettings();
-		director.UserSettings.TutorialActive = false;
-		director.UserSettings.Save();
-		Engine.Reset();
-		Game game = HostScene.Create();
-		bool watching = false;
-		bool configured = false;
-		Until(() =>
-		{
-			// The server's configuration replaces the shipped one when the first sync reaches it.
-			if (!watching && game.Director != null && game.Director.ConfigurationManager != null)
-			{
-				watching = true;
-				game.Director.ConfigurationManager.ConfigurationUpdated += (Configuration c) => configured = true;
-			}
-			return configured && !game.IsLoading && game.CurrentState == Game.State.MainMenu && MainMenuView.IsMainMenuActive;
-		});
-		return game;
-	}
-
-	internal static void Until(Func<bool> condition)
-	{
-		for (int i = 0; i < 3000 && !condition(); i++)
-		{
-			Engine.Step();
-			Thread.Sleep(1);
-		}
-		Assert.True(condition());
-	}
-
-	internal static void Run(IEnumerator routine)
-	{
-		bool done = false;
-		FiberCtrl.Pool.Run(Then(routine, () => done = true));
-		Until(() => done);
-	}
-
-	private static IEnumerator Then(IEnumerator routine, Action then)
-	{
-		yield return routine;
-		then();
-	}
-
 	[Fact]
 	public void InterstitialWaitsForInstallTimeRankAndIntervalAndCoversAndPausesTheGameWhileShown()
 	{
 		SystemInfo.processorCount = 1;
 		try
 		{
-			Game game = Boot();
+			Game game = Boot(true);
 			AdProviderManager ads = game.Director.AdProviderManager;
 			Configuration config = game.Director.ConfigurationManager.Config;
 			List<string> pauses = new List<string>();
@@ -111,7 +50,7 @@ public class AdsTests : IDisposable
 	[Fact]
 	public void RewardedVideosAreOfferedPlayAndPayTheirRewardOnceWhenWatched()
 	{
-		Game game = Boot();
+		Game game = Boot(true);
 		AdProviderManager ads = game.Director.AdProviderManager;
 		Assert.True(ads.IsFreeCoinsVideoAvailable(false) && ads.IsFreeBoostVideoAvailable(false) && ads.IsFreeContinueVideoAvailable(false) && ads.IsBoardTabVideoAvailable(false));
 		List<int> rewards = new List<int>();
@@ -129,7 +68,7 @@ public class AdsTests : IDisposable
 	[Fact]
 	public void KiipSavesMomentsForRankedNonPayingPlayersAndCreditsItsRewards()
 	{
-		Game game = Boot();
+		Game game = Boot(true);
 		Configuration config = game.Director.ConfigurationManager.Config;
 		UserSettingsManager settings = game.Director.UserSettings;
 		Kiip.SavedMoments.Clear();
@@ -157,7 +96,7 @@ public class AdsTests : IDisposable
 	[Fact]
 	public void NativeXCreditsTransferredCoinsAndBucksAndPlaysItsStoreClosedVideoAtTheConfiguredFrequency()
 	{
-		Game game = Boot();
+		Game game = Boot(true);
 		Configuration config = game.Director.ConfigurationManager.Config;
 		UserSettingsManager settings = game.Director.UserSettings;
 		AdProviderManager ads = game.Director.AdProviderManager;

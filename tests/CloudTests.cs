@@ -1,41 +1,10 @@
 using System;
-using System.Collections;
-using System.IO;
-using System.Reflection;
-using System.Threading;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class CloudTests
 {
-	// A fresh world with the local server answering for the game's hosts.
-	private static void Reset()
-	{
-		Engine.Reset(); PlayerPrefs.Folder = null;
-		// Games of earlier tests still listen for the app coming back to the front.
-		typeof(ActivityManager).GetField("onResumeEvent", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-		int port = CloudServer.Start();
-		foreach (string host in new[] { Constants.CLOUD_HOST, "graph.facebook.com", "gamethrive.com" })
-		{
-			WWW.HostMap[host] = "127.0.0.1:" + port;
-		}
-		Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
-	}
-
-	// The game as the host starts it, by a player who ends the tutorial, in the menu, the start's sync done.
-	private static Game Boot(string player)
-	{
-		FacebookSdk.PlayerName = player;
-		Game game = HostScene.Create();
-		Until(() => game.GameMenu != null && !game.IsLoading);
-		game.Director.UserSettings.TutorialActive = false;
-		game.CurrentState = Game.State.MainMenu;
-		game.Director.Initialize();
-		Until(() => game.Director.CloudClient.HasValidDevice);
-		Frames(30);
-		return game;
-	}
-
 	// The player logged in to Facebook and registered with the server.
 	private static CloudClient LoggedIn(string player)
 	{
@@ -47,46 +16,10 @@ public class CloudTests
 		return cloud;
 	}
 
-	private static void Run(IEnumerator routine)
-	{
-		bool done = false;
-		FiberCtrl.Pool.Run(Then(routine, () => done = true));
-		Until(() => done);
-		Frames(5);
-	}
-
-	private static IEnumerator Then(IEnumerator routine, Action then)
-	{
-		yield return routine;
-		then();
-	}
-
-	private static void Frames(int count)
-	{
-		for (int i = 0; i < count; i++)
-		{
-			Engine.Step();
-			Thread.Sleep(1);
-		}
-	}
-
-	// Steps frames, giving the server time to answer, until the condition holds.
-	private static void Until(Func<bool> condition)
-	{
-		for (int i = 0; i < 3000 && !condition(); i++)
-		{
-			Frames(1);
-		}
-		Assert.True(condition(), string.Join("\n", Engine.Errors));
-	}
-
 	[Fact]
 	public void TournamentScoresAreSubmittedRankedRemindedAndTheEndedOneShowsItsPrizeOnce()
 	{
-		Reset();
-		string bob = CloudServer.AddPlayer("Bob");
-		CloudServer.SubmitScore(bob, 300, false);
-		Game game = Boot("Ann");
+		Game game = Boot(true, name: "Ann", seed: () => CloudServer.SubmitScore(CloudServer.AddPlayer("Bob"), 300, false));
 		GameDirector director = game.Director;
 		Run(FacebookUtils.EnsureLoggedInAndUserRegistered(game, director.FacebookClient, director.CloudClient));
 		TournamentManager tournament = director.TournamentManager;
@@ -112,7 +45,7 @@ public class CloudTests
 	[Fact]
 	public void LeagueScoresJoinALeagueAndTheLastPeriodQualifiesForTheNext()
 	{
-		Reset();
+		Reset(true);
 		string bob = CloudServer.AddPlayer("Bob");
 		CloudServer.SubmitScore(bob, 1200, true);
 		CloudClient cloud = LoggedIn("Ann");
@@ -144,8 +77,7 @@ public class CloudTests
 	[Fact]
 	public void AScooterRunsScoreGoesToTheLeague()
 	{
-		Reset();
-		Game game = Boot("Ann");
+		Game game = Boot(true, Player.EndsTutorial, "Ann");
 		GameDirector director = game.Director;
 		Run(FacebookUtils.EnsureLoggedInAndUserRegistered(game, director.FacebookClient, director.CloudClient));
 		director.UserSettings.Boards.Current = director.UserSettings.Boards.Create(director.boardDatabase.entities.Find(b => b.boardClass == BoardDefinition.BoardClass.Scooter));
@@ -159,9 +91,7 @@ public class CloudTests
 	[Fact]
 	public void ARunPassingAFriendsScoreShowsTheFriendPassedAndSharingPaysOnce()
 	{
-		Reset();
-		CloudServer.SubmitScore(CloudServer.AddPlayer("Bob"), 300, false);
-		Game game = Boot("Ann");
+		Game game = Boot(true, Player.EndsTutorial, "Ann", seed: () => CloudServer.SubmitScore(CloudServer.AddPlayer("Bob"), 300, false));
 		GameDirector director = game.Director;
 		Run(FacebookUtils.EnsureLoggedInAndUserRegistered(game, director.FacebookClient, director.CloudClient));
 		director.TournamentManager.SubmitScore(100);
@@ -187,7 +117,7 @@ public class CloudTests
 	[Fact]
 	public void TheSpecialEventImageFollowsTheServersConfigurationVersion()
 	{
-		Reset();
+		Reset(true);
 		CloudServer.SetSpecialEvent(1, TimeSpan.FromDays(1));
 		CloudClient cloud = new CloudClient(new FacebookClient(Constants.FACEBOOK_APP_ID, Constants.FACEBOOK_APP_NAMESPACE, Constants.FACEBOOK_URL_SUFFIX, Constants.FACEBOOK_REDIRECT_URL, Constants.FACEBOOK_OPENGRAPH_VERSION));
 		Run(cloud.UpdateRegistrationCr());
@@ -209,8 +139,7 @@ public class CloudTests
 	[Fact]
 	public void AServerDownOrFailingLeavesTheGamePlayableAndTheScoreForTheNextSync()
 	{
-		Reset();
-		Game game = Boot("Ann");
+		Game game = Boot(true, name: "Ann");
 		GameDirector director = game.Director;
 		Run(FacebookUtils.EnsureLoggedInAndUserRegistered(game, director.FacebookClient, director.CloudClient));
 		TournamentManager tournament = director.TournamentManager;
@@ -239,10 +168,12 @@ public class CloudTests
 	[Fact]
 	public void FacebookLoginFromTheMenuRegistersTheUserWithFriendsAndGivesTheBoardOnce()
 	{
-		Reset();
-		string bob = CloudServer.AddPlayer("Bob");
-		TactilePlayerPrefs.SetInt("DailyLoginManagerDayID", DateHelper.GetDayID() - 1);
-		Game game = Boot("Ann");
+		string bob = null;
+		Game game = Boot(true, name: "Ann", seed: () =>
+		{
+			bob = CloudServer.AddPlayer("Bob");
+			TactilePlayerPrefs.SetInt("DailyLoginManagerDayID", DateHelper.GetDayID() - 1);
+		});
 		UserSettingsManager settings = game.Director.UserSettings;
 		BoardDefinition socialBlast = game.Director.boardDatabase.GetBoardFromName("Social Blast");
 		Assert.Null(settings.Boards.GetEntityFromDefinition(socialBlast));
@@ -269,9 +200,7 @@ public class CloudTests
 	[Fact]
 	public void SyncIsFullAtStartAndResumeFastInBetweenAndClearsTheUserWithoutASession()
 	{
-		Reset();
-		CloudServer.Data.Configuration["LoginNagEveryNthRun"] = 7;
-		Game game = Boot("Ann");
+		Game game = Boot(true, name: "Ann", seed: () => CloudServer.Data.Configuration["LoginNagEveryNthRun"] = 7);
 		GameDirector director = game.Director;
 		Until(() => director.ConfigurationManager.Config.LoginNagEveryNthRun == 7);
 		Run(FacebookUtils.EnsureLoggedInAndUserRegistered(game, director.FacebookClient, director.CloudClient));
@@ -301,8 +230,7 @@ public class CloudTests
 	[Fact]
 	public void ACancelledLoginLeavesThePlayerLoggedOutWithoutTheBoard()
 	{
-		Reset();
-		Game game = Boot("");
+		Game game = Boot(true, name: "");
 		BoardDefinition socialBlast = game.Director.boardDatabase.GetBoardFromName("Social Blast");
 
 		Run(FacebookUtils.EnsureLoggedInAndUserRegistered(game, game.Director.FacebookClient, game.Director.CloudClient));
@@ -316,7 +244,7 @@ public class CloudTests
 	[Fact]
 	public void TheLoginNagShowsEveryNthRunUpToItsLimit()
 	{
-		Engine.Reset(); PlayerPrefs.Folder = null;
+		Reset();
 		FacebookLoginNagManager nag = new FacebookLoginNagManager();
 		bool[] shown = new bool[7];
 		for (int i = 0; i < shown.Length; i++)

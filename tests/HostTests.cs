@@ -1,15 +1,14 @@
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class HostTests
 {
 	[Fact]
 	public void TheGameStartsPlaysTheFirstRunToItsEndAndComesBackToTheMenuWithItsProgress()
 	{
-		Engine.Reset();
-		PlayerPrefs.Folder = null;
-		HostScene.StartServer(null);
+		Reset(true);
 		StringWriter output = new StringWriter();
 		Commands commands = new Commands(HostScene.Create(), output);
 		foreach (string line in new[] { "wait 11", "tap", "wait 5", "click ContinueView CancelClicked", "wait 2", "click NewHighScoreView CloseClicked", "wait 3", "screen" })

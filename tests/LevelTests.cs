@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class LevelTests
 {
@@ -25,8 +26,7 @@ public class LevelTests
 	// The level layers as Game.Load makes them, from the start scene, the settings and the databases.
 	static Game World(Level level, out Camera camera)
 	{
-		Engine.Reset();
-		PlayerPrefs.Folder = null;
+		Reset();
 		Game game = new GameObject("Game").AddComponent<Game>();
 		game.settings = GameSettings.GetSettings();
 		game.Director = new GameObject("Director").AddComponent<GameDirector>();
@@ -135,8 +135,7 @@ public class LevelTests
 	[Fact]
 	public void TheSeriesWalksThePoolsWithoutRepeatsAndMixesInTheAdditionalLevel()
 	{
-		Engine.Reset();
-		PlayerPrefs.Folder = null;
+		Reset();
 		Level level = Level(Pool(1, "Boost"), Pool(4, "Flat", "Steps", "Rail", "Guard", "Camera", "Powerup", "CloudBridge", "Office"));
 		level.additionalLevel = Level(Pool(1, "Pier"));
 		level.additionalModuleEveryMin = 3;
@@ -160,8 +159,7 @@ public class LevelTests
 	[Fact]
 	public void TheModuleEditorStateSurvivesARoundTripThroughPlayerPrefs()
 	{
-		Engine.Reset();
-		PlayerPrefs.Folder = null;
+		Reset();
 		ModuleNode root = new ModuleNode { prefabFile = "Modules" };
 		ModuleNode roof = new ModuleNode { prefabFile = "Modules/Roof.prefab", path = "Modules/Roof" };
 		root.children.Add(roof);

@@ -2,84 +2,13 @@ using System;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class MainMenuTests
 {
-	// The saved settings of a player who has played the tutorial.
-	private static string pastTutorial;
-
-	// The game as the host starts it, loaded into the menu, by a player past the tutorial.
-	internal static Game Boot(Action seed = null)
-	{
-		if (pastTutorial == null)
-		{
-			Load(null).Director.UserSettings.TutorialActive = false;
-			GameDirector.StaticUserSettings.Save();
-			pastTutorial = TactilePlayerPrefs.GetSecuredString("UserSettings", null);
-		}
-		Game game = Load(pastTutorial, seed);
-		ViewTests.Step(60);
-		return game;
-	}
-
-	private static Game Load(string settings, Action seed = null)
-	{
-		Engine.Reset();
-		PlayerPrefs.Folder = null;
-		// A server an earlier test left running would answer this game too.
-		CloudServer.Stop();
-		if (settings != null)
-		{
-			TactilePlayerPrefs.SetSecuredString("UserSettings", settings);
-		}
-		if (seed != null)
-		{
-			seed();
-		}
-		return Start();
-	}
-
-	// The host starting the game on what the device has kept.
-	private static Game Start()
-	{
-		Game game = HostScene.Create();
-		for (int i = 0; i < 2000 && (game.GameMenu == null || game.IsLoading); i++)
-		{
-			Engine.Step();
-		}
-		return game;
-	}
-
-	// What the host's click does: the view's parts that have the handler get it.
-	private static void Click(View view, string handler, object payload = null)
-	{
-		view.BroadcastMessage(handler, new UIEvent { sender = view.gameObject, payload = payload }, SendMessageOptions.DontRequireReceiver);
-		ViewTests.Step(60);
-	}
-
-	private static void Serve()
-	{
-		HostScene.StartServer(null);
-	}
-
-	// Steps frames, giving the server time to answer, until the condition holds.
-	private static void Until(Func<bool> condition)
-	{
-		for (int i = 0; i < 3000 && !condition(); i++)
-		{
-			ViewTests.Step(1);
-			System.Threading.Thread.Sleep(1);
-		}
-	}
-
 	private static MainMenuView Menu(Game game)
 	{
 		return (MainMenuView)game.GameMenu.MainViews.ActiveView;
-	}
-
-	private static View Overlay(Game game)
-	{
-		return game.GameMenu.OverlayViews.ActiveView;
 	}
 
 	private static UserSettingsManager Saved()
@@ -104,7 +33,7 @@ public class MainMenuTests
 		Assert.IsType<EquipView>(Overlay(game));
 		Click(Overlay(game), "CloseClicked");
 		Click(menu, "TournamentButtonClicked");
-		ViewTests.Step(120);
+		Frames(120);
 		Assert.Equal(Game.State.Playing, game.CurrentState);
 	}
 
@@ -188,9 +117,9 @@ public class MainMenuTests
 		Click(Overlay(game), "ClaimClicked");
 		Assert.IsType<GearBoxView>(Overlay(game));
 		Click(Overlay(game), "Clicked");
-		ViewTests.Step(120);
+		Frames(120);
 		Click(Overlay(game), "Clicked");
-		ViewTests.Step(120);
+		Frames(120);
 		Assert.Equal(1, character.GetRank(ranks).rank);
 		Assert.Equal(ranks.GetMedalsToReachRank(1) - 1 + done.Definition.Medals, character.Medals);
 		Assert.DoesNotContain(done, character.Missions.ActiveMissions);
@@ -201,7 +130,7 @@ public class MainMenuTests
 		game.Director.UserSettings.Currency.Diamonds = 10;
 		Mission skipped = menu.charactersTab.missionPanel.missions[1].GetInstanceAs<MissionItem>().CurrentMission;
 		Click(menu, "SkipMissionClicked", 1);
-		ViewTests.Step(60);
+		Frames(60);
 		Assert.DoesNotContain(skipped, character.Missions.ActiveMissions);
 		Assert.Equal(8, game.Director.UserSettings.Currency.Diamonds);
 
@@ -239,7 +168,7 @@ public class MainMenuTests
 	{
 		Game game = Boot();
 		Input.SetKey(KeyCode.Escape, true);
-		ViewTests.Step(1);
+		Frames(1);
 		Input.SetKey(KeyCode.Escape, false);
 		MessageBoxView box = Assert.IsType<MessageBoxView>(Overlay(game));
 		Assert.Equal("Do you really want to quit?", box.messageLabel.text);
@@ -250,7 +179,7 @@ public class MainMenuTests
 	[Fact]
 	public void EnteringTheMenuGivesTheDailyBonusOnceADayAndOffersTheStarterPackEveryNthVisit()
 	{
-		Game game = Boot(Serve);
+		Game game = Boot(true);
 		Click(Menu(game), "FacebookLoginClicked");
 		Until(() => game.Director.CloudClient.HasValidUser);
 		int bucks = game.Director.UserSettings.Currency.Diamonds;
@@ -265,7 +194,7 @@ public class MainMenuTests
 			{
 				game.CurrentState = Game.State.MainMenu;
 			}
-			ViewTests.Step(60);
+			Frames(60);
 			Type expected = visit == 1 ? typeof(DailyLoginBonusView) : visit == 8 ? typeof(StarterPackView) : null;
 			Assert.Equal(expected, Overlay(game) == null ? null : Overlay(game).GetType());
 			if (Overlay(game) != null)
@@ -280,7 +209,7 @@ public class MainMenuTests
 	[Fact]
 	public void AFinishedLeagueShowsThePlayersPlacePaysItsPrizeAndStartsItsParticipationRunsOver()
 	{
-		Game game = Boot(Serve);
+		Game game = Boot(true);
 		Click(Menu(game), "FacebookLoginClicked");
 		Until(() => game.Director.CloudClient.HasValidUser);
 		game.Director.UserSettings.LeagueParticipationRewards.Runs = 3;
@@ -321,7 +250,7 @@ public class MainMenuTests
 		Assert.Equal("parrot", saved.Current.Definition.ID);
 
 		Click(menu, "TournamentButtonClicked");
-		ViewTests.Step(120);
+		Frames(120);
 		Assert.Equal(Game.State.Playing, game.CurrentState);
 		Assert.Null(GameObject.Find("Parrot(Clone)").transform.parent);
 	}
@@ -330,9 +259,8 @@ public class MainMenuTests
 	public void TheDaysEventMissionsCompleteAndItsPrizeIsClaimedOnce()
 	{
 		DateTime today = DateTime.Now;
-		Game game = Boot(() =>
+		Game game = Boot(true, seed: () =>
 		{
-			Serve();
 			JToken definition = CloudServer.Data.Configuration["DailyEvents"][0];
 			definition["day"] = today.Day;
 			definition["month"] = today.Month;
@@ -367,7 +295,7 @@ public class MainMenuTests
 		for (int visit = 1; visit <= 4; visit++)
 		{
 			game.CurrentState = Game.State.MainMenu;
-			ViewTests.Step(60);
+			Frames(60);
 			Assert.Equal(visit % 2 == 0, Overlay(game) is LoginNagView);
 			if (visit == 2)
 			{

@@ -3,29 +3,21 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class PlayerDataTests
 {
-	// The player data's part of Game.Load; calling it again after Engine.Reset is the next start.
-	private static GameDirector Start()
-	{
-		GameDirector director = Resources.Load<GameDirector>("Game/GameDirector");
-		director.LoadUserSettings();
-		director.InitializeUserSettings();
-		return director;
-	}
-
 	private static GameDirector Restart()
 	{
 		Engine.Reset();
-		return Start();
+		return Director();
 	}
 
 	[Fact]
 	public void NewPlayerGetsTheStartingGoodsSavedAtOnce()
 	{
-		Engine.Reset(); PlayerPrefs.Folder = null;
-		GameDirector director = Start();
+		Reset();
+		GameDirector director = Director();
 		UserSettingsManager settings = director.UserSettings;
 		Assert.Equal(1000, settings.Currency.Coins);
 		Assert.Equal(5, settings.Currency.Diamonds);
@@ -44,8 +36,8 @@ public class PlayerDataTests
 	[Fact]
 	public void ProgressComesBackOnTheNextStart()
 	{
-		Engine.Reset(); PlayerPrefs.Folder = null;
-		GameDirector director = Start();
+		Reset();
+		GameDirector director = Director();
 		UserSettingsManager s = director.UserSettings;
 		s.Currency.Coins = 250;
 		s.Currency.Diamonds = 9;
@@ -86,8 +78,8 @@ public class PlayerDataTests
 	[Fact]
 	public void ATamperedSaveGivesANewPlayer()
 	{
-		Engine.Reset(); PlayerPrefs.Folder = null;
-		UserSettingsManager settings = Start().UserSettings;
+		Reset();
+		UserSettingsManager settings = Director().UserSettings;
 		settings.Currency.Coins = 3;
 		settings.Save();
 		string json = PlayerPrefs.GetString("UserSettings");
@@ -101,8 +93,8 @@ public class PlayerDataTests
 	[Fact]
 	public void GameEventsCompleteMissionsAndAchievements()
 	{
-		Engine.Reset(); PlayerPrefs.Folder = null;
-		GameDirector director = Start();
+		Reset();
+		GameDirector director = Director();
 		CharacterManager characters = director.UserSettings.Characters;
 		Assert.Equal(3, characters.Current.Missions.ActiveMissions.Count);
 		Mission mission = characters.Current.Missions.ActiveMissions[0];
@@ -124,8 +116,8 @@ public class PlayerDataTests
 	[Fact]
 	public void ClaimingAMissionReplacesItAndFavoursLevelUpMissions()
 	{
-		Engine.Reset(); PlayerPrefs.Folder = null;
-		MissionManager missions = Start().UserSettings.Characters.Current.Missions;
+		Reset();
+		MissionManager missions = Director().UserSettings.Characters.Current.Missions;
 		missions.ActiveMissions.RemoveAll(m => m.Definition.IsLevelUpMission);
 		int count = missions.ActiveMissions.Count;
 		Mission claimed = missions.ActiveMissions[0];
@@ -141,8 +133,8 @@ public class PlayerDataTests
 	[Fact]
 	public void OwningEveryCharacterOrBoardRaisesTheUnlockAllEvent()
 	{
-		Engine.Reset(); PlayerPrefs.Folder = null;
-		GameDirector director = Start();
+		Reset();
+		GameDirector director = Director();
 		Game game = new GameObject("Game").AddComponent<Game>();
 		game.Director = director;
 		director.SetGame(game);
@@ -169,8 +161,8 @@ public class PlayerDataTests
 	[Fact]
 	public void SpendingRaisesCurrencyEventsAndStatsRecordRuns()
 	{
-		Engine.Reset(); PlayerPrefs.Folder = null;
-		UserSettingsManager s = Start().UserSettings;
+		Reset();
+		UserSettingsManager s = Director().UserSettings;
 		List<string> changes = new List<string>();
 		s.Currency.CoinsChanged += (c, before, after) => changes.Add("coins " + before + " " + after);
 		s.Currency.DiamondChanged += (c, before, after) => changes.Add("bucks " + before + " " + after);
@@ -193,8 +185,8 @@ public class PlayerDataTests
 	[Fact]
 	public void PowerupUpgradesPassAGateForBucksAndUnlockAGuaranteedPickup()
 	{
-		Engine.Reset(); PlayerPrefs.Folder = null;
-		PowerupSettingsManager powerups = Start().UserSettings.Powerups;
+		Reset();
+		PowerupSettingsManager powerups = Director().UserSettings.Powerups;
 		ShopItem levelUp = new ShopItem { Type = ShopItemType.PowerupLevelup, PowerupType = PowerupType.Shield };
 		PowerupType guaranteed;
 		Assert.False(powerups.TryGetGuaranteedPickup(out guaranteed));
@@ -220,8 +212,8 @@ public class PlayerDataTests
 	[Fact]
 	public void RankStopsAtTheCapUntilItIsRaised()
 	{
-		Engine.Reset(); PlayerPrefs.Folder = null;
-		GameDirector director = Start();
+		Reset();
+		GameDirector director = Director();
 		Character character = director.UserSettings.Characters.Current;
 		character.Medals = director.rankDatabase.GetMedalsToReachRank(30);
 
@@ -238,7 +230,7 @@ public class PlayerDataTests
 	[Fact]
 	public void TournamentStateRoundTripsThroughJson()
 	{
-		Engine.Reset(); PlayerPrefs.Folder = null;
+		Reset();
 		TournamentManager.TournamentState state = new TournamentManager.TournamentState { TournamentId = 7, EndsInSeconds = 3600, UtcReceived = new DateTime(2020, 1, 2, 3, 4, 5, DateTimeKind.Utc) };
 		state.Scores.Add(new CloudScore { UserId = "u1", Score = 12 });
 

@@ -1,61 +1,18 @@
 using System;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class RunTests
 {
-	private static void Frames(int count)
-	{
-		for (int i = 0; i < count; i++)
-		{
-			Engine.Step();
-		}
-	}
-
-	private static void Until(Func<bool> done, int maxFrames = 1200)
-	{
-		for (int i = 0; i < maxFrames && !done(); i++)
-		{
-			Engine.Step();
-		}
-		Assert.True(done(), "timed out");
-	}
-
-	private static void Click(Component view, string handler)
-	{
-		view.SendMessage(handler, new UIEvent { sender = view.gameObject });
-	}
-
-	// Loads the game as a new player, whose first run is the tutorial.
-	private static Game Boot()
-	{
-		Engine.Reset();
-		PlayerPrefs.Folder = null;
-		Game game = HostScene.Create();
-		Until(() => game.Session != null);
-		return game;
-	}
-
-	// Takes a player past the tutorial to the menu.
-	private static Game BootToMenu()
-	{
-		Game game = Boot();
-		game.Director.UserSettings.TutorialActive = false;
-		game.Director.InitializeAdProviders();
-		game.Director.Initialize();
-		game.CurrentState = Game.State.MainMenu;
-		Frames(5);
-		return game;
-	}
-
 	// Starts a run from the menu and skips the boosts.
 	private static Game StartRun(Game game = null)
 	{
-		game = game ?? BootToMenu();
-		Click(game.GameMenu.GetView<MainMenuView>(), "PlayClicked");
+		game = game ?? Boot();
+		Click(game.GameMenu.GetView<MainMenuView>(), "PlayClicked", frames: 0);
 		Until(() => game.InBoostSelectionMode);
 		Assert.IsType<BoostView>(game.GameMenu.OverlayViews.ActiveView);
-		Click(game.GameMenu.GetView<BoostView>(), "GoClicked");
+		Click(game.GameMenu.GetView<BoostView>(), "GoClicked", frames: 0);
 		Until(() => !game.InBoostSelectionMode);
 		return game;
 	}
@@ -83,11 +40,11 @@ public class RunTests
 	private static void EndRun(Game game)
 	{
 		Until(() => game.GameMenu.OverlayViews.ActiveView is ContinueView);
-		Click(game.GameMenu.OverlayViews.ActiveView, "CancelClicked");
+		Click(game.GameMenu.OverlayViews.ActiveView, "CancelClicked", frames: 0);
 		Until(() => game.CurrentState == Game.State.MainMenu || game.GameMenu.OverlayViews.ActiveView is NewHighScoreView);
 		if (game.CurrentState != Game.State.MainMenu)
 		{
-			Click(game.GameMenu.OverlayViews.ActiveView, "CloseClicked");
+			Click(game.GameMenu.OverlayViews.ActiveView, "CloseClicked", frames: 0);
 			Until(() => game.CurrentState == Game.State.MainMenu);
 		}
 	}
@@ -198,14 +155,14 @@ public class RunTests
 		Die(game);
 		ContinueView view = (ContinueView)game.GameMenu.OverlayViews.ActiveView;
 		Assert.True(view.freeContinuePivot.activeSelf);
-		Click(view, "FreeContinueClicked");
+		Click(view, "FreeContinueClicked", frames: 0);
 		Until(() => game.CurrentState == Game.State.Playing && !game.Player.IsDead && !game.Player.IsResurrecting, 2000);
 		Assert.Equal(10, settings.Currency.Diamonds);
 
 		Die(game);
 		Assert.False(view.freeContinuePivot.activeSelf);
 		Assert.Contains("2", view.priceLabel.text);
-		Click(view, "ContinueClicked");
+		Click(view, "ContinueClicked", frames: 0);
 		Until(() => !game.Player.IsDead);
 		Assert.Equal(8, settings.Currency.Diamonds);
 		Assert.Equal(2, game.Session.ContinuesUsed);
@@ -225,7 +182,7 @@ public class RunTests
 		Frames(120);
 		game.Session.Coins = 7;
 		Die(game);
-		Click(game.GameMenu.OverlayViews.ActiveView, "CancelClicked");
+		Click(game.GameMenu.OverlayViews.ActiveView, "CancelClicked", frames: 0);
 		Until(() => game.GameMenu.OverlayViews.ActiveView is NewHighScoreView);
 		int score = game.Session.FinalScoreAfterGameOverView;
 		Assert.True(score > 0);
@@ -235,14 +192,14 @@ public class RunTests
 		Assert.True(game.Session.Coins >= 7);
 		bool loaded;
 		Assert.Equal(1, UserSettingsManager.Load(out loaded).Stats.TotalRuns);
-		Click(game.GameMenu.OverlayViews.ActiveView, "CloseClicked");
+		Click(game.GameMenu.OverlayViews.ActiveView, "CloseClicked", frames: 0);
 		Until(() => game.CurrentState == Game.State.MainMenu);
 	}
 
 	[Fact]
 	public void TheFirstRunIsTheTutorialWithTheHelicopterAndLeavingTheAppPausesIt()
 	{
-		Game game = Boot();
+		Game game = Boot(player: Player.New);
 		Assert.True(game.Director.UserSettings.TutorialActive);
 		Until(() => game.GameMenu.MainViews.ActiveView is InGameView);
 		Assert.True(game.Helicopter.gameObject.activeSelf);
@@ -250,7 +207,7 @@ public class RunTests
 		Frames(2);
 		Assert.True(game.Paused);
 		Assert.IsType<PauseMenuView>(game.GameMenu.OverlayViews.ActiveView);
-		Click(game.GameMenu.OverlayViews.ActiveView, "ResumeClicked");
+		Click(game.GameMenu.OverlayViews.ActiveView, "ResumeClicked", frames: 0);
 		Frames(2);
 		Assert.False(game.Paused);
 		for (int i = 0; i < 40 && game.Director.UserSettings.TutorialActive; i++)
@@ -292,17 +249,17 @@ public class RunTests
 	[Fact]
 	public void BoostsBoughtOrGivenByVideoAreUsedAtTheStartAndTheShieldCancelsAGameOver()
 	{
-		Game game = BootToMenu();
+		Game game = Boot();
 		UserSettingsManager settings = game.Director.UserSettings;
-		Click(game.GameMenu.GetView<MainMenuView>(), "PlayClicked");
+		Click(game.GameMenu.GetView<MainMenuView>(), "PlayClicked", frames: 0);
 		Until(() => game.InBoostSelectionMode);
 		BoostMenu menu = game.GameMenu.GetView<BoostView>().boostMenu;
 		BoostMenuButton shield = Array.Find(menu.GetComponentsInChildren<BoostMenuButton>(), b => b.BoostDefinition.shopItemType == ShopItemType.Shield);
-		Click(shield, "Clicked");
+		Click(shield, "Clicked", frames: 0);
 		Until(() => shield.Boost.Amount == 1);
-		Click(menu, "FreeBoostClicked");
+		Click(menu, "FreeBoostClicked", frames: 0);
 		Until(() => settings.Boosts.Entities.FindAll(b => b.IsActivated).Count == 2);
-		Click(game.GameMenu.GetView<BoostView>(), "GoClicked");
+		Click(game.GameMenu.GetView<BoostView>(), "GoClicked", frames: 0);
 		Until(() => !game.InBoostSelectionMode);
 		Assert.Equal(2, game.Player.ActiveBoosts.Count);
 		Assert.True(settings.Boosts.Entities.TrueForAll(b => b.Amount == 0 && !b.IsActivated));
@@ -318,7 +275,7 @@ public class RunTests
 	[Fact]
 	public void TheCurrentPetComesAlongInTheRun()
 	{
-		Game game = BootToMenu();
+		Game game = Boot();
 		PetManager pets = game.Director.UserSettings.Pets;
 		pets.Current = pets.Create(game.Director.petDatabase.entities[0]);
 		StartRun(game);
@@ -376,7 +333,7 @@ public class RunTests
 		Assert.True(tokens.IsTokenUnlocked(token));
 
 		Die(game);
-		Click(game.GameMenu.OverlayViews.ActiveView, "CancelClicked");
+		Click(game.GameMenu.OverlayViews.ActiveView, "CancelClicked", frames: 0);
 		Until(() => game.CurrentState != Game.State.Playing);
 		bool board = game.Director.UserSettings.Boards.Current.Definition.TokenID == token.ID;
 		bool character = game.Director.UserSettings.Characters.Current.Definition.TokenID == token.ID;
@@ -386,7 +343,7 @@ public class RunTests
 	[Fact]
 	public void ARunCountsTowardTheTournamentsParticipationRewardWhichTheTabPays()
 	{
-		Game game = BootToMenu();
+		Game game = Boot();
 		ParticipationRewardManager rewards = game.Director.UserSettings.TournamentParticipationRewards;
 		rewards.Runs = 4;
 		StartRun(game);
@@ -398,7 +355,7 @@ public class RunTests
 		menu.tabs.ShowTab("Shop");
 		menu.tabs.ShowTab("Tournament");
 		int coins = game.Director.UserSettings.Currency.Coins;
-		Click(menu.tournament.participationRewardMenuInstantiator.GetInstanceAs<ParticipationRewardMenu>(), "ClaimRewardClicked");
+		Click(menu.tournament.participationRewardMenuInstantiator.GetInstanceAs<ParticipationRewardMenu>(), "ClaimRewardClicked", frames: 0);
 		Assert.Equal(coins + 500, game.Director.UserSettings.Currency.Coins);
 		Assert.False(rewards.IsThereAnythingThatNeedsClaiming());
 	}

@@ -3,15 +3,10 @@ using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
-public class ServicesTests : IDisposable
+public class ServicesTests
 {
-	// The local server a boot starts is not left to the tests that follow.
-	public void Dispose()
-	{
-		CloudServer.Stop();
-	}
-
 	private class Sign : MonoBehaviour
 	{
 		[ShowInPrefab]
@@ -21,7 +16,7 @@ public class ServicesTests : IDisposable
 	[Fact]
 	public void Instantiator2MakesItsPrefabsInstanceAndAppliesStoredParameters()
 	{
-		Engine.Reset(); PlayerPrefs.Folder = null;
+		Reset();
 		GameObject prefab = new GameObject("sign", typeof(Sign));
 		Instantiator2 slot = new GameObject("slot").AddComponent<Instantiator2>();
 		slot.Prefab = prefab;
@@ -38,7 +33,7 @@ public class ServicesTests : IDisposable
 	[Fact]
 	public void ButtonGroupMovesTheSelectionBetweenButtonsAndLeavesAtTheEnd()
 	{
-		Engine.Reset(); PlayerPrefs.Folder = null;
+		Reset();
 		GameObject cameraObject = new GameObject("camera", typeof(Camera), typeof(UICamera));
 		cameraObject.GetComponent<Camera>().orthographic = true;
 		cameraObject.transform.position = new Vector3(0f, 0f, -10f);
@@ -87,7 +82,7 @@ public class ServicesTests : IDisposable
 	[Fact]
 	public void VirtualScrollListMakesOnlyTheRowsNearTheViewAndRecyclesThem()
 	{
-		Engine.Reset(); PlayerPrefs.Folder = null;
+		Reset();
 		UIScrollableHorizontalPanelBase panel = Panel(new Vector2(300f, 400f));
 		panel.scrollAxis = UIScrollableHorizontalPanelBase.ScrollAxis.Vertical;
 		GameObject prefab = new GameObject("item", typeof(UIContainer));
@@ -117,7 +112,7 @@ public class ServicesTests : IDisposable
 	[Fact]
 	public void ScrollablePanelFollowsTheDragAndSettlesBackInsideItsContent()
 	{
-		Engine.Reset(); PlayerPrefs.Folder = null;
+		Reset();
 		UICameraOnOrigin();
 		UIScrollableHorizontalPanelBase panel = Panel(new Vector2(400f, 200f));
 		List<UIScrollablePanelCell> cells = new List<UIScrollablePanelCell>();
@@ -153,7 +148,7 @@ public class ServicesTests : IDisposable
 	[Fact]
 	public void DeveloperMenuTogglesTheHudAndTheFrameRateLock()
 	{
-		Engine.Reset(); PlayerPrefs.Folder = null;
+		Reset();
 		DeveloperMenuView menu = new GameObject("menu").AddComponent<DeveloperMenuView>();
 		GUILayout.Clicks.UnionWith(new[] { "Show FPS", "30 FPS Lock" });
 		menu.SendMessage("OnGUI");
@@ -174,7 +169,7 @@ public class ServicesTests : IDisposable
 	[Fact]
 	public void AnalyticsEventsCarryTheRunCountAndCurrencyTotals()
 	{
-		Game game = AdsTests.Boot();
+		Game game = Boot(true);
 		UserSettingsManager settings = game.Director.UserSettings;
 		settings.Currency.Coins = 5000;
 		FiberCtrl.Pool.Run(game.Director.ConfigurationManager.Config.ShopItems.Find(i => i.Type == ShopItemType.PowerupLevelup).Purchase(game));
@@ -194,30 +189,30 @@ public class ServicesTests : IDisposable
 	[Fact]
 	public void PushIdGoesToGameThriveTheCloudAndAnalyticsWhichGetSessionsAndPurchases()
 	{
-		Game game = AdsTests.Boot();
-		AdsTests.Until(() => GameThrive.GameThriveId != "" && CloudServer.Data.Devices.Count > 0);
+		Game game = Boot(true);
+		Until(() => GameThrive.GameThriveId != "" && CloudServer.Data.Devices.Count > 0);
 		string registrationId = GCMAndroid.getRegistrationId();
 		JObject player = CloudServer.Data.PushPlayers[GameThrive.GameThriveId];
 		Assert.Equal(registrationId, (string)player["identifier"]);
-		AdsTests.Until(() => new List<CloudServer.Device>(CloudServer.Data.Devices.Values).Exists(d => d.RegistrationId == registrationId));
+		Until(() => new List<CloudServer.Device>(CloudServer.Data.Devices.Values).Exists(d => d.RegistrationId == registrationId));
 		DeltaDNA.SDK.RecordedEvent registered = LastEvent("registeredForPush");
 		Assert.Equal(registrationId, registered.Parameters["androidRegistrationID"]);
 		Assert.True(registered.Uploaded);
 
 		game.Director.Analytics.LogValidatedPurchase(new InAppProduct { Identifier = "coins_pack", TactileInfo = new InAppProductTactileInfo { Price = 0.99f } }, 1, "order-2");
 		ActivityManager.Resume();
-		AdsTests.Until(() => player["on_purchase"] != null && player["on_session"] != null);
-		AdsTests.Run(FiberHelper.Wait(1f));
+		Until(() => player["on_purchase"] != null && player["on_session"] != null);
+		Run(FiberHelper.Wait(1f));
 		Assert.Single(CloudServer.Data.PushPlayers);
 	}
 
 	[Fact]
 	public void RemindersAreScheduledForTheirTimesAndNoneWhileNotificationsAreOff()
 	{
-		Game game = AdsTests.Boot();
-		AdsTests.Run(game.Director.FacebookClient.Login());
+		Game game = Boot(true);
+		Run(game.Director.FacebookClient.Login());
 		game.Director.SyncCloud(true);
-		AdsTests.Until(() => EtceteraAndroid.Notifications.Count >= 4);
+		Until(() => EtceteraAndroid.Notifications.Count >= 4);
 		Dictionary<string, DateTime> scheduled = new Dictionary<string, DateTime>();
 		foreach (EtceteraAndroid.ScheduledNotification n in EtceteraAndroid.Notifications.Values)
 		{
@@ -244,18 +239,18 @@ public class ServicesTests : IDisposable
 	[Fact]
 	public void ReviewIsAskedEveryNthRunALowRatingOffersTheFeedbackMailAndTheAnswerIsKept()
 	{
-		Game game = AdsTests.Boot();
+		Game game = Boot(true);
 		CloudServer.Data.Configuration["AskForReviewEveryNthRun"] = 2;
 		CloudServer.Data.Configuration["AskForReviewMinInterval"] = 0;
-		AdsTests.Run(game.Director.ConfigurationManager.LoadConfigurationCr());
+		Run(game.Director.ConfigurationManager.LoadConfigurationCr());
 		ReviewManager review = game.Director.ReviewManager;
 		Assert.False(review.MarkRun());
 		Assert.True(review.MarkRun());
-		AdsTests.Until(() => game.GameMenu.OverlayViews.ActiveView is RatingView);
+		Until(() => game.GameMenu.OverlayViews.ActiveView is RatingView);
 		game.GameMenu.OverlayViews.ActiveView.SendMessage("StarClicked", new UIEvent { payload = 2 });
-		AdsTests.Until(() => game.GameMenu.OverlayViews.ActiveView is MessageBoxView);
+		Until(() => game.GameMenu.OverlayViews.ActiveView is MessageBoxView);
 		game.GameMenu.OverlayViews.ActiveView.SendMessage("Button0Clicked", new UIEvent());
-		AdsTests.Until(() => ("" + Application.LastOpenedURL).StartsWith("mailto:" + Constants.REVIEW_FEEDBACK_EMAIL));
+		Until(() => ("" + Application.LastOpenedURL).StartsWith("mailto:" + Constants.REVIEW_FEEDBACK_EMAIL));
 		Assert.False(review.MarkRun() || review.MarkRun() || review.MarkRun());
 	}
 
@@ -268,7 +263,7 @@ public class ServicesTests : IDisposable
 	[Fact]
 	public void MenuAndRunPlayTheCharactersTracksWhileMusicIsOnAndEventsPlaySounds()
 	{
-		Game game = AdsTests.Boot();
+		Game game = Boot(true);
 		Assert.True(Playing("MenuMatt"));
 		game.CurrentState = Game.State.Playing;
 		Engine.Step();
@@ -285,7 +280,7 @@ public class ServicesTests : IDisposable
 	[Fact]
 	public void DayOrNightAtlasSkyboxAndMaterialsFollowTheLocalHourAndAreRecheckedOnTheMenu()
 	{
-		Game game = AdsTests.Boot();
+		Game game = Boot(true);
 		bool day = DateTime.Now.Hour >= 6 && DateTime.Now.Hour < 19;
 		DayNightMaterialDatabase.MaterialToModify lights = game.Settings.dayNightMaterials.materials[0];
 		for (int check = 0; check < 2; check++)
@@ -305,7 +300,7 @@ public class ServicesTests : IDisposable
 	[Fact]
 	public void StoreLinkOpensTheCurrencyShop()
 	{
-		Game game = AdsTests.Boot();
+		Game game = Boot(true);
 		ActivityManager.OpenUrl(Constants.GAME_URL_SCHEME + "://elsewhere");
 		Assert.Null(game.GameMenu.OverlayViews.ActiveView);
 		ActivityManager.OpenUrl(Constants.GAME_URL_SCHEME + "://store");
@@ -315,7 +310,7 @@ public class ServicesTests : IDisposable
 	[Fact]
 	public void TwitterAnswerReportsWhetherAccessWasDenied()
 	{
-		Engine.Reset(); PlayerPrefs.Folder = null;
+		Reset();
 		List<bool> denied = new List<bool>();
 		Action<bool, List<string>> listener = (bool d, List<string> names) => denied.Add(d);
 		TwitterNativeManager.twitterUsernamesResultEvent += listener;

@@ -1,75 +1,24 @@
-using System.Collections;
-using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class ShopTests
 {
-	// The game as the host starts it, loaded into the menu, for a player past the tutorial (the
-	// shop's players): the first start ends the tutorial, the next one is tested.
-	private static Game Start()
-	{
-		Game game = Load();
-		game.Director.UserSettings.TutorialActive = false;
-		game.SaveUserSettings();
-		return Load();
-	}
-
-	private static Game Load()
-	{
-		Engine.Reset();
-		Game game = HostScene.Create();
-		for (int i = 0; i < 2000 && (game.GameMenu == null || game.IsLoading); i++)
-		{
-			Engine.Step();
-		}
-		Frames(60);
-		return game;
-	}
-
-	private static void Frames(int count)
-	{
-		for (int i = 0; i < count; i++)
-		{
-			Engine.Step();
-			Assert.Empty(Engine.Errors);
-		}
-	}
-
-	private static void Run(IEnumerator routine)
-	{
-		FiberCtrl.Pool.Run(routine);
-		Frames(60);
-	}
-
-	// What a UIButtonSimple of the view does when tapped.
-	private static void Click(Component view, string handler, object payload = null)
-	{
-		view.gameObject.SendMessage(handler, new UIEvent { sender = view.gameObject, payload = payload });
-		Frames(60);
-	}
-
 	private static Configuration Config(Game game)
 	{
 		return game.Director.ConfigurationManager.Config;
 	}
 
-	private static View Overlay(Game game)
-	{
-		return game.GameMenu.OverlayViews.ActiveView;
-	}
-
 	[Fact]
 	public void BuyingWithCoinsOrBucksTakesThePriceAndGivesTheItem()
 	{
-		Engine.Reset(); PlayerPrefs.Folder = null;
-		Game game = Start();
+		Game game = Boot();
 		UserSettingsManager settings = game.Director.UserSettings;
 		int coins = settings.Currency.Coins, bucks = settings.Currency.Diamonds;
 		int shields = settings.Boosts.GetAmountFromShopItem(ShopItemType.Shield);
 		int blasts = settings.Boosts.GetAmountFromShopItem(ShopItemType.FinalBlast);
 
-		Run(Config(game).FindShopItem(ShopItemType.Shield).Purchase(game));
-		Run(Config(game).FindShopItem(ShopItemType.FinalBlast).Purchase(game));
+		Run(Config(game).FindShopItem(ShopItemType.Shield).Purchase(game), frames: 60);
+		Run(Config(game).FindShopItem(ShopItemType.FinalBlast).Purchase(game), frames: 60);
 
 		Assert.Equal(coins - 1000, settings.Currency.Coins);
 		Assert.Equal(bucks - 2, settings.Currency.Diamonds);
@@ -80,8 +29,7 @@ public class ShopTests
 	[Fact]
 	public void TooFewCoinsOffersTheSmallestPackThatCovers()
 	{
-		Engine.Reset(); PlayerPrefs.Folder = null;
-		Game game = Start();
+		Game game = Boot();
 		game.Director.UserSettings.Currency.Coins = 1000;
 
 		FiberCtrl.Pool.Run(Config(game).FindShopItem(ShopItemType.Headstart).Purchase(game));
@@ -94,8 +42,7 @@ public class ShopTests
 	[Fact]
 	public void TooFewBucksOpensOutOfBucks()
 	{
-		Engine.Reset(); PlayerPrefs.Folder = null;
-		Game game = Start();
+		Game game = Boot();
 		game.Director.UserSettings.Currency.Diamonds = 0;
 
 		FiberCtrl.Pool.Run(Config(game).FindShopItem(ShopItemType.SuperBox).Purchase(game));
@@ -107,18 +54,17 @@ public class ShopTests
 	[Fact]
 	public void MoneyPurchasesEndUnpaidUnlessTheStoreSaysPaid()
 	{
-		Engine.Reset(); PlayerPrefs.Folder = null;
-		Game game = Start();
+		Game game = Boot();
 		UserSettingsManager settings = game.Director.UserSettings;
 		int coins = settings.Currency.Coins, bucks = settings.Currency.Diamonds;
 
-		Run(Config(game).ShopCoins[0].Purchase(game));
-		Run(Config(game).FindShopItem(ShopItemType.RemoveAds).Purchase(game));
+		Run(Config(game).ShopCoins[0].Purchase(game), frames: 60);
+		Run(Config(game).FindShopItem(ShopItemType.RemoveAds).Purchase(game), frames: 60);
 		Assert.Equal(coins, settings.Currency.Coins);
 		Assert.False(settings.PayingUser);
 
 		StoreBilling.PayNextPurchase();
-		Run(Config(game).ShopBucks[0].Purchase(game));
+		Run(Config(game).ShopBucks[0].Purchase(game), frames: 60);
 		Assert.Equal(bucks + 25, settings.Currency.Diamonds);
 		Assert.True(settings.PayingUser);
 	}
@@ -126,15 +72,14 @@ public class ShopTests
 	[Fact]
 	public void APaidStarterPackGivesItsContentsOnce()
 	{
-		Engine.Reset(); PlayerPrefs.Folder = null;
-		Game game = Start();
+		Game game = Boot();
 		UserSettingsManager settings = game.Director.UserSettings;
 		int coins = settings.Currency.Coins;
 		int headstarts = settings.Boosts.GetAmountFromShopItem(ShopItemType.Headstart);
 
 		StoreBilling.PayNextPurchase();
-		Run(Config(game).FindShopItem(ShopItemType.Collection).Purchase(game));
-		Run(game.Director.InAppPurchaseManager.RestoreAppPurchases(null));
+		Run(Config(game).FindShopItem(ShopItemType.Collection).Purchase(game), frames: 60);
+		Run(game.Director.InAppPurchaseManager.RestoreAppPurchases(null), frames: 60);
 
 		Assert.Equal(coins + 10000, settings.Currency.Coins);
 		Assert.Equal(headstarts + 3, settings.Boosts.GetAmountFromShopItem(ShopItemType.Headstart));
@@ -144,8 +89,7 @@ public class ShopTests
 	[Fact]
 	public void RestoreFindsNothingAndSaysItIsDone()
 	{
-		Engine.Reset(); PlayerPrefs.Folder = null;
-		Game game = Start();
+		Game game = Boot();
 		int coins = game.Director.UserSettings.Currency.Coins;
 		BuyCurrencyView shop = game.GameMenu.OverlayViews.PushView<BuyCurrencyView>();
 		Frames(60);
@@ -160,8 +104,7 @@ public class ShopTests
 	[Fact]
 	public void FacebookLikePaysOnceAndOpensTheLink()
 	{
-		Engine.Reset(); PlayerPrefs.Folder = null;
-		Game game = Start();
+		Game game = Boot();
 		int coins = game.Director.UserSettings.Currency.Coins;
 		BuyCurrencyView shop = game.GameMenu.OverlayViews.PushView<BuyCurrencyView>();
 		Frames(60);
@@ -177,8 +120,7 @@ public class ShopTests
 	[Fact]
 	public void BoxPrizesAreDrawnByWeight()
 	{
-		Engine.Reset(); PlayerPrefs.Folder = null;
-		Game game = Start();
+		Game game = Boot();
 		Configuration config = Config(game);
 
 		// Gear box weights 40, 20, 10, 10, 10, 10: half way falls in the second item's share.
@@ -197,8 +139,7 @@ public class ShopTests
 	[Fact]
 	public void CurrencyShopListsThePacksWithPricesAndSellsThemThroughBilling()
 	{
-		Engine.Reset(); PlayerPrefs.Folder = null;
-		Game game = Start();
+		Game game = Boot();
 		int coins = game.Director.UserSettings.Currency.Coins;
 		BuyCurrencyView shop = game.GameMenu.OverlayViews.PushView<BuyCurrencyView>();
 		Frames(60);
@@ -219,8 +160,7 @@ public class ShopTests
 	[Fact]
 	public void GearBoxOpensOnATapGivesThePrizeAndClosesOnTheNext()
 	{
-		Engine.Reset(); PlayerPrefs.Folder = null;
-		Game game = Start();
+		Game game = Boot();
 		game.Director.UserSettings.Currency.Coins = 5000;
 		FiberCtrl.Pool.Run(Config(game).FindShopItem(ShopItemType.Gearbox).Purchase(game));
 		Frames(10);
@@ -239,8 +179,7 @@ public class ShopTests
 	[Fact]
 	public void StarterPackShowsItsContentsAndPriceAndBuysThroughBilling()
 	{
-		Engine.Reset(); PlayerPrefs.Folder = null;
-		Game game = Start();
+		Game game = Boot();
 		int coins = game.Director.UserSettings.Currency.Coins;
 		StarterPackView pack = game.GameMenu.OverlayViews.PushView<StarterPackView>();
 		pack.Show();
@@ -258,10 +197,9 @@ public class ShopTests
 	[Fact]
 	public void PowerUpLevelUpShowsAndSharingPaysOnce()
 	{
-		Engine.Reset(); PlayerPrefs.Folder = null;
-		Game game = Start();
+		Game game = Boot();
 		game.Director.UserSettings.Currency.Coins = 5000;
-		Run(Config(game).ShopItems.Find(item => item.Type == ShopItemType.PowerupLevelup).Purchase(game));
+		Run(Config(game).ShopItems.Find(item => item.Type == ShopItemType.PowerupLevelup).Purchase(game), frames: 60);
 		PowerLevelUpView view = Assert.IsType<PowerLevelUpView>(Overlay(game));
 		ShareButton share = view.shareButton.GetInstanceAs<ShareButton>();
 		int coins = game.Director.UserSettings.Currency.Coins;
@@ -281,8 +219,7 @@ public class ShopTests
 	[Fact]
 	public void NewHighScoreShowsTheScoreAndSharesItAndTheReplay()
 	{
-		Engine.Reset(); PlayerPrefs.Folder = null;
-		Game game = Start();
+		Game game = Boot();
 		int coins = game.Director.UserSettings.Currency.Coins;
 		int replays = Everyplay.SharingModalsShown;
 		NewHighScoreView view = game.GameMenu.OverlayViews.PushView<NewHighScoreView>();
@@ -305,8 +242,7 @@ public class ShopTests
 	[Fact]
 	public void ABoardUpgradeShowsTheBoardsNewLevel()
 	{
-		Engine.Reset(); PlayerPrefs.Folder = null;
-		Game game = Start();
+		Game game = Boot();
 		game.Director.UserSettings.Currency.Coins = 100000;
 		Board board = game.Director.UserSettings.Boards.Current;
 

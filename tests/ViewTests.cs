@@ -1,14 +1,14 @@
 using System;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class ViewTests
 {
 	// A menu of the given views, built as the game's prefab would be, with no game behind it.
 	internal static GameMenu Menu(params Type[] views)
 	{
-		Engine.Reset();
-		PlayerPrefs.Folder = null;
+		Reset();
 		GameMenu menu = Engine.CreateSceneObject(() =>
 		{
 			GameMenu m = new GameObject("GameMenu").AddComponent<GameMenu>();
@@ -20,15 +20,6 @@ public class ViewTests
 		return menu;
 	}
 
-	internal static void Step(int frames)
-	{
-		for (int i = 0; i < frames; i++)
-		{
-			Engine.Step();
-			Assert.Empty(Engine.Errors);
-		}
-	}
-
 	[Fact]
 	public void PushFadesOverTheViewBelowAndAFinishedViewIsPopped()
 	{
@@ -38,20 +29,20 @@ public class ViewTests
 		OutOfBucksView bucks = menu.MainViews.PushView<OutOfBucksView>();
 		bucks.Show();
 		Assert.True(progress.gameObject.activeSelf && bucks.gameObject.activeSelf);
-		Step(30);
+		Frames(30);
 		Assert.False(progress.gameObject.activeSelf);
 
 		bucks.SendMessage("BuyClicked", new UIEvent());
 		bucks.SendMessage("CloseClicked", new UIEvent());
-		Step(1);
+		Frames(1);
 		Assert.Equal(OutOfBucksView.ExitCodeType.Buy, bucks.ExitCode);
 		Assert.Same(progress, menu.MainViews.ActiveView);
-		Step(30);
+		Frames(30);
 		Assert.False(bucks.gameObject.activeSelf);
 		Assert.True(progress.gameObject.activeSelf);
 
 		progress.Close();
-		Step(30);
+		Frames(30);
 		Assert.True(menu.MainViews.NoViewShown);
 		Assert.False(progress.gameObject.activeSelf || menu.MainViews.MainCamera.enabled);
 	}
@@ -69,11 +60,11 @@ public class ViewTests
 		Assert.False(info.button1.activeSelf);
 
 		info.SendMessage("Button0Clicked", new UIEvent());
-		Step(1);
+		Frames(1);
 		Assert.Equal(0, info.ExitCode);
 		Assert.Same(quit, menu.OverlayViews.ActiveView);
 		quit.SendMessage("CloseClicked", new UIEvent());
-		Step(1);
+		Frames(1);
 		Assert.Equal(1, quit.ExitCode);
 		Assert.True(menu.OverlayViews.NoViewShown);
 	}
@@ -81,17 +72,17 @@ public class ViewTests
 	[Fact]
 	public void CoinAndBuckGainsQueueNoticesThatLeaveWhenTheirTimeIsUp()
 	{
-		Game game = MainMenuTests.Boot();
+		Game game = Boot();
 		game.Director.UserSettings.Currency.Coins += 1500;
 		game.Director.UserSettings.Currency.Diamonds += 2;
 		game.Director.UserSettings.Currency.Coins -= 100;
 		NotificationView view = Assert.IsType<NotificationView>(game.GameMenu.Notification.ActiveView);
 		Assert.Equal("+1,500", view.titleLabel.text);
 		Assert.Equal("Coins", view.icon.spriteName);
-		Step(125);
+		Frames(125);
 		Assert.Equal("+2", view.titleLabel.text);
 		Assert.Equal("Bucks", view.icon.spriteName);
-		Step(125);
+		Frames(125);
 		Assert.True(game.GameMenu.Notification.NoViewShown);
 	}
 
@@ -112,24 +103,23 @@ public class ViewTests
 			button.methodName = "CloseClicked";
 			button.shouldPressOnEscape = true;
 		}
-		Step(20);
+		Frames(20);
 		Input.SetKey(KeyCode.Escape, true);
-		Step(1);
+		Frames(1);
 		Input.SetKey(KeyCode.Escape, false);
-		Step(30);
+		Frames(30);
 		Assert.Equal(1, top.ExitCode);
 		Assert.False(below.Finished);
 
 		Input.SetKey(KeyCode.Escape, true);
-		Step(1);
+		Frames(1);
 		Assert.Equal(OutOfBucksView.ExitCodeType.Close, below.ExitCode);
 	}
 
 	[Fact]
 	public void TextsComeFromTheStringsAndNumbersTakeTheLanguagesSeparator()
 	{
-		Engine.Reset();
-		PlayerPrefs.Folder = null;
+		Reset();
 		Assert.Equal("Do you really want to quit?", Language.Get("QUIT_QUESTION"));
 		Assert.Equal("{0} unlocked!", NGUILocalization.Get("ITEM_UNLOCKED"));
 		Assert.Equal("NO_SUCH_KEY", Language.Get("NO_SUCH_KEY"));

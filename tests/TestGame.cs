@@ -1,0 +1,149 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// The engine stand-in is one static world, so tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// What the tests share: a fresh device, the game started and stepped as the host does, and its buttons clicked.
+internal static class TestGame
+{
+	// Whether the local server answers this test; frames then give it real time to.
+	private static bool serving;
+
+	// A fresh world on a fresh device, with the local server answering for the game's hosts when asked.
+	internal static void Reset(bool server = false)
+	{
+		Engine.Reset();
+		PlayerPrefs.Folder = null;
+		// Games of earlier tests still listen for the app coming back to the front, and a server left running would answer.
+		typeof(ActivityManager).GetField("onResumeEvent", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+		CloudServer.Stop();
+		DeltaDNA.SDK.Instance.RecordedEvents.Clear();
+		EtceteraAndroid.Notifications.Clear();
+		serving = server;
+		if (server)
+		{
+			HostScene.StartServer(null);
+			Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+		}
+	}
+
+	// The player data's part of Game.Load; after Engine.Reset it is the next start's.
+	internal static GameDirector Director()
+	{
+		GameDirector director = Resources.Load<GameDirector>("Game/GameDirector");
+		director.LoadUserSettings();
+		director.InitializeUserSettings();
+		return director;
+	}
+
+	// Who starts the game: a player past the tutorial (ended on an earlier start), a new player (whose first run is the
+	// tutorial), or a new player whose tutorial ends in this start, as GameTutorial.End ends it, back in the menu with its run.
+	internal enum Player { PastTutorial, New, EndsTutorial }
+
+	// The game as the host starts it, by the player named, stepped until its menu (or the tutorial's run) is up; with a
+	// server, until its configuration has synced. seed readies the device or the server first.
+	internal static Game Boot(bool server = false, Player player = Player.PastTutorial, string name = "Player", Action seed = null)
+	{
+		Reset(server);
+		if (player == Player.PastTutorial)
+		{
+			UserSettingsManager settings = Director().UserSettings;
+			settings.TutorialActive = false;
+			settings.Save();
+			Engine.Reset();
+		}
+		FacebookSdk.PlayerName = name;
+		if (seed != null)
+		{
+			seed();
+		}
+		Game game = Start();
+		if (player == Player.EndsTutorial)
+		{
+			game.Director.UserSettings.TutorialActive = false;
+			game.SaveUserSettings();
+			game.Director.InitializeAdProviders();
+			game.Director.Initialize();
+			game.CurrentState = Game.State.MainMenu;
+		}
+		if (server && player != Player.New)
+		{
+			Until(() => PlayerPrefs.HasKey("ConfigurationManagerConfiguration"));
+		}
+		Frames(60);
+		return game;
+	}
+
+	// The host starting the game on what the device has kept, until it has loaded.
+	internal static Game Start()
+	{
+		Game game = HostScene.Create();
+		Until(() => game.GameMenu != null && !game.IsLoading, 2000);
+		return game;
+	}
+
+	// Steps frames, each free of script errors.
+	internal static void Frames(int count)
+	{
+		for (int i = 0; i < count; i++)
+		{
+			Engine.Step();
+			Assert.Empty(Engine.Errors);
+			if (serving)
+			{
+				Thread.Sleep(1);
+			}
+		}
+	}
+
+	// Steps frames until the condition holds: at most the frames given, else 1200, or 3000 while the server answers.
+	internal static void Until(Func<bool> condition, int frames = 0)
+	{
+		for (int i = 0; i < (frames > 0 ? frames : serving ? 3000 : 1200) && !condition(); i++)
+		{
+			Frames(1);
+		}
+		Assert.True(condition());
+	}
+
+	// Runs the coroutine on the game's fibers to its end; then frames pass.
+	internal static void Run(IEnumerator routine, int frames = 0)
+	{
+		bool done = false;
+		FiberCtrl.Pool.Run(Then(routine, () => done = true));
+		Until(() => done);
+		Frames(frames);
+	}
+
+	private static IEnumerator Then(IEnumerator routine, Action then)
+	{
+		yield return routine;
+		then();
+	}
+
+	// What the host's click does: the view's parts that have the handler get it, from the button that names it; then frames pass.
+	internal static void Click(Component view, string handler, object payload = null, int frames = 60)
+	{
+		GameObject sender = view.gameObject;
+		foreach (UIButtonSimple button in view.GetComponentsInChildren<UIButtonSimple>(true))
+		{
+			if (button.methodName == handler)
+			{
+				sender = button.gameObject;
+			}
+		}
+		view.BroadcastMessage(handler, new UIEvent { sender = sender, payload = payload }, SendMessageOptions.DontRequireReceiver);
+		Frames(frames);
+	}
+
+	internal static View Overlay(Game game)
+	{
+		return game.GameMenu.OverlayViews.ActiveView;
+	}
+}
