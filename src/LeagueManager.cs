@@ -126,13 +126,16 @@ public class LeagueManager
 	/// </summary>
 	public IEnumerator UpdateActiveLeagueCr()
 	{
-		if (!this.cloudClient.HasValidUser)
-		{
-			yield break;
-		}
-		
 		CloudInterface.LeagueGetScoresResponse response = new CloudInterface.LeagueGetScoresResponse();
-		yield return this.cloudClient.CloudInterface.LeagueGetScores(this.cloudClient.CachedMe.CloudId, response);
+		if (this.cloudClient.HasValidUser)
+		{
+			yield return this.cloudClient.CloudInterface.LeagueGetScores(this.cloudClient.CachedMe.CloudId, response);
+		}
+		else if (this.cloudClient.HasValidDevice)
+		{
+			// Without a user the device is shown the league its best score of the period belongs to.
+			yield return this.cloudClient.CloudInterface.LeagueGetScoresForScore(this.localScore.Score, response);
+		}
 		if (response.data == null)
 		{
 			yield break;
@@ -155,7 +158,7 @@ public class LeagueManager
 		}
 		this.SetActiveLeague(league);
 		
-		if (lastPeriodId != league.PeriodId)
+		if (lastPeriodId != league.PeriodId && this.cloudClient.HasValidUser)
 		{
 			FiberCtrl.Pool.Run(this.UpdateLastLeagueCr(), false);
 		}

@@ -224,6 +224,8 @@ public class CloudTests
 		Until(() => !director.CloudClient.HasValidUser);
 		Assert.Empty(director.TournamentManager.ActiveTournament.Scores);
 		Assert.Null(new CloudClient(director.FacebookClient).CachedMe);
+		ActivityManager.Resume();
+		Until(() => director.LeagueManager.ActiveLeague.IsValid);
 		Assert.Empty(Engine.Errors);
 	}
 
