@@ -32,17 +32,20 @@ public class GameStateGameOver : GameState
 		{
 			this.game.Director.GameEventManager.FireEvent(GameEventType.BeatOwnHighScore);
 		}
-		// A skateboard plays the friends' tournament, any other board the league.
+		// A skateboard plays the friends' tournament, any other board the league; the run counts
+		// toward that competition's participation rewards.
 		TournamentManager tournament = this.game.Director.TournamentManager;
 		CloudScore own = tournament.GetActiveTournamentScore();
 		int oldScore = own != null ? own.Score : 0;
 		if (userSettings.Boards.Current.Definition.boardClass == BoardDefinition.BoardClass.Skateboard)
 		{
 			tournament.SubmitScore(score);
+			userSettings.TournamentParticipationRewards.MarkRun();
 		}
 		else
 		{
 			this.game.Director.LeagueManager.SubmitScore(score);
+			userSettings.LeagueParticipationRewards.MarkRun();
 		}
 		Module module = this.game.LevelSpawner.GameElementSpawner.CurrentModule;
 		this.game.Director.Analytics.LogEOR(module != null ? module.ID : string.Empty, session.DeathPosition, session.SkateDistance, session.Score, session.TimePlayed, session.Coins, session.DeathType);

@@ -1,82 +1,14 @@
 using System;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class MainMenuTests
 {
-	// The saved settings of a player who has played the tutorial.
-	private static string pastTutorial;
-
-	// The game as the host starts it, loaded into the menu, by a player past the tutorial.
-	internal static Game Boot(Action seed = null)
-	{
-		if (pastTutorial == null)
-		{
-			Load(null).Director.UserSettings.TutorialActive = false;
-			GameDirector.StaticUserSettings.Save();
-			pastTutorial = TactilePlayerPrefs.GetSecuredString("UserSettings", null);
-		}
-		Game game = Load(pastTutorial, seed);
-		ViewTests.Step(60);
-		return game;
-	}
-
-	private static Game Load(string settings, Action seed = null)
-	{
-		Engine.Reset();
-		PlayerPrefs.Folder = null;
-		if (settings != null)
-		{
-			TactilePlayerPrefs.SetSecuredString("UserSettings", settings);
-		}
-		if (seed != null)
-		{
-			seed();
-		}
-		return Start();
-	}
-
-	// The host starting the game on what the device has kept.
-	private static Game Start()
-	{
-		Game game = HostScene.Create();
-		for (int i = 0; i < 2000 && (game.GameMenu == null || game.IsLoading); i++)
-		{
-			Engine.Step();
-		}
-		return game;
-	}
-
-	// What the host's click does: the view's parts that have the handler get it.
-	private static void Click(View view, string handler, object payload = null)
-	{
-		view.BroadcastMessage(handler, new UIEvent { sender = view.gameObject, payload = payload }, SendMessageOptions.DontRequireReceiver);
-		ViewTests.Step(60);
-	}
-
-	private static void Serve()
-	{
-		HostScene.StartServer(null);
-	}
-
-	// Steps frames, giving the server time to answer, until the condition holds.
-	private static void Until(Func<bool> condition)
-	{
-		for (int i = 0; i < 3000 && !condition(); i++)
-		{
-			ViewTests.Step(1);
-			System.Threading.Thread.Sleep(1);
-		}
-	}
-
 	private static MainMenuView Menu(Game game)
 	{
 		return (MainMenuView)game.GameMenu.MainViews.ActiveView;
-	}
-
-	private static View Overlay(Game game)
-	{
-		return game.GameMenu.OverlayViews.ActiveView;
 	}
 
 	private static UserSettingsManager Saved()
@@ -101,7 +33,7 @@ public class MainMenuTests
 		Assert.IsType<EquipView>(Overlay(game));
 		Click(Overlay(game), "CloseClicked");
 		Click(menu, "TournamentButtonClicked");
-		ViewTests.Step(120);
+		Frames(120);
 		Assert.Equal(Game.State.Playing, game.CurrentState);
 	}
 
@@ -185,9 +117,9 @@ public class MainMenuTests
 		Click(Overlay(game), "ClaimClicked");
 		Assert.IsType<GearBoxView>(Overlay(game));
 		Click(Overlay(game), "Clicked");
-		ViewTests.Step(120);
+		Frames(120);
 		Click(Overlay(game), "Clicked");
-		ViewTests.Step(120);
+		Frames(120);
 		Assert.Equal(1, character.GetRank(ranks).rank);
 		Assert.Equal(ranks.GetMedalsToReachRank(1) - 1 + done.Definition.Medals, character.Medals);
 		Assert.DoesNotContain(done, character.Missions.ActiveMissions);
@@ -198,7 +130,7 @@ public class MainMenuTests
 		game.Director.UserSettings.Currency.Diamonds = 10;
 		Mission skipped = menu.charactersTab.missionPanel.missions[1].GetInstanceAs<MissionItem>().CurrentMission;
 		Click(menu, "SkipMissionClicked", 1);
-		ViewTests.Step(60);
+		Frames(60);
 		Assert.DoesNotContain(skipped, character.Missions.ActiveMissions);
 		Assert.Equal(8, game.Director.UserSettings.Currency.Diamonds);
 
@@ -236,7 +168,7 @@ public class MainMenuTests
 	{
 		Game game = Boot();
 		Input.SetKey(KeyCode.Escape, true);
-		ViewTests.Step(1);
+		Frames(1);
 		Input.SetKey(KeyCode.Escape, false);
 		MessageBoxView box = Assert.IsType<MessageBoxView>(Overlay(game));
 		Assert.Equal("Do you really want to quit?", box.messageLabel.text);
@@ -247,7 +179,7 @@ public class MainMenuTests
 	[Fact]
 	public void EnteringTheMenuGivesTheDailyBonusOnceADayAndOffersTheStarterPackEveryNthVisit()
 	{
-		Game game = Boot(Serve);
+		Game game = Boot(true);
 		Click(Menu(game), "FacebookLoginClicked");
 		Until(() => game.Director.CloudClient.HasValidUser);
 		int bucks = game.Director.UserSettings.Currency.Diamonds;
@@ -262,7 +194,7 @@ public class MainMenuTests
 			{
 				game.CurrentState = Game.State.MainMenu;
 			}
-			ViewTests.Step(60);
+			Frames(60);
 			Type expected = visit == 1 ? typeof(DailyLoginBonusView) : visit == 8 ? typeof(StarterPackView) : null;
 			Assert.Equal(expected, Overlay(game) == null ? null : Overlay(game).GetType());
 			if (Overlay(game) != null)
@@ -275,17 +207,19 @@ public class MainMenuTests
 	}
 
 	[Fact]
-	public void AFinishedLeagueShowsThePlayersPlaceAndPaysItsPrize()
+	public void AFinishedLeagueShowsThePlayersPlacePaysItsPrizeAndStartsItsParticipationRunsOver()
 	{
-		Game game = Boot(Serve);
+		Game game = Boot(true);
 		Click(Menu(game), "FacebookLoginClicked");
 		Until(() => game.Director.CloudClient.HasValidUser);
+		game.Director.UserSettings.LeagueParticipationRewards.Runs = 3;
 		game.Director.LeagueManager.SubmitScore(3000);
 		Until(() => game.Director.LeagueManager.ActiveLeague.Scores.Count == 1);
 		CloudServer.EndLeague();
 		FiberCtrl.Pool.Run(game.Director.LeagueManager.UpdateActiveLeagueCr());
 		Until(() => Overlay(game) is TournamentEndedView);
 
+		Assert.Equal(0, game.Director.UserSettings.LeagueParticipationRewards.Runs);
 		TournamentEndedView view = (TournamentEndedView)Overlay(game);
 		Assert.Equal("The league has ended!", view.titleLabel.text);
 		Assert.Equal("You placed #1", view.placementLabel.text);
@@ -293,5 +227,85 @@ public class MainMenuTests
 		Click(view, "ClaimClicked");
 		Assert.Equal(coins + 10000, game.Director.UserSettings.Currency.Coins);
 		Assert.Equal(bucks + 10, game.Director.UserSettings.Currency.Diamonds);
+	}
+
+	[Fact]
+	public void PetsAreBoughtWithCoinsSelectedAndComeAlongInTheNextRun()
+	{
+		Game game = Boot();
+		MainMenuView menu = Menu(game);
+		PetManager pets = game.Director.UserSettings.Pets;
+		game.Director.UserSettings.Currency.Coins = 25000;
+		Click(menu, "TabClicked", "Pets");
+
+		Click(menu, "PetClicked", "parrot");
+		Click(menu, "Buy");
+		Assert.Equal(5000, game.Director.UserSettings.Currency.Coins);
+		Click(menu, "Deselect");
+		Assert.Null(pets.Current);
+		Click(menu, "Select");
+		Assert.Equal("parrot", pets.Current.Definition.ID);
+		PetManager saved = Saved().Pets;
+		saved.Initialize(game.Director.petDatabase);
+		Assert.Equal("parrot", saved.Current.Definition.ID);
+
+		Click(menu, "TournamentButtonClicked");
+		Frames(120);
+		Assert.Equal(Game.State.Playing, game.CurrentState);
+		Assert.Null(GameObject.Find("Parrot(Clone)").transform.parent);
+	}
+
+	[Fact]
+	public void TheDaysEventMissionsCompleteAndItsPrizeIsClaimedOnce()
+	{
+		DateTime today = DateTime.Now;
+		Game game = Boot(true, seed: () =>
+		{
+			JToken definition = CloudServer.Data.Configuration["DailyEvents"][0];
+			definition["day"] = today.Day;
+			definition["month"] = today.Month;
+			definition["year"] = today.Year;
+		});
+		DailyEventManager dailyEvent = game.Director.UserSettings.DailyEvent;
+		Until(() => dailyEvent.Missions.ActiveMissions.Count == 2);
+		foreach (Mission mission in dailyEvent.Missions.ActiveMissions)
+		{
+			game.Director.GameEventManager.FireEvent(mission.Definition.Objective, mission.Definition.Amount);
+		}
+		Assert.True(dailyEvent.NeedBadge);
+
+		MainMenuView menu = Menu(game);
+		Click(menu, "TabClicked", "DailyEvent");
+		MainMenuDailyEvent page = menu.tabs.GetTab<MainMenuDailyEvent>();
+		Assert.Equal("3 bucks", page.prizeLabel.text);
+		int bucks = game.Director.UserSettings.Currency.Diamonds;
+		Click(menu, "ClaimDailyEventClicked");
+		Click(menu, "ClaimDailyEventClicked");
+		Assert.Equal(bucks + 3, game.Director.UserSettings.Currency.Diamonds);
+		Assert.False(page.claimButton.activeSelf);
+	}
+
+	[Fact]
+	public void TheLoginNagShowsOnTheConfiguredNthVisitAndItsButtonsEndIt()
+	{
+		Game game = Boot();
+		Configuration config = game.Director.ConfigurationManager.Config;
+		config.LoginNagEveryNthRun = 2;
+		config.LoginNagMinInterval = 0;
+		for (int visit = 1; visit <= 4; visit++)
+		{
+			game.CurrentState = Game.State.MainMenu;
+			Frames(60);
+			Assert.Equal(visit % 2 == 0, Overlay(game) is LoginNagView);
+			if (visit == 2)
+			{
+				Click(Overlay(game), "CloseClicked");
+				Assert.Null(Overlay(game));
+			}
+		}
+		LoginNagView nag = (LoginNagView)Overlay(game);
+		Click(nag, "LoginClicked");
+		Assert.True(nag.Finished);
+		Assert.True(game.Director.FacebookClient.IsSessionValid);
 	}
 }
