@@ -65,11 +65,6 @@ namespace UnityEngine
 			this.owner.SendMessage(methodName, value);
 		}
 
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			this.owner.SendMessage(methodName, value, options);
-		}
-
 		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			this.owner.BroadcastMessage(methodName, value, options);
