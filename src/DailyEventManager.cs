@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 /// <summary>
 /// The day's event: the configuration's definition dated today, its missions taken from the
 /// mission database, and its prize, paid once when every mission is complete. A new day drops the
@@ -28,11 +30,16 @@ public class DailyEventManager
 	private bool PrizeClaimed { get; set; }
 
 	/// <summary>
-	/// Null when the configuration has no event for the day.
+	/// Null when the configuration has no event for the day, or no daily events at all (one kept
+	/// from before they were configured).
 	/// </summary>
 	public DailyEventDefinition Definition
 	{
-		get { return this.configurationManager.Config.DailyEvents.Find(d => d.GetDayID() == this.DayID); }
+		get
+		{
+			List<DailyEventDefinition> events = this.configurationManager.Config.DailyEvents;
+			return events == null ? null : events.Find(d => d.GetDayID() == this.DayID);
+		}
 	}
 
 	public string PrizeDescription
