@@ -28,7 +28,7 @@ public abstract class CloudClientBase
 		{
 			this.cachedDevice = cached["device"] != null ? JsonSerializer.HashtableToObject<CloudDevice>((Hashtable)cached["device"]) : null;
 			this.cachedMe = cached["me"] != null ? JsonSerializer.HashtableToObject<CloudUser>((Hashtable)cached["me"]) : null;
-			this.cachedFriends = cached["friends"] != null ? UsersFromArrayList((ArrayList)cached["friends"]) : null;
+			this.cachedFriends = cached["friends"] != null ? JsonSerializer.ArrayListToGenericList<CloudUser>((ArrayList)cached["friends"]) : null;
 		}
 	}
 
@@ -146,25 +146,7 @@ public abstract class CloudClientBase
 		Hashtable cached = new Hashtable();
 		cached["device"] = this.cachedDevice != null ? JsonSerializer.ObjectToHashtable(this.cachedDevice) : null;
 		cached["me"] = this.cachedMe != null ? JsonSerializer.ObjectToHashtable(this.cachedMe) : null;
-		if (this.cachedFriends != null)
-		{
-			ArrayList friends = new ArrayList();
-			foreach (CloudUser friend in this.cachedFriends)
-			{
-				friends.Add(JsonSerializer.ObjectToHashtable(friend));
-			}
-			cached["friends"] = friends;
-		}
+		cached["friends"] = JsonSerializer.GenericListToArrayList(this.cachedFriends);
 		TactilePlayerPrefs.SetSecuredString(PREFS_CACHED_DATA, cached.toJson());
-	}
-
-	private static List<CloudUser> UsersFromArrayList(ArrayList list)
-	{
-		List<CloudUser> users = new List<CloudUser>();
-		foreach (Hashtable user in list)
-		{
-			users.Add(JsonSerializer.HashtableToObject<CloudUser>(user));
-		}
-		return users;
 	}
 }
