@@ -31,31 +31,20 @@ public class ConfigurationManager
 		Response response = new Response();
 		yield return this.cloudClient.CloudInterface.GetConfiguration(response);
 		Hashtable table = response.data != null ? response.data["configuration"] as Hashtable : null;
-		string json = table != null ? table.toJson() : null;
-		if (this.Apply(json))
+		if (table == null)
 		{
-			TactilePlayerPrefs.SetSecuredString(PREFS_CONFIGURATION, json);
+			yield break;
 		}
-	}
-
-	private bool Apply(string json)
-	{
-		Configuration config = Read(json);
-		if (config == null)
-		{
-			return false;
-		}
-		this.Config = config;
+		this.Config = JsonSerializer.HashtableToObject<Configuration>(table);
 		if (this.ConfigurationUpdated != null)
 		{
-			this.ConfigurationUpdated(config);
+			this.ConfigurationUpdated(this.Config);
 		}
-		return true;
+		TactilePlayerPrefs.SetSecuredString(PREFS_CONFIGURATION, table.toJson());
 	}
 
 	private static Configuration Read(string json)
 	{
-		Hashtable table = json == null ? null : json.hashtableFromJson();
-		return table == null ? null : JsonSerializer.HashtableToObject<Configuration>(table);
+		return JsonSerializer.HashtableToObject<Configuration>(json.hashtableFromJson());
 	}
 }
