@@ -142,7 +142,7 @@ public class LeagueManager
 		}
 		
 		int lastPeriodId = this.activeLeague.PeriodId;
-		LeagueState league = FromResponse(response.Scores, response.Users, response.PeriodId, response.LeagueId, response.LeagueEndsInSeconds);
+		LeagueState league = FromResponse(response);
 		this.activeLeague = league;
 		
 		CloudScore own = this.GetOwnScore();
@@ -174,7 +174,7 @@ public class LeagueManager
 			yield break;
 		}
 		
-		this.lastLeague = FromResponse(response.Scores, response.Users, response.PeriodId, response.LeagueId, response.LeagueEndsInSeconds);
+		this.lastLeague = FromResponse(response);
 		Save(PREFS_LAST_LEAGUE, this.lastLeague);
 		if (this.LastLeagueDataAvailable != null)
 		{
@@ -217,9 +217,9 @@ public class LeagueManager
 		}
 	}
 
-	private static LeagueState FromResponse(List<CloudScore> scores, List<CloudUser> users, int periodId, int leagueId, int endsInSeconds)
+	private static LeagueState FromResponse(CloudInterface.LeagueGetScoresResponse response)
 	{
-		return new LeagueState { Scores = scores, Users = users, PeriodId = periodId, LeagueId = leagueId, EndsInSeconds = endsInSeconds, UtcReceived = DateTime.UtcNow };
+		return new LeagueState { Scores = response.Scores, Users = response.Users, PeriodId = response.PeriodId, LeagueId = response.LeagueId, EndsInSeconds = response.LeagueEndsInSeconds, UtcReceived = DateTime.UtcNow };
 	}
 
 	private static T Load<T>(string key) where T : new()
