@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The current pet: it comes along in a run, flying behind the skater.
+/// The current pet, made for a run: it flies behind the skater until the playing state ends.
 /// </summary>
 public class PetBehaviour : MonoBehaviour
 {
@@ -23,6 +23,6 @@ public class PetBehaviour : MonoBehaviour
 
 	public void End()
 	{
-		this.gameObject.SetActive(false);
+		Destroy(this.gameObject);
 	}
 }
