@@ -11,7 +11,7 @@ namespace UnityEngine
 		private static readonly List<GameObject> objects = new List<GameObject>();
 		private static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		private static readonly List<Object> pendingDestroy = new List<Object>();
-		private static readonly Dictionary<string, MethodInfo> messageCache = new Dictionary<string, MethodInfo>();
+		private static readonly Dictionary<(Type, string), MethodInfo> messageCache = new Dictionary<(Type, string), MethodInfo>();
 
 		// While true, new game objects are assets (prefabs being built or cloned): they take no part in the loop.
 		internal static bool buildingAssets;
@@ -397,16 +397,15 @@ namespace UnityEngine
 		private static void Call(MonoBehaviour mb, string methodName)
 		{
 			Type type = mb.GetType();
-			string key = type.FullName + ":" + methodName;
 			MethodInfo method;
-			if (!messageCache.TryGetValue(key, out method))
+			if (!messageCache.TryGetValue((type, methodName), out method))
 			{
 				method = GameObject.FindMessageMethod(type, methodName, null);
 				if (method != null && method.GetParameters().Length != 0)
 				{
 					method = null;
 				}
-				messageCache[key] = method;
+				messageCache[(type, methodName)] = method;
 			}
 			if (method != null)
 			{
