@@ -153,19 +153,7 @@ namespace UnityEngine
 
 		internal static List<Collider> Solids(CharacterController mover)
 		{
-			List<Collider> solids = new List<Collider>();
-			foreach (GameObject go in Engine.SceneObjects())
-			{
-				foreach (Component c in go.components)
-				{
-					Collider collider = c as Collider;
-					if (collider != null && collider != mover && !collider.isTrigger && !(collider is CharacterController) && IsLive(collider))
-					{
-						solids.Add(collider);
-					}
-				}
-			}
-			return solids;
+			return Live(Engine.SceneObjects()).FindAll(c => c != mover && !c.isTrigger && !(c is CharacterController));
 		}
 
 		// Overlap of two boxes on one axis, or on all three when axis is -1.
@@ -184,7 +172,7 @@ namespace UnityEngine
 		// Sends OnTriggerEnter and OnTriggerExit between a character controller and the triggers it meets, and between triggers and controllers' boxes.
 		internal static void Step(List<GameObject> objects)
 		{
-			List<Collider> live = Live(objects.ToArray());
+			List<Collider> live = Live(objects);
 			HashSet<KeyValuePair<Collider, Collider>> now = new HashSet<KeyValuePair<Collider, Collider>>();
 			foreach (Collider mover in live)
 			{
