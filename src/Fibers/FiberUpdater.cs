@@ -31,11 +31,14 @@ namespace Fibers
 
 		private void Update()
 		{
-			// A fiber already stepped this frame, by its starter, is not stepped twice. One fiber's
-			// exception does not hold up the others; the first is rethrown after them.
+			// A fiber already stepped this frame, by its starter, is not stepped twice, nor is one
+			// added by a step. One fiber's exception does not hold up the others; the first is
+			// rethrown after them.
 			Exception error = null;
-			foreach (Fiber fiber in this.fibers.ToArray())
+			int count = this.fibers.Count;
+			for (int i = 0; i < count; i++)
 			{
+				Fiber fiber = this.fibers[i];
 				if (fiber.SteppedFrame == Time.frameCount)
 				{
 					continue;
