@@ -1,4 +1,4 @@
-// Unity engine stand-in: player preferences, kept in a file in the folder the host names (in memory when none is named).
+// Unity engine stand-in: player preferences, written by Save to a file in the folder the host names (kept in memory when none is named).
 using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;
@@ -48,7 +48,6 @@ namespace UnityEngine
 		public static void DeleteKey(string key)
 		{
 			Values.Remove(key);
-			Save();
 		}
 
 		public static string GetString(string key, string defaultValue = "")
@@ -66,13 +65,11 @@ namespace UnityEngine
 		public static void SetString(string key, string value)
 		{
 			Values[key] = value;
-			Save();
 		}
 
 		public static void SetInt(string key, int value)
 		{
 			Values[key] = (long)value;
-			Save();
 		}
 
 		public static void Save()
