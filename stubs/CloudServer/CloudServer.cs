@@ -97,7 +97,7 @@ public static class CloudServer
 		State state = stateFile != null && File.Exists(stateFile) ? JsonConvert.DeserializeObject<State>(File.ReadAllText(stateFile)) : new State();
 		state.Tournament = state.Tournament ?? new Period { Id = 1, End = DateTime.UtcNow + TournamentLength };
 		state.League = state.League ?? new Period { Id = 1, End = DateTime.UtcNow + LeagueLength };
-		state.Configuration = ShippedConfiguration();
+		state.Configuration = JObject.Parse(Resources.Load<TextAsset>("Configuration").text);
 		Data = state;
 		Failing = false;
 
@@ -186,21 +186,6 @@ public static class CloudServer
 			Data.EventVersion = version;
 			Data.EventEnd = DateTime.UtcNow + length;
 		}
-	}
-
-	private static JObject ShippedConfiguration()
-	{
-		for (DirectoryInfo dir = new DirectoryInfo(Resources.Root ?? AppContext.BaseDirectory); dir != null; dir = dir.Parent)
-		{
-			foreach (string file in new[] { Path.Combine(dir.FullName, "Configuration.json"), Path.Combine(dir.FullName, "Resources", "Configuration.json") })
-			{
-				if (File.Exists(file))
-				{
-					return JObject.Parse(File.ReadAllText(file));
-				}
-			}
-		}
-		return new JObject();
 	}
 
 	private static void Serve(HttpListenerContext context)
