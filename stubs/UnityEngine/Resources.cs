@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using Newtonsoft.Json.Linq;
 
 namespace UnityEngine
@@ -31,17 +30,6 @@ namespace UnityEngine
 				}
 				asset = type == typeof(TextAsset) ? new TextAsset(File.ReadAllText(file)) : Serialization.LoadAsset(JToken.Parse(File.ReadAllText(file)), type, path);
 				loaded[path] = asset;
-				if (asset is ScriptableObject)
-				{
-					foreach (string message in new[] { "Awake", "OnEnable" })
-					{
-						MethodInfo method = asset.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-						if (method != null)
-						{
-							Engine.Invoke(asset, method, null);
-						}
-					}
-				}
 			}
 			GameObject prefab = asset as GameObject;
 			if (prefab != null && typeof(Component).IsAssignableFrom(type))
