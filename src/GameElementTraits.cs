@@ -35,14 +35,4 @@ public class GameElementTraits : MonoBehaviour
 	public virtual void Load(SerializerHelper serializer)
 	{
 	}
-
-	void OnDrawGizmos()
-	{
-		HandleDrawGizmo();
-	}
-
-	void OnDrawGizmosSelected()
-	{
-		HandleDrawGizmoSelected();
-	}
 }
