@@ -23,7 +23,6 @@ public class FacebookClient
 	public enum AppRequestActionType
 	{
 		Send,
-		AskFor,
 	}
 
 	private string appId;
@@ -141,7 +140,7 @@ public class FacebookClient
 		object dialogError = null;
 		FacebookSdk.AppRequest(to != null ? to.ToArray() : null,
 			filter == AppRequestFilter.AppUsers ? "app_users" : "app_non_users",
-			actionType == AppRequestActionType.Send ? "send" : "askfor",
+			"send",
 			objectId, title, message, data, (result, error) =>
 			{
 				dialogError = error;
