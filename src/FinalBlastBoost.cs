@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// Once in a run, turns the game over into a last rocket flight that blows up the enemies around.
 /// </summary>

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// Starts the run with a rocket flight of 250 meters.
 /// </summary>

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// Pauses the run and shows the character's missions; the run goes on, or is left for the game
 /// over.

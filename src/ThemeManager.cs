@@ -1,5 +1,3 @@
-using UnityEngine;
-
 public class ThemeManager
 {
 	private static ThemeManager instance = new ThemeManager();

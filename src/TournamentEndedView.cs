@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// The result of a finished tournament or league: the player's score, placement and prize.
 /// Claiming pays the prize into the player's coins and bucks.
