@@ -96,16 +96,6 @@ namespace UnityEngine
 			this.SetMinMax(Vector3.Min(this.min, point), Vector3.Max(this.max, point));
 		}
 
-		public static bool operator ==(Bounds lhs, Bounds rhs)
-		{
-			return lhs.center == rhs.center && lhs.extents == rhs.extents;
-		}
-
-		public static bool operator !=(Bounds lhs, Bounds rhs)
-		{
-			return !(lhs == rhs);
-		}
-
 		public override bool Equals(object other)
 		{
 			if (!(other is Bounds))

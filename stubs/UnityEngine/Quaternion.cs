@@ -7,8 +7,6 @@ namespace UnityEngine
 	[Serializable]
 	public struct Quaternion
 	{
-		public const float kEpsilon = 1E-06f;
-
 		public float x;
 		public float y;
 		public float z;
@@ -192,16 +190,6 @@ namespace UnityEngine
 				point.x + rotation.w * tx + (rotation.y * tz - rotation.z * ty),
 				point.y + rotation.w * ty + (rotation.z * tx - rotation.x * tz),
 				point.z + rotation.w * tz + (rotation.x * ty - rotation.y * tx));
-		}
-
-		public static bool operator ==(Quaternion lhs, Quaternion rhs)
-		{
-			return Quaternion.Dot(lhs, rhs) > 1f - kEpsilon;
-		}
-
-		public static bool operator !=(Quaternion lhs, Quaternion rhs)
-		{
-			return !(lhs == rhs);
 		}
 
 		public override bool Equals(object other)

@@ -25,16 +25,6 @@ namespace UnityEngine
 		public float width { get { return this.m_Width; } set { this.m_Width = value; } }
 		public float height { get { return this.m_Height; } set { this.m_Height = value; } }
 
-		public static bool operator ==(Rect lhs, Rect rhs)
-		{
-			return lhs.x == rhs.x && lhs.y == rhs.y && lhs.width == rhs.width && lhs.height == rhs.height;
-		}
-
-		public static bool operator !=(Rect lhs, Rect rhs)
-		{
-			return !(lhs == rhs);
-		}
-
 		public override bool Equals(object other)
 		{
 			if (!(other is Rect))
