@@ -74,14 +74,6 @@ public class UILabel : UIWidget
 	public bool supportEncoding
 	{
 		get { return this.mEncoding; }
-		set
-		{
-			if (this.mEncoding != value)
-			{
-				this.mEncoding = value;
-				this.MarkAsChanged();
-			}
-		}
 	}
 
 	public DynamicText dynamicText

@@ -29,9 +29,9 @@ namespace UnityEngine
 			set { dataPath = value; }
 		}
 
-		public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
+		public static RuntimePlatform platform { get; } = RuntimePlatform.Android;
 
-		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+		public static SystemLanguage systemLanguage { get; } = SystemLanguage.English;
 
 		public static int targetFrameRate { get; set; } = -1;
 

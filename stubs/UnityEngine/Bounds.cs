@@ -25,19 +25,16 @@ namespace UnityEngine
 		public Vector3 extents
 		{
 			get { return this.m_Extents; }
-			set { this.m_Extents = value; }
 		}
 
 		public Vector3 min
 		{
 			get { return this.m_Center - this.m_Extents; }
-			set { this.SetMinMax(value, this.max); }
 		}
 
 		public Vector3 max
 		{
 			get { return this.m_Center + this.m_Extents; }
-			set { this.SetMinMax(this.min, value); }
 		}
 
 		public void SetMinMax(Vector3 min, Vector3 max)

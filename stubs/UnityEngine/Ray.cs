@@ -17,13 +17,11 @@ namespace UnityEngine
 		public Vector3 origin
 		{
 			get { return this.m_Origin; }
-			set { this.m_Origin = value; }
 		}
 
 		public Vector3 direction
 		{
 			get { return this.m_Direction; }
-			set { this.m_Direction = value.normalized; }
 		}
 
 		public override string ToString()

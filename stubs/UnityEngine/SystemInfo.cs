@@ -5,15 +5,15 @@ namespace UnityEngine
 {
 	public static class SystemInfo
 	{
-		public static string deviceModel { get; set; } = "Unity stand-in device";
+		public static string deviceModel { get; } = "Unity stand-in device";
 
-		public static string operatingSystem { get; set; } = "Android OS 4.4.2 / API-19";
+		public static string operatingSystem { get; } = "Android OS 4.4.2 / API-19";
 
-		public static string deviceUniqueIdentifier { get; set; } = Guid.NewGuid().ToString("N");
+		public static string deviceUniqueIdentifier { get; } = Guid.NewGuid().ToString("N");
 
 		public static int processorCount { get; set; } = 4;
 
 		// In megabytes.
-		public static int systemMemorySize { get; set; } = 2048;
+		public static int systemMemorySize { get; } = 2048;
 	}
 }
