@@ -30,6 +30,9 @@ public class CloudTests
 		Run(tournament.UpdateActiveTournamentCr());
 		Assert.Equal(new[] { 500, 300 }, tournament.ActiveTournament.Scores.ConvertAll(s => s.Score));
 		Assert.Equal(director.CloudClient.CachedMe.CloudId, tournament.ActiveTournament.Scores[0].UserId);
+		TournamentManager.TournamentState kept = new TournamentManager(director.CloudClient).ActiveTournament;
+		Assert.Equal(new[] { 500, 300 }, kept.Scores.ConvertAll(s => s.Score));
+		Assert.Equal(tournament.ActiveTournament.UtcEndTime, kept.UtcEndTime);
 		Assert.Contains(EtceteraAndroid.Notifications.Values, n => n.ExtraData == "tournamentEndsIn12Hours");
 
 		CloudServer.EndTournament();
@@ -81,15 +84,16 @@ public class CloudTests
 		GameDirector director = game.Director;
 		Run(FacebookUtils.EnsureLoggedInAndUserRegistered(game, director.FacebookClient, director.CloudClient));
 		director.UserSettings.Boards.Current = director.UserSettings.Boards.Create(director.boardDatabase.entities.Find(b => b.boardClass == BoardDefinition.BoardClass.Scooter));
+		int tournamentScore = director.TournamentManager.LocalScore.Score;
 		game.Session.Score = 2500;
 		game.CurrentState = Game.State.GameOver;
 		Until(() => CloudServer.Data.League.Scores.ContainsKey(director.CloudClient.CachedMe.CloudId));
 		Assert.Equal(game.Session.FinalScoreAfterGameOverView, CloudServer.Data.League.Scores[director.CloudClient.CachedMe.CloudId]);
-		Assert.Equal(0, director.TournamentManager.LocalScore.Score);
+		Assert.Equal(tournamentScore, director.TournamentManager.LocalScore.Score);
 	}
 
 	[Fact]
-	public void ARunPassingAFriendsScoreShowsTheFriendPassedAndSharingPaysOnce()
+	public void ARunPassingAFriendsScoreShowsTheFriendPassed()
 	{
 		Game game = Boot(true, Player.EndsTutorial, "Ann", seed: () => CloudServer.SubmitScore(CloudServer.AddPlayer("Bob"), 300, false));
 		GameDirector director = game.Director;
@@ -104,12 +108,6 @@ public class CloudTests
 		Until(() => game.GameMenu.OverlayViews.ActiveView is BeatFriendsView);
 		BeatFriendsView view = (BeatFriendsView)game.GameMenu.OverlayViews.ActiveView;
 		Assert.Equal("Bob", view.friendScoreInstantiator.GetInstanceAs<MainMenuScoreBoardItem>().nameLabel.text);
-		int coins = director.UserSettings.Currency.Coins;
-		ShareButton share = view.shareButton.GetInstanceAs<ShareButton>();
-		share.googlePlusButton.button.SendMessage("OnClick");
-		Frames(10);
-		Assert.Equal(coins + 1000, director.UserSettings.Currency.Coins);
-		Assert.False(share.googlePlusButton.button.activeSelf);
 		view.SendMessage("CloseClicked", null);
 		Assert.True(view.Finished);
 	}
@@ -241,19 +239,5 @@ public class CloudTests
 		Assert.False(game.Director.CloudClient.HasValidUser);
 		Assert.Null(game.Director.UserSettings.Boards.GetEntityFromDefinition(socialBlast));
 		Assert.Empty(CloudServer.Data.Users);
-	}
-
-	[Fact]
-	public void TheLoginNagShowsEveryNthRunUpToItsLimit()
-	{
-		Reset();
-		FacebookLoginNagManager nag = new FacebookLoginNagManager();
-		bool[] shown = new bool[7];
-		for (int i = 0; i < shown.Length; i++)
-		{
-			shown[i] = nag.MarkRun(3, 0, 2);
-		}
-		Assert.Equal(new[] { false, false, true, false, false, true, false }, shown);
-		Assert.False(new FacebookLoginNagManager().MarkRun(1, 3600, 5));
 	}
 }

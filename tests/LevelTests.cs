@@ -18,29 +18,12 @@ public class LevelTests
 		return new Level { pools = pools.ToList() };
 	}
 
-	static void Set(object target, string field, object value)
-	{
-		target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
-	}
-
-	// The level layers as Game.Load makes them, from the start scene, the settings and the databases.
+	// The game booted to its menu with the level laid as Game.Load lays the level it is told to play.
 	static Game World(Level level, out Camera camera)
 	{
-		Reset();
-		Game game = new GameObject("Game").AddComponent<Game>();
-		game.settings = GameSettings.GetSettings();
-		game.Director = new GameObject("Director").AddComponent<GameDirector>();
-		game.Director.UserSettings = new UserSettingsManager();
-		game.Director.GameEventManager = new GameEventManager();
-		GameElementDatabase elements = GameElementDatabase.GetDatabase();
-		elements.CreateObjects(game.transform, 0);
-		ModuleDatabase modules = ModuleDatabase.LoadModuleDatabase("ModuleDatabase", elements);
-		GameObject scene = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("BakedScenes/GameStartScene", typeof(GameObject)));
-		Vector3 spawn = scene.GetComponent<GameStartEnvironment>().ModuleSpawnLocation.position;
-		Set(game, "player", new GameObject("Player").AddComponent<GamePlayer>());
-		Set(game, "levelSpawner", new GameLevelSpawner(game, elements, level, modules, spawn, -5, 20, 0));
-		Set(game, "middleGroundSpawner", new GameLevelSpawner(game, elements, game.settings.MiddleGroundLevel, modules, spawn + new Vector3(10, 0, 0), -15, 45, 5));
-		Set(game, "cloudSpawner", new GameLevelSpawner(game, elements, game.settings.CloudLayerLevel, modules, spawn + new Vector3(10, 0, 0), -60, 160, 0));
+		Game.PlayThisLevel = level;
+		Game game = Boot();
+		Game.PlayThisLevel = null;
 		camera = new GameObject("Camera").AddComponent<Camera>();
 		return game;
 	}

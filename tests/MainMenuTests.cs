@@ -58,6 +58,7 @@ public class MainMenuTests
 		Assert.Equal(1, boards.Current.Level);
 		Assert.Equal(4500, game.Director.UserSettings.Currency.Coins);
 		Assert.True(boards.GetModifierValueOfType(game, boards.Current.Definition) > bonus);
+		Assert.Equal("2", Assert.IsType<BoardLevelUpView>(Overlay(game)).levelLabel.text);
 		Click(Overlay(game), "CloseClicked");
 
 		Click(menu, "BoardClicked", "Street Deck");

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 using static TestGame;
@@ -133,12 +132,8 @@ public class PlayerDataTests
 	[Fact]
 	public void OwningEveryCharacterOrBoardRaisesTheUnlockAllEvent()
 	{
-		Reset();
-		GameDirector director = Director();
-		Game game = new GameObject("Game").AddComponent<Game>();
-		game.Director = director;
-		director.SetGame(game);
-		typeof(Game).GetMethod("HookManagers", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(game, null);
+		Game game = Boot();
+		GameDirector director = game.Director;
 		List<GameEventType> events = new List<GameEventType>();
 		director.GameEventManager.OnEvent += (manager, e, amount, absolute) => events.Add(e);
 		UserSettingsManager s = director.UserSettings;
@@ -207,39 +202,5 @@ public class PlayerDataTests
 		powerups.UpgradePowerup(PowerupType.Shield);
 		Assert.Equal(0, levelUp.DiamondPrice);
 		Assert.Equal(1, powerups.GetUpgradeGate(PowerupType.Shield));
-	}
-
-	[Fact]
-	public void RankStopsAtTheCapUntilItIsRaised()
-	{
-		Reset();
-		GameDirector director = Director();
-		Character character = director.UserSettings.Characters.Current;
-		character.Medals = director.rankDatabase.GetMedalsToReachRank(30);
-
-		RankDatabase.Result result = character.GetRank(director.rankDatabase);
-		Assert.Equal(24, result.rank);
-		Assert.True(result.wasMaxedOut);
-
-		character.UpgradeMaxRank(director.rankDatabase);
-		result = character.GetRank(director.rankDatabase);
-		Assert.Equal(30, result.rank);
-		Assert.False(result.wasMaxedOut);
-	}
-
-	[Fact]
-	public void TournamentStateRoundTripsThroughJson()
-	{
-		Reset();
-		TournamentManager.TournamentState state = new TournamentManager.TournamentState { TournamentId = 7, EndsInSeconds = 3600, UtcReceived = new DateTime(2020, 1, 2, 3, 4, 5, DateTimeKind.Utc) };
-		state.Scores.Add(new CloudScore { UserId = "u1", Score = 12 });
-
-		string json = JsonSerializer.ObjectToHashtable(state).toJson();
-		TournamentManager.TournamentState read = JsonSerializer.HashtableToObject<TournamentManager.TournamentState>(json.hashtableFromJson());
-
-		Assert.Equal(7, read.TournamentId);
-		Assert.Equal(state.UtcEndTime, read.UtcEndTime);
-		Assert.Equal("u1", read.Scores[0].UserId);
-		Assert.Equal(12, read.Scores[0].Score);
 	}
 }

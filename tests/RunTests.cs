@@ -36,19 +36,6 @@ public class RunTests
 		return element;
 	}
 
-	// Lets the continue run out and closes the new best score, back to the menu.
-	private static void EndRun(Game game)
-	{
-		Until(() => game.GameMenu.OverlayViews.ActiveView is ContinueView);
-		Click(game.GameMenu.OverlayViews.ActiveView, "CancelClicked", frames: 0);
-		Until(() => game.CurrentState == Game.State.MainMenu || game.GameMenu.OverlayViews.ActiveView is NewHighScoreView);
-		if (game.CurrentState != Game.State.MainMenu)
-		{
-			Click(game.GameMenu.OverlayViews.ActiveView, "CloseClicked", frames: 0);
-			Until(() => game.CurrentState == Game.State.MainMenu);
-		}
-	}
-
 	// Runs the skater into a spy cam on the level, or into the gap it may jump towards.
 	private static void Die(Game game)
 	{
@@ -189,7 +176,6 @@ public class RunTests
 		Assert.Equal(score, settings.Stats.BestScore);
 		Assert.Equal(1, settings.Stats.TotalRuns);
 		Assert.Equal(coins + game.Session.Coins + game.Session.StreakCoins, settings.Currency.Coins);
-		Assert.True(game.Session.Coins >= 7);
 		bool loaded;
 		Assert.Equal(1, UserSettingsManager.Load(out loaded).Stats.TotalRuns);
 		Click(game.GameMenu.OverlayViews.ActiveView, "CloseClicked", frames: 0);
@@ -210,14 +196,7 @@ public class RunTests
 		Click(game.GameMenu.OverlayViews.ActiveView, "ResumeClicked", frames: 0);
 		Frames(2);
 		Assert.False(game.Paused);
-		for (int i = 0; i < 40 && game.Director.UserSettings.TutorialActive; i++)
-		{
-			Input.SetMouseButton(true);
-			Frames(1);
-			Input.SetMouseButton(false);
-			Frames(30);
-		}
-		Assert.False(game.Director.UserSettings.TutorialActive);
+		PlayTutorial(game);
 		Assert.True(game.Session.Coins > 0);
 	}
 

@@ -7,26 +7,20 @@ using static TestGame;
 
 public class ServicesTests
 {
-	private class Sign : MonoBehaviour
-	{
-		[ShowInPrefab]
-		public int Speed { get; set; }
-	}
-
 	[Fact]
-	public void Instantiator2MakesItsPrefabsInstanceAndAppliesStoredParameters()
+	public void Instantiator2HoldsAnInstanceOfItsPrefabWhileEnabled()
 	{
 		Reset();
-		GameObject prefab = new GameObject("sign", typeof(Sign));
-		Instantiator2 slot = new GameObject("slot").AddComponent<Instantiator2>();
-		slot.Prefab = prefab;
-		slot.GetInstanceAs<Sign>().Speed = 7;
-		slot.StoreParameters();
+		Instantiator2 slot = new GameObject("mission0").AddComponent<Instantiator2>();
+		slot.Prefab = Resources.Load<GameObject>("UI/MissionItem");
+		MissionItem item = slot.GetInstanceAs<MissionItem>();
+		Assert.Same(slot.transform, item.transform.parent);
 
-		slot.Prefab = prefab;
-		Assert.Equal(0, slot.GetInstanceAs<Sign>().Speed);
-		slot.ApplyParameters(true);
-		Assert.Equal(7, slot.GetInstanceAs<Sign>().Speed);
+		slot.gameObject.SetActive(false);
+		Frames(1);
+		Assert.True(item == null);
+		slot.gameObject.SetActive(true);
+		Assert.NotSame(item, slot.GetInstanceAs<MissionItem>());
 		Assert.Same(slot.transform, slot.GetInstance().transform.parent);
 	}
 

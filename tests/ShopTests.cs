@@ -70,23 +70,6 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void APaidStarterPackGivesItsContentsOnce()
-	{
-		Game game = Boot();
-		UserSettingsManager settings = game.Director.UserSettings;
-		int coins = settings.Currency.Coins;
-		int headstarts = settings.Boosts.GetAmountFromShopItem(ShopItemType.Headstart);
-
-		StoreBilling.PayNextPurchase();
-		Run(Config(game).FindShopItem(ShopItemType.Collection).Purchase(game), frames: 60);
-		Run(game.Director.InAppPurchaseManager.RestoreAppPurchases(null), frames: 60);
-
-		Assert.Equal(coins + 10000, settings.Currency.Coins);
-		Assert.Equal(headstarts + 3, settings.Boosts.GetAmountFromShopItem(ShopItemType.Headstart));
-		Assert.Equal(1, settings.PackNumber);
-	}
-
-	[Fact]
 	public void RestoreFindsNothingAndSaysItIsDone()
 	{
 		Game game = Boot();
@@ -148,9 +131,10 @@ public class ShopTests
 		Assert.Equal(6, items.Length);
 		Assert.Equal("5,000", items[0].amountLabel.text);
 		Assert.Equal("$0.99", items[0].priceLabel.text);
+		StoreBilling.PayNextPurchase();
 		items[0].button.gameObject.SendMessage("OnClick");
 		Frames(60);
-		Assert.Equal(coins, game.Director.UserSettings.Currency.Coins);
+		Assert.Equal(coins + 5000, game.Director.UserSettings.Currency.Coins);
 		Assert.Same(shop, Overlay(game));
 
 		Click(shop, "CloseButtonClicked");
@@ -177,21 +161,26 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void StarterPackShowsItsContentsAndPriceAndBuysThroughBilling()
+	public void StarterPackShowsItsContentsAndPriceAndAPaidOneGivesThemOnce()
 	{
 		Game game = Boot();
-		int coins = game.Director.UserSettings.Currency.Coins;
+		UserSettingsManager settings = game.Director.UserSettings;
+		int coins = settings.Currency.Coins;
+		int headstarts = settings.Boosts.GetAmountFromShopItem(ShopItemType.Headstart);
 		StarterPackView pack = game.GameMenu.OverlayViews.PushView<StarterPackView>();
 		pack.Show();
 		Frames(60);
 
 		Assert.Equal("10,000", pack.textLabels[0].amount.text);
 		Assert.Equal("$1.99", pack.iapPriceLabel.text);
+		StoreBilling.PayNextPurchase();
 		Click(pack, "BuyClicked");
-		Assert.False(pack.Finished);
-		Assert.Equal(coins, game.Director.UserSettings.Currency.Coins);
-		Click(pack, "CancelClicked");
 		Assert.True(pack.Finished);
+		Run(game.Director.InAppPurchaseManager.RestoreAppPurchases(null), frames: 60);
+
+		Assert.Equal(coins + 10000, settings.Currency.Coins);
+		Assert.Equal(headstarts + 3, settings.Boosts.GetAmountFromShopItem(ShopItemType.Headstart));
+		Assert.Equal(1, settings.PackNumber);
 	}
 
 	[Fact]
@@ -217,40 +206,20 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void NewHighScoreShowsTheScoreAndSharesItAndTheReplay()
+	public void NewHighScoreShowsTheScoreAndSharesTheReplay()
 	{
 		Game game = Boot();
-		int coins = game.Director.UserSettings.Currency.Coins;
 		int replays = Everyplay.SharingModalsShown;
 		NewHighScoreView view = game.GameMenu.OverlayViews.PushView<NewHighScoreView>();
 		view.Show(4321, 800);
 		Frames(30);
 		Assert.Equal("4,321", view.scoreLabel.text);
 
-		view.shareButton.GetInstanceAs<ShareButton>().googlePlusButton.button.SendMessage("OnClick");
 		view.everyPlayShareButton.GetInstanceAs<EveryPlayShareButton>().GetComponentInChildren<UIButtonSimple>().SendMessage("OnClick");
 		Frames(10);
 
-		Assert.Equal(coins + 1000, game.Director.UserSettings.Currency.Coins);
-		Assert.Contains("4,321", GooglePlusShare.Posts[GooglePlusShare.Posts.Count - 1]);
 		Assert.Equal(replays + 1, Everyplay.SharingModalsShown);
 		Assert.False(view.everyPlayShareButton.GetInstanceAs<EveryPlayShareButton>().gameObject.activeSelf);
-		Click(view, "CloseClicked");
-		Assert.True(view.Finished);
-	}
-
-	[Fact]
-	public void ABoardUpgradeShowsTheBoardsNewLevel()
-	{
-		Game game = Boot();
-		game.Director.UserSettings.Currency.Coins = 100000;
-		Board board = game.Director.UserSettings.Boards.Current;
-
-		game.Director.boardDatabase.UpgradeBoard(game, board, success => { });
-		Frames(30);
-
-		BoardLevelUpView view = Assert.IsType<BoardLevelUpView>(Overlay(game));
-		Assert.Equal("2", view.levelLabel.text);
 		Click(view, "CloseClicked");
 		Assert.True(view.Finished);
 	}

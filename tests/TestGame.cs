@@ -43,7 +43,7 @@ internal static class TestGame
 	}
 
 	// Who starts the game: a player past the tutorial (ended on an earlier start), a new player (whose first run is the
-	// tutorial), or a new player whose tutorial ends in this start, as GameTutorial.End ends it, back in the menu with its run.
+	// tutorial), or a new player who plays the tutorial's run in this start, back in the menu after it.
 	internal enum Player { PastTutorial, New, EndsTutorial }
 
 	// The game as the host starts it, by the player named, stepped until its menu (or the tutorial's run) is up; with a
@@ -66,11 +66,9 @@ internal static class TestGame
 		Game game = Start();
 		if (player == Player.EndsTutorial)
 		{
-			game.Director.UserSettings.TutorialActive = false;
-			game.SaveUserSettings();
-			game.Director.InitializeAdProviders();
-			game.Director.Initialize();
-			game.CurrentState = Game.State.MainMenu;
+			Until(() => game.GameMenu.MainViews.ActiveView is InGameView);
+			PlayTutorial(game);
+			EndRun(game);
 		}
 		if (server && player != Player.New)
 		{
@@ -86,6 +84,32 @@ internal static class TestGame
 		Game game = HostScene.Create();
 		Until(() => game.GameMenu != null && !game.IsLoading, 2000);
 		return game;
+	}
+
+	// Taps through the tutorial's run, as a player does, until the tutorial has ended.
+	internal static void PlayTutorial(Game game)
+	{
+		for (int i = 0; i < 40 && game.Director.UserSettings.TutorialActive; i++)
+		{
+			Input.SetMouseButton(true);
+			Frames(1);
+			Input.SetMouseButton(false);
+			Frames(30);
+		}
+		Assert.False(game.Director.UserSettings.TutorialActive);
+	}
+
+	// Lets the continue run out and closes the new best score, back to the menu.
+	internal static void EndRun(Game game)
+	{
+		Until(() => game.GameMenu.OverlayViews.ActiveView is ContinueView);
+		Click(game.GameMenu.OverlayViews.ActiveView, "CancelClicked", frames: 0);
+		Until(() => game.CurrentState == Game.State.MainMenu || game.GameMenu.OverlayViews.ActiveView is NewHighScoreView);
+		if (game.CurrentState != Game.State.MainMenu)
+		{
+			Click(game.GameMenu.OverlayViews.ActiveView, "CloseClicked", frames: 0);
+			Until(() => game.CurrentState == Game.State.MainMenu);
+		}
 	}
 
 	// Steps frames, each free of script errors.

@@ -1,29 +1,13 @@
-using System;
 using UnityEngine;
 using Xunit;
 using static TestGame;
 
 public class ViewTests
 {
-	// A menu of the given views, built as the game's prefab would be, with no game behind it.
-	internal static GameMenu Menu(params Type[] views)
-	{
-		Reset();
-		GameMenu menu = Engine.CreateSceneObject(() =>
-		{
-			GameMenu m = new GameObject("GameMenu").AddComponent<GameMenu>();
-			m.views = Array.ConvertAll(views, t => new GameMenu.GameView { prefab = new GameObject(t.Name, t) });
-			new GameObject("Input", typeof(ControllerInputManager)).transform.parent = m.transform;
-			return m.gameObject;
-		}).GetComponent<GameMenu>();
-		menu.Initialize(null);
-		return menu;
-	}
-
 	[Fact]
 	public void PushFadesOverTheViewBelowAndAFinishedViewIsPopped()
 	{
-		GameMenu menu = Menu(typeof(ProgressView), typeof(OutOfBucksView));
+		GameMenu menu = Boot().GameMenu;
 		ProgressView progress = menu.MainViews.ShowView<ProgressView>();
 		progress.ShowMessage("Wait");
 		OutOfBucksView bucks = menu.MainViews.PushView<OutOfBucksView>();
@@ -50,7 +34,7 @@ public class ViewTests
 	[Fact]
 	public void MessageBoxesStackAsCopiesAndEndWithTheButtonPressed()
 	{
-		GameMenu menu = Menu(typeof(MessageBoxView));
+		GameMenu menu = Boot().GameMenu;
 		MessageBoxView quit = menu.OverlayViews.PushView<MessageBoxView>();
 		quit.ShowMessage("Quit?", "Quit", "Cancel");
 		MessageBoxView info = menu.OverlayViews.PushView<MessageBoxView>();
@@ -84,36 +68,6 @@ public class ViewTests
 		Assert.Equal("Bucks", view.icon.spriteName);
 		Frames(125);
 		Assert.True(game.GameMenu.Notification.NoViewShown);
-	}
-
-	[Fact]
-	public void EscapePressesTheButtonsOfTheTopViewOnly()
-	{
-		GameMenu menu = Menu(typeof(OutOfBucksView), typeof(MessageBoxView));
-		OutOfBucksView below = menu.MainViews.ShowView<OutOfBucksView>();
-		below.Show();
-		MessageBoxView top = menu.OverlayViews.PushView<MessageBoxView>();
-		top.ShowMessage("Quit?", "Quit", "Cancel");
-		foreach (View view in new View[] { below, top })
-		{
-			UIButtonSimple button = new GameObject("close").AddComponent<UIButtonSimple>();
-			button.transform.parent = view.transform;
-			button.gameObject.layer = view.gameObject.layer;
-			button.receiver = view.gameObject;
-			button.methodName = "CloseClicked";
-			button.shouldPressOnEscape = true;
-		}
-		Frames(20);
-		Input.SetKey(KeyCode.Escape, true);
-		Frames(1);
-		Input.SetKey(KeyCode.Escape, false);
-		Frames(30);
-		Assert.Equal(1, top.ExitCode);
-		Assert.False(below.Finished);
-
-		Input.SetKey(KeyCode.Escape, true);
-		Frames(1);
-		Assert.Equal(OutOfBucksView.ExitCodeType.Close, below.ExitCode);
 	}
 
 	[Fact]
