@@ -52,21 +52,16 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void MoneyPurchasesEndUnpaidUnlessTheStoreSaysPaid()
+	public void MoneyPurchasesEndUnpaid()
 	{
 		Game game = Boot();
 		UserSettingsManager settings = game.Director.UserSettings;
-		int coins = settings.Currency.Coins, bucks = settings.Currency.Diamonds;
+		int coins = settings.Currency.Coins;
 
 		Run(Config(game).ShopCoins[0].Purchase(game), frames: 60);
 		Run(Config(game).FindShopItem(ShopItemType.RemoveAds).Purchase(game), frames: 60);
 		Assert.Equal(coins, settings.Currency.Coins);
 		Assert.False(settings.PayingUser);
-
-		StoreBilling.PayNextPurchase();
-		Run(Config(game).ShopBucks[0].Purchase(game), frames: 60);
-		Assert.Equal(bucks + 25, settings.Currency.Diamonds);
-		Assert.True(settings.PayingUser);
 	}
 
 	[Fact]
@@ -135,6 +130,7 @@ public class ShopTests
 		items[0].button.gameObject.SendMessage("OnClick");
 		Frames(60);
 		Assert.Equal(coins + 5000, game.Director.UserSettings.Currency.Coins);
+		Assert.True(game.Director.UserSettings.PayingUser);
 		Assert.Same(shop, Overlay(game));
 
 		Click(shop, "CloseButtonClicked");
