@@ -1,4 +1,5 @@
 using System.Collections;
+using UnityEngine;
 
 /// <summary>
 /// The run is over: its results go to the player's data and are saved, a new best score and a friend
@@ -12,6 +13,18 @@ public class GameStateGameOver : GameState
 		UserSettingsManager userSettings = this.game.Director.UserSettings;
 
 		session.ApplyRank(userSettings.Characters.Current.GetRank(this.game.Director.rankDatabase).rank);
+		// The owned boards of the current board's type raise the run's coins or score, whichever
+		// their modifier names, by their bonus in percent.
+		BoardDefinition board = userSettings.Boards.Current.Definition;
+		float bonus = 1f + userSettings.Boards.GetModifierValueOfType(this.game, board) / 100f;
+		if (board.boardType.ModifierType.Name == "Coins")
+		{
+			session.Coins = Mathf.CeilToInt(session.Coins * bonus);
+		}
+		else
+		{
+			session.Score = Mathf.CeilToInt(session.Score * bonus);
+		}
 		int score = session.ScoreDisplayValue;
 		int distance = session.SkateDistanceDisplayValue;
 		bool newBestScore = score > userSettings.Stats.BestScore;

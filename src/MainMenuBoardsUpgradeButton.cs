@@ -36,7 +36,9 @@ public class MainMenuBoardsUpgradeButton : MonoBehaviour
 		{
 			PriceDefinition price = boardDefinition.Price;
 			InAppProductTactileInfo product = string.IsNullOrEmpty(boardDefinition.PartialIAPIdentifier) ? null : this.gameMenu.Game.Director.ConfigurationManager.Config.FindInAppProductInfoFromPartialId(boardDefinition.PartialIAPIdentifier);
-			this.priceLabel.text = product != null ? product.FormattedPrice : Language.FormatNumber(price.CoinPrice > 0 ? price.CoinPrice : price.BucksPrice);
+			// A board with no price and no store product (the logged-in reward) is not for sale.
+			this.buyButton.SetActive(product != null || price.CoinPrice > 0 || price.BucksPrice > 0);
+			this.priceLabel.text = product != null ? product.FormattedPrice : this.buyButton.activeSelf ? Language.FormatNumber(price.CoinPrice > 0 ? price.CoinPrice : price.BucksPrice) : string.Empty;
 		}
 		else
 		{

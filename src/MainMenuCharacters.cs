@@ -42,7 +42,9 @@ public class MainMenuCharacters : MonoBehaviour
 		this.mottoLabel.text = definition.MottoLocalized;
 		// A character whose time has run out can no longer be bought.
 		this.buyButton.SetActive(!owned && !definition.HasExpired(this.game.Director.ConfigurationManager.Config));
-		this.priceLabel.text = owned ? string.Empty : definition.Price.CoinPrice > 0 ? string.Format("{0} {1}", Language.FormatNumber(definition.Price.CoinPrice), Language.Get("COINS")) : string.Format("{0} {1}", Language.FormatNumber(definition.Price.BucksPrice), Language.Get("BUCK_PLURAL"));
+		// A character sold in the store shows the store's price, as boards do.
+		InAppProductTactileInfo product = this.game.Director.ConfigurationManager.Config.FindInAppProductInfoFromPartialId(definition.PartialIAPIdentifier);
+		this.priceLabel.text = owned ? string.Empty : product != null ? product.FormattedPrice : definition.Price.CoinPrice > 0 ? string.Format("{0} {1}", Language.FormatNumber(definition.Price.CoinPrice), Language.Get("COINS")) : string.Format("{0} {1}", Language.FormatNumber(definition.Price.BucksPrice), Language.Get("BUCK_PLURAL"));
 	}
 
 	/// <summary>
@@ -90,19 +92,7 @@ public class MainMenuCharacters : MonoBehaviour
 	{
 		GameDirector director = this.game.Director;
 		bool success = false;
-		InAppProduct product = string.IsNullOrEmpty(definition.PartialIAPIdentifier) ? null : director.InAppPurchaseManager.GetProductForIdentifier(InAppProductTactileInfo.IdentifierPrefix + definition.PartialIAPIdentifier);
-		if (product != null)
-		{
-			yield return director.InAppPurchaseManager.DoInAppPurchase(product, status => success = status == InAppPurchaseStatus.Succeeded);
-		}
-		else if (definition.Price.CoinPrice > 0)
-		{
-			yield return director.InAppPurchaseManager.DoSoftCurrencyPurchase(definition.Price.CoinPrice, error => success = error == null);
-		}
-		else
-		{
-			yield return director.InAppPurchaseManager.DoHardCurrencyPurchase(definition.Price.BucksPrice, error => success = error == null);
-		}
+		yield return Pay(director, definition.PartialIAPIdentifier, definition.Price, paid => success = paid);
 		this.buying = false;
 		if (!success)
 		{
@@ -114,5 +104,26 @@ public class MainMenuCharacters : MonoBehaviour
 		this.Select(character);
 		this.Show(definition);
 		yield return AdProviderKiip.ShowCharacterBoughtView(this.game, character);
+	}
+
+	/// <summary>
+	/// A character's or outfit's store product is bought in the store; otherwise its coin price,
+	/// else its bucks price, is paid.
+	/// </summary>
+	public static IEnumerator Pay(GameDirector director, string partialIAPIdentifier, PriceDefinition price, Action<bool> callback)
+	{
+		InAppProduct product = string.IsNullOrEmpty(partialIAPIdentifier) ? null : director.InAppPurchaseManager.GetProductForIdentifier(InAppProductTactileInfo.IdentifierPrefix + partialIAPIdentifier);
+		if (product != null)
+		{
+			yield return director.InAppPurchaseManager.DoInAppPurchase(product, status => callback(status == InAppPurchaseStatus.Succeeded));
+		}
+		else if (price.CoinPrice > 0)
+		{
+			yield return director.InAppPurchaseManager.DoSoftCurrencyPurchase(price.CoinPrice, error => callback(error == null));
+		}
+		else
+		{
+			yield return director.InAppPurchaseManager.DoHardCurrencyPurchase(price.BucksPrice, error => callback(error == null));
+		}
 	}
 }

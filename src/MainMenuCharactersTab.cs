@@ -1,8 +1,10 @@
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// The characters tab: the current character's missions, and its outfits, of which one that can
-/// be equipped may be put on. The outfits button's badge tells of outfits newly unlocked.
+/// The characters tab: the current character's missions, and its outfits, of which one unlocked
+/// by rank may be bought, if it has a price, and put on. The outfits button's badge tells of
+/// outfits newly unlocked.
 /// </summary>
 public class MainMenuCharactersTab : MonoBehaviour
 {
@@ -47,15 +49,36 @@ public class MainMenuCharactersTab : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The payload is the outfit's ID; an outfit still locked by rank, or not bought, stays off.
+	/// The payload is the outfit's ID; an outfit still locked by rank stays off.
 	/// </summary>
 	private void OutfitClicked(UIEvent e)
 	{
 		Character character = this.game.Director.UserSettings.Characters.Current;
 		CharacterDefinition.Outfit outfit = character.Definition.GetOutfitFromID((string)e.payload);
-		if (!outfit.CanBeEquipped(character, this.game.Director.rankDatabase))
+		if (outfit.IsUnlocked(character, this.game.Director.rankDatabase))
 		{
-			return;
+			FiberCtrl.Pool.Run(this.PutOn(character, outfit));
+		}
+	}
+
+	/// <summary>
+	/// An outfit that is not free and not bought is first bought as a character is; one left
+	/// unpaid stays off.
+	/// </summary>
+	private IEnumerator PutOn(Character character, CharacterDefinition.Outfit outfit)
+	{
+		bool paid = outfit.CanBeEquipped(character, this.game.Director.rankDatabase);
+		if (!paid)
+		{
+			yield return MainMenuCharacters.Pay(this.game.Director, outfit.PartialIAPIdentifier, outfit.Price, success => paid = success);
+			if (!paid)
+			{
+				yield break;
+			}
+			if (!character.BoughtOutfits.Contains(outfit.ID))
+			{
+				character.BoughtOutfits.Add(outfit.ID);
+			}
 		}
 		character.CurrentOutfitID = outfit.ID;
 		character.ClaimOutfit(outfit.ID);

@@ -207,6 +207,9 @@ public class MainMenuView : View, IGameView
         // Called directly to sync the right menu, camera and play button with the current tab.
         // This also fires the tab-switch event and moves the timestamp.
         HandleTabsTabChanged(tabs);
+        // The selected page is refreshed as when its tab is picked, since the menu comes back to
+        // it after a run.
+        tabs.tabs[tabs.SelectedTab].page.SendMessage("TabShown", SendMessageOptions.DontRequireReceiver);
         isPlayclicked = false;
 		
         ShowTokenPrizes();

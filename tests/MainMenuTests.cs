@@ -68,6 +68,38 @@ public class MainMenuTests
 	}
 
 	[Fact]
+	public void ABoardWithNoPriceAndNoStoreProductIsNotForSale()
+	{
+		Game game = Boot();
+		MainMenuView menu = Menu(game);
+		Click(menu, "TabClicked", "Boards");
+		Click(menu, "BoardClicked", "Social Blast");
+		Assert.False(menu.boards.upgradeButton.buyButton.activeSelf);
+		Click(menu, "BuyBoardClicked");
+		Assert.Single(game.Director.UserSettings.Boards.Entities);
+	}
+
+	[Fact]
+	public void TheCurrentBoardTypesBonusRaisesTheRunsCoinsOrScoreAsItsModifierNames()
+	{
+		Game game = Boot();
+		BoardManager boards = game.Director.UserSettings.Boards;
+		// Street Deck gives coin boards 2% more coins, Social Blast gives social boards 5% more score.
+		foreach (string board in new[] { "Street Deck", "Social Blast" })
+		{
+			BoardDefinition definition = game.Director.boardDatabase.entities.Find(d => d.Name == board);
+			boards.Current = boards.GetEntityFromDefinition(definition) ?? boards.Create(definition);
+			RunTests.StartRun(game);
+			RunTests.Die(game);
+			game.Session.Coins = 100;
+			game.Session.Score = 20000;
+			RunTests.EndRun(game);
+			Assert.Equal(board == "Street Deck" ? 102 : 100, game.Session.Coins);
+			Assert.Equal(board == "Street Deck" ? 20000 : 21000, game.Session.FinalScoreAfterGameOverView);
+		}
+	}
+
+	[Fact]
 	public void CharactersAreBoughtAndOnlyOutfitsThatCanBeWornArePutOn()
 	{
 		Game game = Boot();
@@ -101,6 +133,38 @@ public class MainMenuTests
 	}
 
 	[Fact]
+	public void AnUnlockedOutfitIsBoughtAsACharacterIsThenSavedAndPutOnAndStoreItemsShowTheStoresPrice()
+	{
+		Game game = Boot();
+		MainMenuView menu = Menu(game);
+		CharacterManager characters = game.Director.UserSettings.Characters;
+		characters.Current.Medals = game.Director.rankDatabase.GetMedalsToReachRank(5);
+		game.Director.UserSettings.Currency.Coins = 4999;
+		Click(menu, "TabClicked", "Characters");
+
+		Click(menu, "OutfitClicked", "matt_hoodie");
+		Click(Assert.IsType<MessageBoxView>(Overlay(game)), "Button0Clicked");
+		Assert.Equal("matt_street", characters.Current.CurrentOutfitID);
+		game.Director.UserSettings.Currency.Coins = 5000;
+		Click(menu, "OutfitClicked", "matt_hoodie");
+		Assert.Equal(0, game.Director.UserSettings.Currency.Coins);
+		Assert.Equal("matt_hoodie", characters.Current.Definition.SkinModel.Outfit.ID);
+		Assert.Equal("matt_hoodie", Saved().Characters.Entities[0].CurrentOutfitID);
+
+		// Kuro and his gold outfit are sold in the store, which leaves them unpaid unless it says paid.
+		Click(menu, "CharacterClicked", "Kuro");
+		Assert.Equal("$1.99", menu.characters.priceLabel.text);
+		StoreBilling.PayNextPurchase();
+		Click(menu, "BuyCharacterClicked");
+		Click(Overlay(game), "CloseClicked");
+		Click(menu, "OutfitClicked", "kuro_gold");
+		Assert.Equal("kuro_street", characters.Current.CurrentOutfitID);
+		StoreBilling.PayNextPurchase();
+		Click(menu, "OutfitClicked", "kuro_gold");
+		Assert.Equal("kuro_gold", characters.Current.CurrentOutfitID);
+	}
+
+	[Fact]
 	public void MissionsAreClaimedIntoARankSkippedByBuyingAndACappedRankIsUnlocked()
 	{
 		Game game = Boot();
@@ -127,19 +191,20 @@ public class MainMenuTests
 		character.Medals = ranks.GetMedalsToReachRank(4);
 		Click(menu, "TabClicked", "Shop");
 		Click(menu, "TabClicked", "Characters");
-		game.Director.UserSettings.Currency.Diamonds = 10;
+		game.Director.UserSettings.Currency.Diamonds = 12;
 		Mission skipped = menu.charactersTab.missionPanel.missions[1].GetInstanceAs<MissionItem>().CurrentMission;
 		Click(menu, "SkipMissionClicked", 1);
 		Frames(60);
 		Assert.DoesNotContain(skipped, character.Missions.ActiveMissions);
-		Assert.Equal(8, game.Director.UserSettings.Currency.Diamonds);
+		Assert.Equal(10, game.Director.UserSettings.Currency.Diamonds);
 
 		character.Medals = ranks.GetMedalsToReachRank(24);
 		Click(menu, "TabClicked", "Shop");
 		Click(menu, "TabClicked", "Characters");
 		Click(menu, "BucksUnlockClicked");
 		Assert.Equal(50, character.MaxRank);
-		Assert.Equal(3, game.Director.UserSettings.Currency.Diamonds);
+		// The configured gate at rank 25 costs 10 bucks.
+		Assert.Equal(0, game.Director.UserSettings.Currency.Diamonds);
 	}
 
 	[Fact]
@@ -227,6 +292,28 @@ public class MainMenuTests
 		Click(view, "ClaimClicked");
 		Assert.Equal(coins + 10000, game.Director.UserSettings.Currency.Coins);
 		Assert.Equal(bucks + 10, game.Director.UserSettings.Currency.Diamonds);
+	}
+
+	[Fact]
+	public void TheMenuComesBackFromARunWithItsTournamentOrLeaguePageShowingTheRun()
+	{
+		Game game = Boot();
+		MainMenuView menu = Menu(game);
+		UserSettingsManager settings = game.Director.UserSettings;
+		settings.TournamentParticipationRewards.Runs = 4;
+		settings.LeagueParticipationRewards.Runs = 4;
+		foreach (Instantiator2 page in new[] { menu.tournament.participationRewardMenuInstantiator, menu.league.participationRewardMenuInstantiator })
+		{
+			RunTests.StartRun(game);
+			RunTests.Die(game);
+			RunTests.EndRun(game);
+			ParticipationRewardMenu rewards = page.GetInstanceAs<ParticipationRewardMenu>();
+			Assert.Equal("5/5", rewards.progressLabel.text);
+			Assert.True(rewards.claimButton.activeSelf);
+			// The next run is a scooter's, from the League tab.
+			settings.Boards.Current = settings.Boards.Create(game.Director.boardDatabase.entities.Find(d => d.boardClass == BoardDefinition.BoardClass.Scooter));
+			menu.tabs.ShowTab("League");
+		}
 	}
 
 	[Fact]

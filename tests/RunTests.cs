@@ -6,7 +6,7 @@ using static TestGame;
 public class RunTests
 {
 	// Starts a run from the menu and skips the boosts.
-	private static Game StartRun(Game game = null)
+	internal static Game StartRun(Game game = null)
 	{
 		game = game ?? Boot();
 		Click(game.GameMenu.GetView<MainMenuView>(), "PlayClicked", frames: 0);
@@ -37,7 +37,7 @@ public class RunTests
 	}
 
 	// Lets the continue run out and closes the new best score, back to the menu.
-	private static void EndRun(Game game)
+	internal static void EndRun(Game game)
 	{
 		Until(() => game.GameMenu.OverlayViews.ActiveView is ContinueView);
 		Click(game.GameMenu.OverlayViews.ActiveView, "CancelClicked", frames: 0);
@@ -50,7 +50,7 @@ public class RunTests
 	}
 
 	// Runs the skater into a spy cam on the level, or into the gap it may jump towards.
-	private static void Die(Game game)
+	internal static void Die(Game game)
 	{
 		Vector3 position = game.Player.transform.position;
 		Element<SpyCam>(game, "SpyCam", new Vector3(position.x + 1.5f, game.Player.LastGroundedPosition.y, 0f));
