@@ -6,7 +6,7 @@ using static TestGame;
 public class RunTests
 {
 	// Starts a run from the menu and skips the boosts.
-	private static Game StartRun(Game game = null)
+	internal static Game StartRun(Game game = null)
 	{
 		game = game ?? Boot();
 		Click(game.GameMenu.GetView<MainMenuView>(), "PlayClicked", frames: 0);
@@ -37,7 +37,7 @@ public class RunTests
 	}
 
 	// Runs the skater into a spy cam on the level, or into the gap it may jump towards.
-	private static void Die(Game game)
+	internal static void Die(Game game)
 	{
 		Vector3 position = game.Player.transform.position;
 		Element<SpyCam>(game, "SpyCam", new Vector3(position.x + 1.5f, game.Player.LastGroundedPosition.y, 0f));
@@ -317,25 +317,5 @@ public class RunTests
 		bool board = game.Director.UserSettings.Boards.Current.Definition.TokenID == token.ID;
 		bool character = game.Director.UserSettings.Characters.Current.Definition.TokenID == token.ID;
 		Assert.True(board || character);
-	}
-
-	[Fact]
-	public void ARunCountsTowardTheTournamentsParticipationRewardWhichTheTabPays()
-	{
-		Game game = Boot();
-		ParticipationRewardManager rewards = game.Director.UserSettings.TournamentParticipationRewards;
-		rewards.Runs = 4;
-		StartRun(game);
-		Die(game);
-		EndRun(game);
-		Assert.Equal(5, rewards.Runs);
-
-		MainMenuView menu = game.GameMenu.GetView<MainMenuView>();
-		menu.tabs.ShowTab("Shop");
-		menu.tabs.ShowTab("Tournament");
-		int coins = game.Director.UserSettings.Currency.Coins;
-		Click(menu.tournament.participationRewardMenuInstantiator.GetInstanceAs<ParticipationRewardMenu>(), "ClaimRewardClicked", frames: 0);
-		Assert.Equal(coins + 500, game.Director.UserSettings.Currency.Coins);
-		Assert.False(rewards.IsThereAnythingThatNeedsClaiming());
 	}
 }
