@@ -146,8 +146,20 @@ public class RunTests
 		Assert.Empty(Engine.Errors);
 	}
 
+	// Flies the continued skater over a guard on the track until it lands on the landing level's module.
+	private static void FlyOverAGuard(Game game)
+	{
+		Until(() => game.Player.IsResurrecting);
+		Frames(30);
+		Vector3 position = game.Player.transform.position;
+		Element<Swat>(game, "Swat", new Vector3(position.x + 3f, game.Player.LastGroundedPosition.y, 0f));
+		Until(() => !game.Player.IsResurrecting);
+		Assert.Equal(game.Settings.SuperSkateLandingLevel.pools[0].modules[0].module, game.LevelSpawner.GameElementSpawner.CurrentModule.ID);
+		Assert.False(game.Player.IsDead);
+	}
+
 	[Fact]
-	public void AContinueIsFreeByVideoOnceThenCostsTwoThenFourBucks()
+	public void AContinueIsFreeByVideoOnceThenCostsTwoThenFourBucksAndFliesOverTheTrackToTheLanding()
 	{
 		Game game = StartRun();
 		UserSettingsManager settings = game.Director.UserSettings;
@@ -156,21 +168,29 @@ public class RunTests
 		ContinueView view = (ContinueView)game.GameMenu.OverlayViews.ActiveView;
 		Assert.True(view.freeContinuePivot.activeSelf);
 		Click(view, "FreeContinueClicked", frames: 0);
-		Until(() => game.CurrentState == Game.State.Playing && !game.Player.IsDead && !game.Player.IsResurrecting, 2000);
+		FlyOverAGuard(game);
 		Assert.Equal(10, settings.Currency.Diamonds);
 
 		Die(game);
 		Assert.False(view.freeContinuePivot.activeSelf);
 		Assert.Contains("2", view.priceLabel.text);
+		EndRun(game);
+
+		StartRun(game);
+		Die(game);
 		Click(view, "ContinueClicked", frames: 0);
-		Until(() => !game.Player.IsDead);
+		FlyOverAGuard(game);
 		Assert.Equal(8, settings.Currency.Diamonds);
-		Assert.Equal(2, game.Session.ContinuesUsed);
+		Assert.Equal(1, game.Session.ContinuesUsed);
 
 		Die(game);
 		Assert.Contains("4", view.priceLabel.text);
+		settings.Currency.Diamonds = 3;
+		Click(view, "ContinueClicked");
+		Assert.IsType<OutOfBucksView>(Overlay(game));
+		Click(Overlay(game), "CloseClicked");
 		EndRun(game);
-		Assert.Equal(8, settings.Currency.Diamonds);
+		Assert.Equal(3, settings.Currency.Diamonds);
 	}
 
 	[Fact]
