@@ -1,4 +1,5 @@
-// Unity engine stand-in: web requests over .NET's HTTP client; HostMap sends a named host to this machine.
+// Unity engine stand-in: web requests over .NET's HTTP client, each answered before the next frame (within the client's
+// timeout), so a run does not depend on the machine's speed; HostMap sends a named host to this machine.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -14,7 +15,10 @@ namespace UnityEngine
 		// The stand-in's setting: a host name the game names, and the "address:port" on this machine that answers for it.
 		public static readonly Dictionary<string, string> HostMap = new Dictionary<string, string>();
 
+		private static readonly List<WWW> pending = new List<WWW>();
+
 		private readonly Task task;
+		private bool answered;
 		private byte[] responseBytes = new byte[0];
 		private string errorText;
 
@@ -42,6 +46,18 @@ namespace UnityEngine
 				}
 			}
 			this.task = this.Send(request);
+			pending.Add(this);
+		}
+
+		// The player loop's part before each frame: the requests sent so far have their answers.
+		internal static void AnswerPending()
+		{
+			foreach (WWW www in pending)
+			{
+				www.task.Wait();
+				www.answered = true;
+			}
+			pending.Clear();
 		}
 
 		private static string Map(string url)
@@ -79,7 +95,7 @@ namespace UnityEngine
 
 		public bool isDone
 		{
-			get { return this.task.IsCompleted; }
+			get { return this.answered; }
 		}
 
 		public string error
