@@ -81,6 +81,7 @@ public class Commands
 					break;
 				case "resume":
 					ActivityManager.Resume();
+					Engine.SendToAll("OnApplicationPause", false);
 					this.Frames(1);
 					break;
 				case "pause":
@@ -138,39 +139,56 @@ public class Commands
 		}
 	}
 
-	// Does what a button of the view does: sends the handler a UIEvent with the button as sender.
-	private void Click(string viewName, string handler, string payload)
+	// Presses an active button of the view on top that sends the handler, as a touch does: the button's receiver gets a
+	// UIEvent with the button's own payload, or the word when it has none. Where several buttons send the handler, the
+	// word names one, by its object's name or its place among them (0 first).
+	private void Click(string viewName, string handler, string word)
 	{
-		View view = null;
-		foreach (ViewDirector director in this.Directors())
+		ViewDirector director = null;
+		foreach (ViewDirector candidate in this.Directors())
 		{
-			if (director.ActiveView != null && director.ActiveView.GetType().Name == viewName)
+			if (candidate.ActiveView != null && candidate.ActiveView.GetType().Name == viewName)
 			{
-				view = director.ActiveView;
+				director = candidate;
 			}
 		}
-		if (view == null)
+		if (director == null)
 		{
 			this.output.WriteLine("no view " + viewName + " on screen");
 			return;
 		}
-		if (!Array.Exists(view.GetComponentsInChildren<MonoBehaviour>(), c => HasHandler(c.GetType(), handler)))
+		// The menu turns off the input of the views under an overlay or a notification.
+		if (!director.UICamera.enabled)
 		{
-			this.output.WriteLine(viewName + " has no handler " + handler);
+			this.output.WriteLine(viewName + " is under another view");
 			return;
 		}
-		GameObject sender = view.gameObject;
-		foreach (UIButtonSimple button in view.GetComponentsInChildren<UIButtonSimple>(true))
-		{
-			if (button.methodName == handler)
-			{
-				sender = button.gameObject;
-			}
-		}
+		View view = director.ActiveView;
 		int number;
-		object value = payload == null ? null : int.TryParse(payload, out number) ? (object)number : payload;
-		// The view's parts (tabs, pages, rows) handle their own buttons, so every active part that has the handler gets it.
-		view.gameObject.BroadcastMessage(handler, new UIEvent { sender = sender, payload = value }, SendMessageOptions.DontRequireReceiver);
+		object value = word == null ? null : int.TryParse(word, out number) ? (object)number : word;
+		UIButtonSimple[] buttons = Array.FindAll(view.GetComponentsInChildren<UIButtonSimple>(true), b => b.methodName == handler && b.receiver != null);
+		if (buttons.Length == 0)
+		{
+			if (!Array.Exists(view.GetComponentsInChildren<MonoBehaviour>(), c => HasHandler(c.GetType(), handler)))
+			{
+				this.output.WriteLine(viewName + " has no handler " + handler);
+				return;
+			}
+			// A button the view's layout leaves out: the view's parts (tabs, pages, rows) handle their own buttons, so every
+			// active part that has the handler gets it.
+			view.gameObject.BroadcastMessage(handler, new UIEvent { sender = view.gameObject, payload = value }, SendMessageOptions.DontRequireReceiver);
+		}
+		else
+		{
+			UIButtonSimple[] active = Array.FindAll(buttons, b => b.gameObject.activeInHierarchy);
+			UIButtonSimple button = active.Length == 1 ? active[0] : Array.Find(active, b => b.name == word) ?? (value is int && (int)value >= 0 && (int)value < active.Length ? active[(int)value] : null);
+			if (button == null)
+			{
+				this.output.WriteLine(active.Length == 0 ? viewName + " has no active button for " + handler : string.Format("{0} has {1} active buttons for {2}: name one or give its place", viewName, active.Length, handler));
+				return;
+			}
+			button.receiver.SendMessage(handler, new UIEvent { sender = button.gameObject, payload = button.ID >= 0 ? button.ID : button.payload ?? value });
+		}
 		this.Frames(1);
 	}
 
