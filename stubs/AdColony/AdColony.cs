@@ -22,11 +22,13 @@ public static class AdColony
 
 	public static void ShowVideoAd(string zoneId)
 	{
+		Engine.Record("AdColony", "video played in zone " + zoneId);
 		Play(() => OnVideoFinished(true));
 	}
 
 	public static void ShowV4VC(bool popupResult, string zoneId)
 	{
+		Engine.Record("AdColony", "rewarded video played in zone " + zoneId);
 		Play(() =>
 		{
 			OnV4VCResult(true);

@@ -20,6 +20,7 @@ public static class AdMobAndroid
 	public static void displayInterstital()
 	{
 		ready = false;
+		UnityEngine.Engine.Record("AdMob", "interstitial shown");
 		if (interstitialDismissingScreenEvent != null)
 		{
 			interstitialDismissingScreenEvent();

@@ -36,6 +36,7 @@ public static class AppLovin
 	public static void ShowInterstitial()
 	{
 		interstitial = false;
+		UnityEngine.Engine.Record("AppLovin", "interstitial shown");
 		Send("HIDDENINTER");
 	}
 
@@ -52,6 +53,7 @@ public static class AppLovin
 	public static void ShowRewardedInterstitial()
 	{
 		rewarded = false;
+		UnityEngine.Engine.Record("AppLovin", "rewarded video played");
 		Send("REWARDAPPROVEDINFO");
 		Send("HIDDENREWARDED");
 	}

@@ -29,7 +29,12 @@ public static class Chartboost
 
 	public static void showInterstitial(string location)
 	{
-		if (cached.Remove(location) && didDismissInterstitial != null)
+		if (!cached.Remove(location))
+		{
+			return;
+		}
+		UnityEngine.Engine.Record("Chartboost", "interstitial shown at " + location);
+		if (didDismissInterstitial != null)
 		{
 			didDismissInterstitial(location);
 		}

@@ -28,6 +28,7 @@ namespace DeltaDNA
 			// The parameters are copied as they are now, as the real SDK serialises them when recording.
 			e.Parameters = eventParams != null ? new Dictionary<string, object>(eventParams.ToDictionary()) : new Dictionary<string, object>();
 			this.recordedEvents.Add(e);
+			UnityEngine.Engine.Record("DeltaDNA", "event " + eventName + " " + Newtonsoft.Json.JsonConvert.SerializeObject(e.Parameters));
 			e.Uploaded = this.BackgroundEventUpload;
 		}
 

@@ -10,6 +10,7 @@ public static class Everyplay
 	public static void ShowSharingModal()
 	{
 		SharingModalsShown++;
+		UnityEngine.Engine.Record("Everyplay", "sharing dialog shown");
 		if (WasClosed != null)
 		{
 			WasClosed();

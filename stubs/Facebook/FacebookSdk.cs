@@ -36,6 +36,7 @@ public static class FacebookSdk
 			{ "data", data }
 		};
 		SentRequests.Add(request);
+		UnityEngine.Engine.Record("Facebook", "app request " + title + ": " + message);
 		callback(request, null);
 	}
 }

@@ -31,6 +31,7 @@ public static class FlurryAndroid
 	public static void displayAd(string adSpace)
 	{
 		fetched.Remove(adSpace);
+		UnityEngine.Engine.Record("Flurry", "video played in " + adSpace);
 		if (videoCompletedEvent != null)
 		{
 			videoCompletedEvent(adSpace);

@@ -13,16 +13,19 @@ public static class GameServices
 		if (!AchievementProgress.TryGetValue(achievementId, out known) || percent > known)
 		{
 			AchievementProgress[achievementId] = percent;
+			UnityEngine.Engine.Record("GameServices", "achievement " + achievementId + " at " + percent + "%");
 		}
 	}
 
 	public static void ShowAchievements()
 	{
 		Shown.Add("achievements");
+		UnityEngine.Engine.Record("GameServices", "achievements shown");
 	}
 
 	public static void ShowLeaderboards()
 	{
 		Shown.Add("leaderboards");
+		UnityEngine.Engine.Record("GameServices", "leaderboards shown");
 	}
 }

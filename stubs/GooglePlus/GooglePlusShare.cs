@@ -9,6 +9,7 @@ public static class GooglePlusShare
 	public static void Share(string text, Action<bool> done)
 	{
 		Posts.Add(text);
+		UnityEngine.Engine.Record("Google+", "shared " + text);
 		done(true);
 	}
 }

@@ -26,6 +26,7 @@ public static class InMobiAndroid
 	public static void showInterstitial()
 	{
 		ready = false;
+		UnityEngine.Engine.Record("InMobi", "interstitial shown");
 		if (interstitialDismissedEvent != null)
 		{
 			interstitialDismissedEvent();

@@ -23,6 +23,7 @@ public class Kiip : MonoBehaviour
 	public static void saveMoment(string momentId)
 	{
 		SavedMoments.Add(momentId);
+		Engine.Record("Kiip", "moment " + momentId);
 	}
 
 	// For tests: the reward network grants content for a moment.

@@ -31,6 +31,7 @@ public static class NativeXCore
 	public static void showAd(string placement)
 	{
 		fetched.Remove(placement);
+		UnityEngine.Engine.Record("NativeX", "video played in " + placement);
 		if (onAdDismissed != null)
 		{
 			onAdDismissed(placement);

@@ -19,21 +19,30 @@ public static class EtceteraAndroid
 	public static void showWebView(string url)
 	{
 		LastWebViewUrl = url;
+		UnityEngine.Engine.Record("Etcetera", "web view " + url);
 	}
 
 	public static int scheduleNotification(long secondsFromNow, string title, string subtitle, string tickerText, string extraData, int requestCode)
 	{
 		Notifications[requestCode] = new ScheduledNotification { UtcFireTime = DateTime.UtcNow.AddSeconds(secondsFromNow), Title = title, Subtitle = subtitle, ExtraData = extraData };
+		UnityEngine.Engine.Record("Etcetera", "notification " + requestCode + " in " + secondsFromNow + " s: " + title + " / " + subtitle);
 		return requestCode;
 	}
 
 	public static void cancelNotification(int requestCode)
 	{
-		Notifications.Remove(requestCode);
+		if (Notifications.Remove(requestCode))
+		{
+			UnityEngine.Engine.Record("Etcetera", "notification " + requestCode + " cancelled");
+		}
 	}
 
 	public static void cancelAllNotifications()
 	{
+		if (Notifications.Count > 0)
+		{
+			UnityEngine.Engine.Record("Etcetera", "all notifications cancelled");
+		}
 		Notifications.Clear();
 	}
 }

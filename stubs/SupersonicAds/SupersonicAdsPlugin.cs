@@ -10,6 +10,7 @@ public class SupersonicAdsPlugin
 
 	public void showInterstitial()
 	{
+		Engine.Record("Supersonic", "interstitial shown");
 		AndroidJavaObject.UnitySendMessage("prime[31]", "interstitialAdClosed", "");
 	}
 }

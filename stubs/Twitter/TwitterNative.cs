@@ -9,6 +9,7 @@ public static class TwitterNative
 	public static void showTweetComposer(string status)
 	{
 		Tweets.Add(status);
+		Engine.Record("Twitter", "tweeted " + status);
 		// 1 is the composer's "done" result; 0 would be cancelled.
 		GameObject.Find("prime[31]").SendMessage("TweetComposerHidden", "1");
 	}

@@ -46,6 +46,7 @@ namespace UnityEngine
 		public static void OpenURL(string url)
 		{
 			LastOpenedURL = url;
+			Engine.Record("Application", "opened " + url);
 		}
 
 		public static void Quit()

@@ -2,7 +2,7 @@
 
 namespace UnityEngine
 {
-	// No sound: the source keeps its settings and whether it plays.
+	// No sound: the source keeps its settings and whether it plays, and logs its clip when it starts or stops being heard.
 	public class AudioSource : Behaviour
 	{
 		private bool playing;
@@ -29,28 +29,47 @@ namespace UnityEngine
 
 		public void Play()
 		{
+			bool was = this.isPlaying;
 			if (!this.paused)
 			{
 				this.time = 0f;
 			}
 			this.playing = true;
 			this.paused = false;
+			this.Heard(was);
 		}
 
 		public void Pause()
 		{
 			if (this.playing)
 			{
+				bool was = this.isPlaying;
 				this.playing = false;
 				this.paused = true;
+				this.Heard(was);
 			}
 		}
 
 		public void Stop()
 		{
+			bool was = this.isPlaying;
 			this.playing = false;
 			this.paused = false;
 			this.time = 0f;
+			this.Heard(was);
+		}
+
+		internal void EnabledChanged()
+		{
+			this.Heard(this.playing && !this.enabled);
+		}
+
+		private void Heard(bool was)
+		{
+			if (was != this.isPlaying && this.clip != null)
+			{
+				Engine.Record("AudioSource", this.clip.name + (was ? " stops" : " plays"));
+			}
 		}
 	}
 }

@@ -27,6 +27,7 @@ namespace UnityEngine
 
 		public static void Step()
 		{
+			WWW.AnswerPending();
 			Time.Advance();
 			MonoBehaviour[] live = behaviours.ToArray();
 			foreach (MonoBehaviour mb in live)
@@ -233,6 +234,10 @@ namespace UnityEngine
 
 		internal static void EnabledChanged(Behaviour b)
 		{
+			if (b is AudioSource)
+			{
+				((AudioSource)b).EnabledChanged();
+			}
 			MonoBehaviour mb = b as MonoBehaviour;
 			if (mb == null || mb.gameObject.isAsset || !mb.gameObject.activeInHierarchy)
 			{
@@ -428,6 +433,12 @@ namespace UnityEngine
 			{
 				LogException(e.InnerException);
 			}
+		}
+
+		// The stand-ins' one way to show what they record: a line for each thing in the engine's log, after their product's name.
+		public static void Record(string product, string what)
+		{
+			Debug.Log(product + ": " + what);
 		}
 
 		internal static void LogException(Exception e)

@@ -35,6 +35,10 @@ namespace UnityEngine
 		{
 			Dictionary<string, Texture> changed = new Dictionary<string, Texture>(this.textures);
 			changed[propertyName] = texture;
+			if (texture != this.GetTexture(propertyName))
+			{
+				Engine.Record("Material", (string.IsNullOrEmpty(this.name) ? "" : this.name + " ") + propertyName + " set to " + (texture != null ? texture.name : "none"));
+			}
 			this.textures = changed;
 		}
 

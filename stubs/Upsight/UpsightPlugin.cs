@@ -19,6 +19,7 @@ public class UpsightPlugin
 	public void showPlacement(string placement)
 	{
 		this.preloaded.Remove(placement);
+		Engine.Record("Upsight", "content shown at " + placement);
 		AndroidJavaObject.UnitySendMessage("prime[31]", "didDismissContent", placement);
 	}
 }
