@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Reflection;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -12,9 +11,6 @@ using Xunit;
 // What the tests share: a fresh device, the game started and stepped as the host does, and its buttons clicked.
 internal static class TestGame
 {
-	// Whether the local server answers this test; frames then give it real time to.
-	private static bool serving;
-
 	// A fresh world on a fresh device, with the local server answering for the game's hosts when asked.
 	internal static void Reset(bool server = false)
 	{
@@ -25,7 +21,6 @@ internal static class TestGame
 		CloudServer.Stop();
 		DeltaDNA.SDK.Instance.RecordedEvents.Clear();
 		EtceteraAndroid.Notifications.Clear();
-		serving = server;
 		if (server)
 		{
 			HostScene.StartServer(null);
@@ -95,17 +90,13 @@ internal static class TestGame
 		{
 			Engine.Step();
 			Assert.Empty(Engine.Errors);
-			if (serving)
-			{
-				Thread.Sleep(1);
-			}
 		}
 	}
 
-	// Steps frames until the condition holds: at most the frames given, else 1200, or 3000 while the server answers.
+	// Steps frames until the condition holds: at most the frames given, else 1200.
 	internal static void Until(Func<bool> condition, int frames = 0)
 	{
-		for (int i = 0; i < (frames > 0 ? frames : serving ? 3000 : 1200) && !condition(); i++)
+		for (int i = 0; i < (frames > 0 ? frames : 1200) && !condition(); i++)
 		{
 			Frames(1);
 		}
