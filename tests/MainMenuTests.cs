@@ -1,5 +1,4 @@
 using System;
-using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 using static TestGame;
@@ -256,33 +255,46 @@ public class MainMenuTests
 	}
 
 	[Fact]
-	public void TheDaysEventMissionsCompleteAndItsPrizeIsClaimedOnce()
+	public void TheServedDaysEventShowsOnItsTabAndItsPrizeIsClaimedOnceComplete()
 	{
-		DateTime today = DateTime.Now;
-		Game game = Boot(true, seed: () =>
+		Game game = Boot(true);
+		DailyEventManager dailyEvent = game.Director.UserSettings.DailyEvent;
+		Until(() => dailyEvent.Missions.ActiveMissions.Count == 2);
+		MainMenuView menu = Menu(game);
+		Click(menu, "TabClicked", "DailyEvent");
+		MainMenuDailyEvent page = menu.tabs.GetTab<MainMenuDailyEvent>();
+		Assert.Equal("3 bucks", page.prizeLabel.text);
+		int bucks = game.Director.UserSettings.Currency.Diamonds;
+		game.Director.GameEventManager.FireEvent(dailyEvent.Missions.ActiveMissions[0].Definition.Objective, 5);
+		Click(menu, "ClaimDailyEventClicked");
+		Assert.Equal("Jump 20 times 5/20\nPick up 300 coins 0/300", page.missionsLabel.text);
+		Assert.Equal(bucks, game.Director.UserSettings.Currency.Diamonds);
+
+		foreach (Mission mission in dailyEvent.Missions.ActiveMissions)
 		{
-			JToken definition = CloudServer.Data.Configuration["DailyEvents"][0];
-			definition["day"] = today.Day;
-			definition["month"] = today.Month;
-			definition["year"] = today.Year;
-		});
+			game.Director.GameEventManager.FireEvent(mission.Definition.Objective, mission.Definition.Amount);
+		}
+		Click(menu, "ClaimDailyEventClicked");
+		Click(menu, "ClaimDailyEventClicked");
+		Assert.Equal(bucks + 3, game.Director.UserSettings.Currency.Diamonds);
+		Assert.False(page.claimButton.activeSelf);
+	}
+
+	// The server's next day serves the second event, whose token prize counts toward the token's level.
+	[Fact]
+	public void TheNextDaysEventComesRoundAndItsTokenPrizeRaisesTheTokensLevel()
+	{
+		Game game = Boot(true, seed: () => CloudServer.Data.DailyEventsFrom--);
 		DailyEventManager dailyEvent = game.Director.UserSettings.DailyEvent;
 		Until(() => dailyEvent.Missions.ActiveMissions.Count == 2);
 		foreach (Mission mission in dailyEvent.Missions.ActiveMissions)
 		{
 			game.Director.GameEventManager.FireEvent(mission.Definition.Objective, mission.Definition.Amount);
 		}
-		Assert.True(dailyEvent.NeedBadge);
-
 		MainMenuView menu = Menu(game);
 		Click(menu, "TabClicked", "DailyEvent");
-		MainMenuDailyEvent page = menu.tabs.GetTab<MainMenuDailyEvent>();
-		Assert.Equal("3 bucks", page.prizeLabel.text);
-		int bucks = game.Director.UserSettings.Currency.Diamonds;
 		Click(menu, "ClaimDailyEventClicked");
-		Click(menu, "ClaimDailyEventClicked");
-		Assert.Equal(bucks + 3, game.Director.UserSettings.Currency.Diamonds);
-		Assert.False(page.claimButton.activeSelf);
+		Assert.Equal(2, game.Director.UserSettings.Tokens.GetTokenLevel("token_mia"));
 	}
 
 	[Fact]

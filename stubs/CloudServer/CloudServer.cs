@@ -50,6 +50,7 @@ public static class CloudServer
 		public Period LastLeague = new Period();
 		[JsonIgnore]
 		public JObject Configuration;
+		public int? DailyEventsFrom;
 		public int EventVersion;
 		public DateTime EventEnd;
 		public List<JToken> EventEntries = new List<JToken>();
@@ -82,6 +83,12 @@ public static class CloudServer
 	public static State Data { get; private set; }
 	public static int Port { get; private set; }
 
+	// Today's number in the local calendar, counted from 1 January 1970.
+	private static int Today
+	{
+		get { return (DateTime.Today - DateTime.UnixEpoch).Days; }
+	}
+
 	// Starts serving on the port (0 picks a free one) and returns it; a state file keeps the state from one start to the next.
 	public static int Start(int port = 0, string stateFile = null)
 	{
@@ -97,6 +104,7 @@ public static class CloudServer
 		State state = stateFile != null && File.Exists(stateFile) ? JsonConvert.DeserializeObject<State>(File.ReadAllText(stateFile)) : new State();
 		state.Tournament = state.Tournament ?? new Period { Id = 1, End = DateTime.UtcNow + TournamentLength };
 		state.League = state.League ?? new Period { Id = 1, End = DateTime.UtcNow + LeagueLength };
+		state.DailyEventsFrom = state.DailyEventsFrom ?? Today;
 		state.Configuration = JObject.Parse(Resources.Load<TextAsset>("Configuration").text);
 		Data = state;
 		Failing = false;
@@ -302,6 +310,7 @@ public static class CloudServer
 				{
 					configuration["EventInfo"] = new JObject { ["Version"] = Data.EventVersion, ["Image"] = "http://127.0.0.1:" + Port + "/game/v1/special-event/image" };
 				}
+				DateDailyEvents(configuration["DailyEvents"] as JArray);
 				return new JObject { ["configuration"] = configuration };
 		}
 		throw new Refusal(404, "Not found");
@@ -340,6 +349,20 @@ public static class CloudServer
 		{
 			Data.LastLeague = Data.League;
 			Data.League = new Period { Id = Data.LastLeague.Id + 1, End = DateTime.UtcNow + LeagueLength };
+		}
+	}
+
+	// Dates the daily events one a day from today on, in their order and round again: the first fell on the state's first day,
+	// a day number kept in the state.
+	private static void DateDailyEvents(JArray events)
+	{
+		int days = Today - Data.DailyEventsFrom.Value;
+		for (int i = 0; events != null && i < events.Count; i++)
+		{
+			DateTime day = DateTime.Today.AddDays(((i - days) % events.Count + events.Count) % events.Count);
+			events[i]["day"] = day.Day;
+			events[i]["month"] = day.Month;
+			events[i]["year"] = day.Year;
 		}
 	}
 
