@@ -176,4 +176,97 @@ public class LevelTests
 		Assert.Equal(new Vector2(3, 4), loaded[1].scrollPosition);
 		Assert.True(loaded[1].IsUnfolded(roof));
 	}
+
+	// A player's taps: at a roof's end or before what stands in the way, again when falling into a gap, and twice at a guard.
+	static bool Tap(Game game, ref int jumps)
+	{
+		GamePlayer player = game.Player;
+		Vector3 p = player.transform.position;
+		BetterList<GameElementTraits> spawned = game.LevelSpawner.GameElementSpawner.SpawnedElements;
+		List<Bounds> roofs = new List<Bounds>();
+		for (int i = 0; i < spawned.size; i++)
+		{
+			BoxCollider box = spawned[i] is Prop ? spawned[i].GetComponent<BoxCollider>() : null;
+			if (box != null)
+				roofs.Add(box.bounds);
+		}
+		Func<float, bool> ground = x => roofs.Any(b => b.min.x <= x && x <= b.max.x && b.max.y <= p.y + 0.05f && b.max.y >= p.y - 1.5f);
+		bool wall = roofs.Any(b => b.min.x > p.x && b.min.x < p.x + 0.6f && b.max.y > p.y + 0.05f && b.min.y < p.y + 0.8f);
+		if (player.Movement.y == 0f)
+			jumps = 0;
+		for (int i = 0; i < spawned.size; i++)
+		{
+			float ahead = spawned[i].transform.position.x - p.x;
+			if (jumps == 0 && (spawned[i] is Swat && ahead > 1f && ahead < 1.3f || spawned[i] is SpyCam && ahead > 0.7f && ahead < 1f || spawned[i] is TrafficCone && ahead > 0.5f && ahead < 0.8f)
+				|| jumps == 1 && spawned[i] is Swat && ahead > 0f && ahead < 1.2f && player.Movement.y < 1f)
+				return ++jumps > 0;
+		}
+		bool tap = jumps == 0 && (!ground(p.x + 0.2f) || wall) || jumps == 1 && player.Movement.y < 0f && !ground(p.x + 0.25f);
+		jumps += tap ? 1 : 0;
+		return tap;
+	}
+
+	// A run from the menu past its boosts, with no helicopter firing at the skater.
+	static Game StartRun()
+	{
+		Game game = Boot();
+		Click(game.GameMenu.GetView<MainMenuView>(), "PlayClicked", frames: 0);
+		Until(() => game.InBoostSelectionMode);
+		Click(game.GameMenu.GetView<BoostView>(), "GoClicked", frames: 0);
+		Until(() => !game.InBoostSelectionMode);
+		game.Helicopter.enabled = false;
+		return game;
+	}
+
+	// Taps as a player would until the condition holds, the skater alive all along.
+	static void Skate(Game game, Func<bool> until, string where = null)
+	{
+		int jumps = 0;
+		for (int i = 0; i < 1500 && !until(); i++)
+		{
+			Input.SetMouseButton(Tap(game, ref jumps));
+			Frames(1);
+			Assert.False(game.Player.IsDead, where);
+		}
+		Input.SetMouseButton(false);
+		Assert.True(until(), where);
+	}
+
+	[Fact]
+	public void ASkaterTappingAtTheGapsPassesEveryModuleOfThePlayingLevelAndTheGlassBreaksAndTheWaterDrowns()
+	{
+		Game game = StartRun();
+		game.Session.SuperSkate.SetWord(null);
+		Level playing = game.settings.PlayingLevel;
+		foreach (ModulePoolItem item in playing.pools.Concat(playing.additionalLevel.pools).SelectMany(pool => pool.modules))
+		{
+			// Two of the module in a row, from the next one laid.
+			game.LevelSpawner.PushLevel(Level(Pool(1, item.module)), 0);
+			Module module = Resources.Load<ModuleDatabase>("ModuleDatabase").GetModuleFromID(item.module);
+			float end = game.LevelSpawner.GameElementSpawner.SpawnedPosition.x + 2 * (module.endAnchor.x - module.startAnchor.x);
+			Skate(game, () => game.Player.transform.position.x >= end, item.module);
+			BetterList<GameElementTraits> spawned = game.LevelSpawner.GameElementSpawner.SpawnedElements;
+			Assert.DoesNotContain(Enumerable.Range(0, spawned.size).Select(i => spawned[i]).OfType<WindowGlass>(), glass => glass.transform.position.x < end - 2 && glass.glassPivot.activeSelf);
+			game.LevelSpawner.PopLevel();
+		}
+
+		// The last module is the pier: without a tap the skater drowns in its water.
+		Until(() => game.Player.IsDead);
+		Assert.True(game.Player.IsDrowning);
+	}
+
+	[Fact]
+	public void ARunMeetsALetterAndAPowerupEarlyAndItsWholeWordFliesItToTheLandingWhereItGoesOn()
+	{
+		Game game = StartRun();
+		GameSessionSuperSkate word = game.Session.SuperSkate;
+		Skate(game, () => word.LetterIndex > 0 && game.Player.ActivePowerups.Count > 0);
+		Assert.InRange(game.Session.SkateDistanceDisplayValue, 1, 100);
+
+		Skate(game, () => game.GameMenu.OverlayViews.ActiveView is SuperSkateView);
+		Until(() => !game.Player.SuperSkateModeActive, 2000);
+		Assert.Equal("Landing", game.LevelSpawner.GameElementSpawner.CurrentModule.ID);
+		float landed = game.Player.transform.position.x;
+		Skate(game, () => game.Player.transform.position.x > landed + 60);
+	}
 }
