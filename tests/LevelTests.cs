@@ -262,6 +262,7 @@ public class LevelTests
 		GameSessionSuperSkate word = game.Session.SuperSkate;
 		Skate(game, () => word.LetterIndex > 0 && game.Player.ActivePowerups.Count > 0);
 		Assert.InRange(game.Session.SkateDistanceDisplayValue, 1, 100);
+		Assert.Equal(word.LetterIndex, game.GameMenu.GetView<InGameView>().GetComponentsInChildren<InGameSuperSkateLetter>().Count(letter => letter.IsActive));
 
 		Skate(game, () => game.GameMenu.OverlayViews.ActiveView is SuperSkateView);
 		Until(() => !game.Player.SuperSkateModeActive, 2000);
