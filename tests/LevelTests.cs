@@ -32,6 +32,8 @@ public class LevelTests
 		game.Director = new GameObject("Director").AddComponent<GameDirector>();
 		game.Director.UserSettings = new UserSettingsManager();
 		game.Director.GameEventManager = new GameEventManager();
+		game.Powerups = PowerupDatabase.GetDatabase();
+		game.Powerups.CreatePools();
 		GameElementDatabase elements = GameElementDatabase.GetDatabase();
 		elements.CreateObjects(game.transform, 0);
 		ModuleDatabase modules = ModuleDatabase.LoadModuleDatabase("ModuleDatabase", elements);
@@ -59,6 +61,7 @@ public class LevelTests
 		level.additionalModuleEveryMin = 3;
 		level.additionalModuleEveryMax = 4;
 		Game game = World(level, out Camera camera);
+		game.Session = new GameSession();
 		ModuleGameElementSpawner layer = game.LevelSpawner.GameElementSpawner;
 		game.ResetModules();
 
@@ -94,6 +97,7 @@ public class LevelTests
 	public void ElementsEnterWithTheirStoredValuesAreUpdatedAndExitWhenLeftBehind()
 	{
 		Game game = World(Level(Pool(1, "Guard")), out Camera camera);
+		game.Session = new GameSession();
 		List<GameEventType> events = new List<GameEventType>();
 		game.Director.GameEventManager.OnEvent += (manager, gameEvent, amount, absolute) => events.Add(gameEvent);
 		FieldInfo onCollision = typeof(GamePlayer).GetField("OnCollision", BindingFlags.NonPublic | BindingFlags.Instance);
