@@ -260,6 +260,18 @@ public class LevelTests
 	}
 
 	[Fact]
+	public void WhileTheCloudRunsTheCloudBridgeCarriesTheSkaterOverItsGapWithoutATap()
+	{
+		Game game = StartRun();
+		game.LevelSpawner.PushLevel(Level(Pool(1, "CloudBridge")), 0);
+		float start = game.LevelSpawner.GameElementSpawner.SpawnedPosition.x;
+		Skate(game, () => game.Player.transform.position.x > start);
+		game.UsePowerup("cloud", game.Player);
+		Until(() => game.Player.transform.position.x > start + 13 || game.Player.IsDead);
+		Assert.False(game.Player.IsDead);
+	}
+
+	[Fact]
 	public void ARunMeetsALetterAndAPowerupEarlyAndItsWholeWordFliesItToTheLandingWhereItGoesOn()
 	{
 		Game game = StartRun();
