@@ -38,6 +38,9 @@ public class GameStateMainMenu : GameState
 	protected override void OnEnabled()
 	{
 		this.FocusCharacter(this.game.Director.UserSettings.Characters.Current);
+		// The next run's camera starts from the start scene, not from where the last run ended.
+		this.game.Player.SetPosition(this.ActiveCharacter.transform.position);
+		this.game.ResetCameraAroundPlayer();
 	}
 
 	protected override IEnumerator Logic()

@@ -77,6 +77,20 @@ public class RunTests
 	}
 
 	[Fact]
+	public void TheNextRunStartsFromTheStartSceneWhereverTheLastRunEnded()
+	{
+		Game game = StartRun();
+		Roof("far", 995f, 1005f, 50f);
+		PutOnRoof(game, 1000f, 50f);
+		Frames(60);
+		Die(game);
+		EndRun(game);
+		StartRun(game);
+		Frames(180);
+		Assert.Equal(Game.State.Playing, game.CurrentState);
+	}
+
+	[Fact]
 	public void ConesTripTheSkaterAndSpyCamsBounceFromAboveAndKillFromTheSide()
 	{
 		Game game = StartRun();
