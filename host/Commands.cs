@@ -184,7 +184,7 @@ public class Commands
 			UIButtonSimple button = active.Length == 1 ? active[0] : Array.Find(active, b => b.name == word) ?? (value is int && (int)value >= 0 && (int)value < active.Length ? active[(int)value] : null);
 			if (button == null)
 			{
-				this.output.WriteLine(active.Length == 0 ? viewName + " has no active button for " + handler : string.Format("{0} has {1} active buttons for {2}: name one or give its place", viewName, active.Length, handler));
+				this.output.WriteLine(active.Length == 0 || word != null ? viewName + " has no active button " + (word != null ? word + " " : "") + "for " + handler : string.Format("{0} has {1} active buttons for {2}: name one or give its place", viewName, active.Length, handler));
 				return;
 			}
 			button.receiver.SendMessage(handler, new UIEvent { sender = button.gameObject, payload = button.ID >= 0 ? button.ID : button.payload ?? value });

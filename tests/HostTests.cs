@@ -37,7 +37,7 @@ public class HostTests
 
 		string[] refused = output.ToString().Replace("\r", "").TrimEnd('\n').Split('\n');
 		Assert.Equal(4, refused.Length);
-		Assert.EndsWith("active buttons for TabClicked: name one or give its place", refused[0]);
+		Assert.Equal("MainMenuView has no active button Event for TabClicked", refused[0]);
 		Assert.Equal("MainMenuView is under another view", refused[1]);
 		Assert.Equal("BuyCurrencyView has no active button for LikeClicked", refused[2]);
 		Assert.EndsWith("active buttons for Clicked: name one or give its place", refused[3]);
