@@ -68,13 +68,15 @@ public class MainMenuTests
 	}
 
 	[Fact]
-	public void ABoardWithNoPriceAndNoStoreProductIsNotForSale()
+	public void ABoardWithNoPriceAndNoStoreProductIsNotForSaleAndAOneBoardTypeShowsItsAbility()
 	{
 		Game game = Boot();
 		MainMenuView menu = Menu(game);
 		Click(menu, "TabClicked", "Boards");
 		Click(menu, "BoardClicked", "Social Blast");
 		Assert.False(menu.boards.upgradeButton.buyButton.activeSelf);
+		Assert.False(menu.boards.normalOwnedAmount.gameObject.activeInHierarchy);
+		Assert.True(menu.boards.specialAbilityLabel.gameObject.activeInHierarchy);
 		Click(menu, "BuyBoardClicked");
 		Assert.Single(game.Director.UserSettings.Boards.Entities);
 	}
