@@ -107,11 +107,11 @@ public class PowerLevelUpView : View, IGameView
 
 		if (currentPoints > 1)
 		{
-			this.titleLabel.text = string.Format(NGUILocalization.Get("ITEM_UPGRADED"), this.shopItem.Title);
+			this.titleLabel.text = string.Format(NGUILocalization.Get("ITEM_UPGRADED"), NGUILocalization.Get(this.shopItem.Title));
 		}
 		else
 		{
-			this.titleLabel.text = string.Format(NGUILocalization.Get("ITEM_UNLOCKED"), this.shopItem.Title);
+			this.titleLabel.text = string.Format(NGUILocalization.Get("ITEM_UNLOCKED"), NGUILocalization.Get(this.shopItem.Title));
 		}
 		
 		this.icon.spriteName = this.shopItem.Icon;

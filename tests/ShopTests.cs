@@ -186,6 +186,7 @@ public class ShopTests
 		game.Director.UserSettings.Currency.Coins = 5000;
 		Run(Config(game).ShopItems.Find(item => item.Type == ShopItemType.PowerupLevelup).Purchase(game), frames: 60);
 		PowerLevelUpView view = Assert.IsType<PowerLevelUpView>(Overlay(game));
+		Assert.Equal("Magnet upgraded!", view.titleLabel.text);
 		ShareButton share = view.shareButton.GetInstanceAs<ShareButton>();
 		int coins = game.Director.UserSettings.Currency.Coins;
 
