@@ -135,10 +135,14 @@ public static class CloudServer
 
 	public static void Stop()
 	{
-		if (listener != null)
+		// Under the lock, so a request being answered has written the state file before the host ends.
+		lock (sync)
 		{
-			listener.Close();
-			listener = null;
+			if (listener != null)
+			{
+				listener.Close();
+				listener = null;
+			}
 		}
 	}
 
