@@ -160,7 +160,7 @@ public class RunTests
 	}
 
 	[Fact]
-	public void AContinueIsFreeByVideoOnceThenCostsTwoThenFourBucksAndFliesOverTheTrackToTheLanding()
+	public void AContinueIsFreeByVideoOnceThenCostsTwoThenFourBucksAndFliesOverTheTrackToTheLandingToSkateOn()
 	{
 		Game game = StartRun();
 		UserSettingsManager settings = game.Director.UserSettings;
@@ -184,8 +184,16 @@ public class RunTests
 		Assert.Equal(8, settings.Currency.Diamonds);
 		Assert.Equal(1, game.Session.ContinuesUsed);
 
+		// Continued after a death on the landing modules, the skater lands there again and skates on past them.
 		Die(game);
 		Assert.Contains("4", view.priceLabel.text);
+		game.Helicopter.enabled = false;
+		Click(view, "ContinueClicked", frames: 0);
+		Until(() => game.LevelSpawner.GameElementSpawner.CurrentModule.ID != game.Settings.SuperSkateLandingLevel.pools[0].modules[0].module);
+		Assert.False(game.Player.IsDead);
+		Assert.Equal(4, settings.Currency.Diamonds);
+
+		Die(game);
 		settings.Currency.Diamonds = 3;
 		Click(view, "ContinueClicked");
 		Assert.IsType<OutOfBucksView>(Overlay(game));
