@@ -13,7 +13,7 @@ public class AdProviderInputBlocker : IAdProviderInputBlocker
 
 	public IEnumerator Show()
 	{
-		// Pushes the blocking overlay only once; a second Show while a view exists does nothing,
+		// Pushes the blocking overlay only once; a second Show while a view is shown does nothing,
 		// so the overlay never stacks.
 		if ( this.adBlockView == null )
 		{
@@ -25,11 +25,12 @@ public class AdProviderInputBlocker : IAdProviderInputBlocker
 
 	public IEnumerator Hide()
 	{
-		// Close only marks the view finished; the field keeps its reference, so a later Show
-		// reuses it without pushing a new overlay.
+		// Close only marks the view finished, and the director pops it; the field is cleared, so a
+		// later Show pushes a new overlay.
 		if ( this.adBlockView )
 		{
 			this.adBlockView.Close();
+			this.adBlockView = null;
 		}
 		yield break;
 	}

@@ -54,8 +54,7 @@ public class BuyCurrencyView : View, IGameView
 			}
 		}
 
-		// This subscribes on every OnEnter and nothing shown here unsubscribes, so repeated
-		// entries can add the handler more than once.
+		// This subscribes on every OnEnter; the fade out unsubscribes again.
 		ShopItem.ShopItemTypePurchased += HandleShopItemPurchased;
 		
 		Configuration config = gameMenu.Game.Director.ConfigurationManager.Config;
@@ -144,6 +143,7 @@ public class BuyCurrencyView : View, IGameView
 			ControllerInputManager.Instance.NewViewEvent(this);
 		}
 		if (direction == IViewFadeDirection.Out) {
+			ShopItem.ShopItemTypePurchased -= HandleShopItemPurchased;
 			gameMenu.Game.Director.AdProviderManager.ShowStoreClosedVideo();
 		}
 	}

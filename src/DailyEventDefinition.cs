@@ -67,10 +67,10 @@ public class DailyEventDefinition {
 			return false;
 		}
 
-		// Equal counts plus every ID of d present in this list count as a match, so order is
-		// ignored.
+		// Equal counts plus every ID of each list present in the other count as a match, so order
+		// is ignored.
 		for (int i = 0; i < d.MissionIDs.Count; i++) {
-			if (this.MissionIDs.Contains(d.MissionIDs[i]) == false) {
+			if (this.MissionIDs.Contains(d.MissionIDs[i]) == false || d.MissionIDs.Contains(this.MissionIDs[i]) == false) {
 				return false;
 			}
 		}

@@ -61,9 +61,6 @@ public class DeveloperMenuView : View, IGameView {
 	/// be guarded or idempotent.
 	/// </summary>
 	private void OnGUI() {
-		finished = true;
-		EndModal(0);
-		
 		GUISkin oldSkin = GUI.skin;
 		GUI.skin = debugSkin;
 		

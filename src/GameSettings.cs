@@ -77,8 +77,9 @@ public class GameSettings : MonoBehaviour
         {
             if (gameSettings != null)
             {
-                // Frees the previous theme's prefab before another is loaded.
-                Resources.UnloadAsset(gameSettings.gameObject);
+                // Frees the previous theme's prefab once it is no longer referenced; UnloadAsset
+                // takes no GameObject.
+                Resources.UnloadUnusedAssets();
             }
             // The path is built from the theme's name, so every theme needs a prefab at
             // Settings/GameSettings_ followed by that name; if none exists, the next line throws.

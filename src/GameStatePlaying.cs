@@ -883,6 +883,8 @@ public class GameStatePlaying : GameState
 			}
 		};
 		game.PausedChanged += handlePause;
+		// Also removed when super skate is left early, as when the playing state is left.
+		yield return new Fibers.Fiber.OnExit(() => game.PausedChanged -= handlePause);
 
 		yield return FiberHelper.Compound(
 			SuperSkateMoveCamera(moveOffset, 1, AnimationCurve.EaseInOut(0, 0, 1, 1), false),

@@ -104,6 +104,7 @@ public class InGameBonusWidget : MonoBehaviour
         
         movePivot.gameObject.SetActive(false);
         Wobble = false;
+        isVisible = false;
 
         fiber.Terminate();
 

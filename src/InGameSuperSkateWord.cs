@@ -177,8 +177,8 @@ public class InGameSuperSkateWord : MonoBehaviour
 
         if (obj.Word != null)
         {
-            // Each non-null word adds this handler again without removing it first, so it can be
-            // attached more than once.
+            // Removed first, so however often the word changes the handler is attached once.
+            game.Session.SuperSkate.LetterIndexChanged -= HandleGameSessionSuperSkateLetterIndexChanged;
             game.Session.SuperSkate.LetterIndexChanged += HandleGameSessionSuperSkateLetterIndexChanged;
         }
     }

@@ -156,7 +156,12 @@ public class Instantiator2 : MonoBehaviour
             SetHideFlags(obj.transform, HideFlags.DontSave);
         }
 
-        // Subclass hook, called only after placement and hide flags are set.
+        if (applyParameters)
+        {
+            ApplyParameters(true);
+        }
+
+        // Subclass hook, called only after placement, hide flags and parameters are set.
         PrefabInstanceCreated(obj);
     }
 

@@ -109,7 +109,7 @@ public class MainMenuView : View, IGameView
 
     bool ShouldHideDailyEventTab()
     {
-        return game.Director.ConfigurationManager.Config.EnableSpecialEvent;
+        return !game.Director.ConfigurationManager.Config.EnableSpecialEvent;
     }
 	
     void HandleConfigurationUpdated(Configuration obj)

@@ -58,6 +58,7 @@ public class SpecialEventImageManager
         {
             if (this.HasEventImageCached() || this.eventImage != null)
             {
+                UnityEngine.Object.Destroy(this.eventImage);
                 this.eventImage = null;
                 
                 DeleteEventCachePath();
@@ -118,6 +119,7 @@ public class SpecialEventImageManager
         {
             if (err == null)
             {
+                UnityEngine.Object.Destroy(this.eventImage);
                 this.eventImage = new Texture2D(64, 64, TextureFormat.RGB24, false);
                 request.LoadImageIntoTexture(this.eventImage);
                     

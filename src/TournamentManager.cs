@@ -449,18 +449,19 @@ public class TournamentManager
 		return this.cloudClient.CachedMe != null && score.UserId == this.cloudClient.CachedMe.CloudId;
 	}
 
-    // sorted list, order by score highest first
+    // sorted list, order by score highest first, so the last better score is the nearest one
     public CloudScore GetFirstFriendScoreBetterThan (int score)
     {
+        CloudScore better = null;
         foreach (var netScore in this.activeTournament.Scores)
         {
             if (netScore.Score > score && !this.IsOwnScore(netScore))
             {
-                return netScore;
+                better = netScore;
             }
         }
 
-        return null;
+        return better;
     }
 
     public TournamentState ActiveTournament

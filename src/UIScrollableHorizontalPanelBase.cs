@@ -314,10 +314,10 @@ public class UIScrollableHorizontalPanelBase : UIContainer
 		if (CustomScrollLogic != null)
 			CustomScrollLogic(ref scrollOffset, dragging);
 
-		// Offset, cell visibility and Scrolling are applied only while speed is nonzero. Once
-		// damping brings speed to exactly zero the panel holds still, and that includes edge
-		// seeking.
-		if (speed.sqrMagnitude > 0)
+		// Offset, cell visibility and Scrolling are applied only while speed is nonzero or the
+		// offset is past an edge. Once damping brings speed to exactly zero inside the bounds the
+		// panel holds still; past an edge it keeps seeking back.
+		if (speed.sqrMagnitude > 0 || xelasticPosition != null || yelasticPosition != null)
 		{
 			actualScrollOffset = scrollOffset;
 			UpdateCellVisibility();

@@ -136,7 +136,7 @@ public class VirtualScrollList {
 
         // Places the target row around the middle of the panel by subtracting half the panel
         // height.
-        scrollPanel.SetScroll(new Vector2(0,-(index * elementSize.y - scrollPanel.size.y) -scrollPanel.size.y * 0.5f));
+        scrollPanel.SetScroll(new Vector2(0,-((index / Columns) * elementSize.y - scrollPanel.size.y) -scrollPanel.size.y * 0.5f));
     }
     
     /// <summary>

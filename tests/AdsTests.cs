@@ -32,9 +32,11 @@ public class AdsTests
 			Assert.Null(game.GameMenu.OverlayViews.ActiveView);
 
 			config.MinSecondsBetweenInterstitials = 0;
+			Run(ads.ShowSceneTransitionsInterstitial(9, shown.Add));
+			Assert.StartsWith("False AdBlockView", pauses[3]);
 			game.Director.UserSettings.PayingUser = true;
 			Run(ads.ShowSceneTransitionsInterstitial(9, shown.Add));
-			Assert.Equal(new[] { false, true, false }, shown);
+			Assert.Equal(new[] { false, true, true, false }, shown);
 		}
 		finally
 		{

@@ -19,7 +19,11 @@ public class CloudTests
 	[Fact]
 	public void TournamentScoresAreSubmittedRankedRemindedAndTheEndedOneShowsItsPrizeOnce()
 	{
-		Game game = Boot(true, name: "Ann", seed: () => CloudServer.SubmitScore(CloudServer.AddPlayer("Bob"), 300, false));
+		Game game = Boot(true, name: "Ann", seed: () =>
+		{
+			CloudServer.SubmitScore(CloudServer.AddPlayer("Bob"), 300, false);
+			CloudServer.SubmitScore(CloudServer.AddPlayer("Cid"), 200, false);
+		});
 		GameDirector director = game.Director;
 		Run(FacebookUtils.EnsureLoggedInAndUserRegistered(game, director.FacebookClient, director.CloudClient));
 		TournamentManager tournament = director.TournamentManager;
@@ -28,10 +32,11 @@ public class CloudTests
 		tournament.SubmitScore(500);
 		Until(() => tournament.LocalScore.SubmittedToCloud);
 		Run(tournament.UpdateActiveTournamentCr());
-		Assert.Equal(new[] { 500, 300 }, tournament.ActiveTournament.Scores.ConvertAll(s => s.Score));
+		Assert.Equal(new[] { 500, 300, 200 }, tournament.ActiveTournament.Scores.ConvertAll(s => s.Score));
 		Assert.Equal(director.CloudClient.CachedMe.CloudId, tournament.ActiveTournament.Scores[0].UserId);
+		Assert.Equal(200, tournament.GetFirstFriendScoreBetterThan(100).Score);
 		TournamentManager.TournamentState kept = new TournamentManager(director.CloudClient).ActiveTournament;
-		Assert.Equal(new[] { 500, 300 }, kept.Scores.ConvertAll(s => s.Score));
+		Assert.Equal(new[] { 500, 300, 200 }, kept.Scores.ConvertAll(s => s.Score));
 		Assert.Equal(tournament.ActiveTournament.UtcEndTime, kept.UtcEndTime);
 		Assert.Contains(EtceteraAndroid.Notifications.Values, n => n.ExtraData == "tournamentEndsIn12Hours");
 

@@ -356,6 +356,7 @@ public class MainMenuTests
 		Until(() => dailyEvent.Missions.ActiveMissions.Count == 2);
 		MainMenuView menu = Menu(game);
 		Click(menu, "TabClicked", "DailyEvent");
+		Assert.True(menu.tabs.tabs.Find(tab => tab.name == "DailyEvent").button.gameObject.activeSelf);
 		MainMenuDailyEvent page = menu.tabs.GetTab<MainMenuDailyEvent>();
 		Assert.Equal("3 bucks", page.prizeLabel.text);
 		int bucks = game.Director.UserSettings.Currency.Diamonds;

@@ -8,7 +8,7 @@ using static TestGame;
 public class ServicesTests
 {
 	[Fact]
-	public void Instantiator2HoldsAnInstanceOfItsPrefabWhileEnabled()
+	public void Instantiator2HoldsAnInstanceOfItsPrefabWhileEnabledWithItsStoredParameters()
 	{
 		Reset();
 		Instantiator2 slot = new GameObject("mission0").AddComponent<Instantiator2>();
@@ -22,6 +22,13 @@ public class ServicesTests
 		slot.gameObject.SetActive(true);
 		Assert.NotSame(item, slot.GetInstanceAs<MissionItem>());
 		Assert.Same(slot.transform, slot.GetInstance().transform.parent);
+
+		GameObject powerup = new GameObject("powerup", typeof(PowerupItem));
+		slot.Prefab = powerup;
+		slot.GetInstanceAs<PowerupItem>().PowerupGUID = "magnet";
+		slot.StoreParameters();
+		slot.Prefab = powerup;
+		Assert.Equal("magnet", slot.GetInstanceAs<PowerupItem>().PowerupGUID);
 	}
 
 	[Fact]
@@ -101,6 +108,9 @@ public class ServicesTests
 		Assert.Equal(33, shown.Count);
 		Assert.Contains(first, shown.Values);
 		Assert.Equal(51, made.Count);
+		list.ScrollToIndex(12);
+		Engine.Step();
+		Assert.Contains(12, shown.Keys);
 	}
 
 	[Fact]
@@ -135,24 +145,28 @@ public class ServicesTests
 		{
 			Engine.Step();
 		}
-		Assert.InRange(panel.ScrollRoot.localPosition.x, -810f, -790f);
+		Assert.Equal(-800f, panel.ScrollRoot.localPosition.x, 1);
 		Assert.Equal(new[] { false, false, false, true, true }, cells.ConvertAll(c => c.gameObject.activeSelf));
 	}
 
 	[Fact]
-	public void DeveloperMenuTogglesTheHudAndTheFrameRateLock()
+	public void DeveloperMenuTogglesTheHudAndTheFrameRateLockAndClosesOnDone()
 	{
 		Reset();
 		DeveloperMenuView menu = new GameObject("menu").AddComponent<DeveloperMenuView>();
 		GUILayout.Clicks.UnionWith(new[] { "Show FPS", "30 FPS Lock" });
 		menu.SendMessage("OnGUI");
 		Assert.True(DeveloperMenuView.ShowDeveloperHUD);
+		Assert.False(menu.Finished);
 		Assert.Equal(new[] { 2, 30 }, new[] { QualitySettings.vSyncCount, Application.targetFrameRate });
 
 		GUILayout.Clicks.UnionWith(new[] { "Show FPS", "30 FPS Lock" });
 		menu.SendMessage("OnGUI");
 		Assert.False(DeveloperMenuView.ShowDeveloperHUD);
 		Assert.Equal(new[] { 1, 60 }, new[] { QualitySettings.vSyncCount, Application.targetFrameRate });
+		GUILayout.Clicks.Add("Done");
+		menu.SendMessage("OnGUI");
+		Assert.True(menu.Finished);
 	}
 
 	private static DeltaDNA.SDK.RecordedEvent LastEvent(string name)
