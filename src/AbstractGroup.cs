@@ -58,9 +58,9 @@ public abstract class AbstractGroup : MonoBehaviour
 			// fires only for a non-null value, even when it equals the previous one.
 			if (value != null)
 			{
-				Transform arg = this.lastSelected;
+				Transform previous = this.lastSelected;
 				this.lastSelected = value;
-				this.OnSelectedChanged(arg, this.lastSelected);
+				this.OnSelectedChanged(previous, this.lastSelected);
 			}
 		}
 	}
@@ -71,13 +71,13 @@ public abstract class AbstractGroup : MonoBehaviour
 		{
 			// Mean world position of the active selectables. With no selectables this divides by
 			// zero and yields NaN, so callers check HasActiveSelectables first.
-			Vector3 zero = Vector3.zero;
+			Vector3 center = Vector3.zero;
 			foreach (Transform transform in this.activeSelectables)
 			{
-				zero += transform.position;
+				center += transform.position;
 			}
-			zero /= (float)this.activeSelectables.Count;
-			return zero;
+			center /= this.activeSelectables.Count;
+			return center;
 		}
 	}
 
@@ -109,8 +109,8 @@ public abstract class AbstractGroup : MonoBehaviour
 				return Vector2.zero;
 			}
 			// Requires CurrentCamera to be set whenever something is selected.
-			Vector3 vector = this.CurrentCamera.WorldToScreenPoint(this.LastSelected.transform.position);
-			return new Vector2(vector.x, vector.y);
+			Vector3 screenPoint = this.CurrentCamera.WorldToScreenPoint(this.LastSelected.transform.position);
+			return new Vector2(screenPoint.x, screenPoint.y);
 		}
 	}
 
@@ -150,8 +150,8 @@ public abstract class AbstractGroup : MonoBehaviour
 		this.buttonIndex = this.activeSelectables.IndexOf(this.LastSelected);
 		if (this.LastSelected != null)
 		{
-			Vector3 vector = this.CurrentCamera.WorldToScreenPoint(this.LastSelected.transform.position);
-			return new Vector2(vector.x, vector.y);
+			Vector3 screenPoint = this.CurrentCamera.WorldToScreenPoint(this.LastSelected.transform.position);
+			return new Vector2(screenPoint.x, screenPoint.y);
 		}
 		return Vector2.zero;
 	}
@@ -175,20 +175,20 @@ public abstract class AbstractGroup : MonoBehaviour
 
 	protected void GoToClosest()
 	{
-		Transform lastSelected = null;
-		float num = float.MaxValue;
+		Transform closest = null;
+		float nearestSqrDistance = float.MaxValue;
 		foreach (Transform transform in this.activeSelectables)
 		{
-			Vector3 vector = this.CurrentCamera.WorldToScreenPoint(transform.position);
-			Vector2 rhs = new Vector2(vector.x, vector.y);
-			float sqrMagnitude = (this.entryPoint - rhs).sqrMagnitude;
-			if (sqrMagnitude < num)
+			Vector3 screenPoint = this.CurrentCamera.WorldToScreenPoint(transform.position);
+			Vector2 screenPosition = new Vector2(screenPoint.x, screenPoint.y);
+			float sqrDistance = (this.entryPoint - screenPosition).sqrMagnitude;
+			if (sqrDistance < nearestSqrDistance)
 			{
-				lastSelected = transform;
-				num = sqrMagnitude;
+				closest = transform;
+				nearestSqrDistance = sqrDistance;
 			}
 		}
-		this.LastSelected = lastSelected;
+		this.LastSelected = closest;
 	}
 
 	/// <summary>
@@ -213,9 +213,9 @@ public abstract class AbstractGroup : MonoBehaviour
 		{
 			return false;
 		}
-		Vector3 vector = this.CurrentCamera.WorldToScreenPoint(transform.position);
+		Vector3 screenPoint = this.CurrentCamera.WorldToScreenPoint(transform.position);
 		// Screen space is 0 to width and 0 to height exclusive, so a point exactly on the right or
 		// top edge counts as off screen.
-		return vector.x >= 0f && vector.y >= 0f && vector.x < (float)Screen.width && vector.y < (float)Screen.height;
+		return screenPoint.x >= 0f && screenPoint.y >= 0f && screenPoint.x < Screen.width && screenPoint.y < Screen.height;
 	}
 }

@@ -66,9 +66,9 @@ public class ControllerInputManager : MonoBehaviour
 		{
 			InControl.InputManager.Setup();
 		}
-		foreach (object obj in Enum.GetValues(typeof(ControllerInputManager.Direction)))
+		foreach (object direction in Enum.GetValues(typeof(ControllerInputManager.Direction)))
 		{
-			this.hasMoved.Add((ControllerInputManager.Direction)obj, false);
+			this.hasMoved.Add((ControllerInputManager.Direction)direction, false);
 		}
 	}
 
@@ -111,17 +111,17 @@ public class ControllerInputManager : MonoBehaviour
 		this.buttonGroups.Clear();
 		// Inactive children are included so each group can refresh, but only active groups with
 		// selectables are kept.
-		AbstractGroup[] componentsInChildren = this.currentView.gameObject.GetComponentsInChildren<AbstractGroup>(true);
-		if (componentsInChildren == null)
+		AbstractGroup[] viewGroups = this.currentView.gameObject.GetComponentsInChildren<AbstractGroup>(true);
+		if (viewGroups == null)
 		{
 			return;
 		}
-		foreach (AbstractGroup abstractGroup in componentsInChildren)
+		foreach (AbstractGroup group in viewGroups)
 		{
-			abstractGroup.Refresh();
-			if (abstractGroup.gameObject.activeInHierarchy && abstractGroup.HasActiveSelectables)
+			group.Refresh();
+			if (group.gameObject.activeInHierarchy && group.HasActiveSelectables)
 			{
-				this.buttonGroups.Add(abstractGroup);
+				this.buttonGroups.Add(group);
 			}
 		}
 		// Contains(null) is false, so this also selects a first group when none was selected.
@@ -235,44 +235,44 @@ public class ControllerInputManager : MonoBehaviour
 		{
 			return;
 		}
-		AbstractGroup[] array = null;
+		AbstractGroup[] neighbourGroups = null;
 		switch (direction)
 		{
 		case ControllerInputManager.Direction.LEFT:
-			array = this.selectedGroup.leftGroups;
+			neighbourGroups = this.selectedGroup.leftGroups;
 			break;
 		case ControllerInputManager.Direction.UP:
-			array = this.selectedGroup.upGroups;
+			neighbourGroups = this.selectedGroup.upGroups;
 			break;
 		case ControllerInputManager.Direction.RIGHT:
-			array = this.selectedGroup.rightGroups;
+			neighbourGroups = this.selectedGroup.rightGroups;
 			break;
 		case ControllerInputManager.Direction.DOWN:
-			array = this.selectedGroup.downGroups;
+			neighbourGroups = this.selectedGroup.downGroups;
 			break;
 		}
-		AbstractGroup abstractGroup = null;
-		float num = float.MaxValue;
-		foreach (AbstractGroup abstractGroup2 in array)
+		AbstractGroup nearestGroup = null;
+		float nearestSqrDistance = float.MaxValue;
+		foreach (AbstractGroup neighbour in neighbourGroups)
 		{
-			if (abstractGroup2.HasActiveSelectables)
+			if (neighbour.HasActiveSelectables)
 			{
-				Vector2 a = abstractGroup2.CurrentCamera.WorldToScreenPoint(abstractGroup2.CenterPosition);
+				Vector2 neighbourCenter = neighbour.CurrentCamera.WorldToScreenPoint(neighbour.CenterPosition);
 				// Distance is measured from the last selected item to each neighbour's centre, so
 				// the nearest group on screen wins.
-				Vector2 b = this.selectedGroup.CurrentCamera.WorldToScreenPoint(this.selectedGroup.LastSelected.transform.position);
-				float sqrMagnitude = (a - b).sqrMagnitude;
-				if (sqrMagnitude < num)
+				Vector2 selectedPosition = this.selectedGroup.CurrentCamera.WorldToScreenPoint(this.selectedGroup.LastSelected.transform.position);
+				float sqrDistance = (neighbourCenter - selectedPosition).sqrMagnitude;
+				if (sqrDistance < nearestSqrDistance)
 				{
-					num = sqrMagnitude;
-					abstractGroup = abstractGroup2;
+					nearestSqrDistance = sqrDistance;
+					nearestGroup = neighbour;
 				}
 			}
 		}
 		// With no usable neighbour the current group is re-entered, so the selection stays in it.
-		if (abstractGroup != null)
+		if (nearestGroup != null)
 		{
-			this.selectedGroup = abstractGroup;
+			this.selectedGroup = nearestGroup;
 		}
 		this.selectedGroup.EnterGroup(screenOrigin);
 	}
@@ -291,8 +291,8 @@ public class ControllerInputManager : MonoBehaviour
 		}
 		if (this.selectedGroup != null)
 		{
-			Vector3 vector = this.selectedGroup.CurrentCamera.WorldToScreenPoint(this.selectedGroup.prioritySelectable.position);
-			Vector3 vector2 = this.selectedGroup.EnterGroup(vector);
+			Vector3 priorityScreenPoint = this.selectedGroup.CurrentCamera.WorldToScreenPoint(this.selectedGroup.prioritySelectable.position);
+			this.selectedGroup.EnterGroup(priorityScreenPoint);
 			return;
 		}
 		for (int j = 0; j < this.buttonGroups.Count; j++)
@@ -305,7 +305,7 @@ public class ControllerInputManager : MonoBehaviour
 		}
 		if (this.selectedGroup != null)
 		{
-			Vector3 vector3 = this.selectedGroup.EnterGroup(Vector2.zero);
+			this.selectedGroup.EnterGroup(Vector2.zero);
 		}
 	}
 }
