@@ -99,7 +99,7 @@ public class DeveloperMenuView : View, IGameView {
 					// dereferences a null local to raise a NullReferenceException.
 					if( GUILayout.Button("C# NullReference") ) {
 						GameDirector instance = null;
-				        CloudUser localCloudUser = instance.CloudClient.GetUserForCloudId(string.Empty);
+				        instance.CloudClient.GetUserForCloudId(string.Empty);
 					}
 					
 					if( GUILayout.Button("C# Exception") ) {
@@ -143,24 +143,24 @@ public class DeveloperMenuView : View, IGameView {
 	/// </summary>
 	T ToggleEnum<T>(string text, T selected)
 	{
-		int count = 0;
+		int selectedIndex = 0;
 		string[] names = Enum.GetNames(typeof(T));
 		for (int i = 0; i < names.Length; ++i)
 		{
 			if (selected.ToString() == names[i])
 			{
-				count = i;
+				selectedIndex = i;
 				break;
 			}
 		}
 
-		if (GUILayout.Button(names[count]))
+		if (GUILayout.Button(names[selectedIndex]))
 		{
-			++count;
-			count %= names.Length;
+			++selectedIndex;
+			selectedIndex %= names.Length;
 		}
 
-		return (T)Enum.Parse(typeof(T), names[count]);
+		return (T)Enum.Parse(typeof(T), names[selectedIndex]);
 	}
 
 	private void Slider(string text, ref float variable, float min, float max) {

@@ -56,13 +56,13 @@ public class GameMenu : MonoBehaviour
 			// Only message boxes may appear several times at once; every other view type reuses
 			// its single instance.
 			this.multipleInstancesAllowed = (this.view is MessageBoxView);
-			UIWidget[] componentsInChildren = gameObject.GetComponentsInChildren<UIWidget>(true);
-			for (int i = 0; i < componentsInChildren.Length; i++)
+			UIWidget[] widgets = gameObject.GetComponentsInChildren<UIWidget>(true);
+			for (int i = 0; i < widgets.Length; i++)
 			{
-				UIWidget uIWidget = componentsInChildren[i];
+				UIWidget widget = widgets[i];
 				// Widgets on inactive objects have not run Awake yet, so it is called by hand to
 				// have them ready before the first show.
-				uIWidget.Awake();
+				widget.Awake();
 			}
 		}
 
@@ -105,16 +105,15 @@ public class GameMenu : MonoBehaviour
 			// The clone is taken from the live view, not the prefab, which was cleared after
 			// Initialize.
 			GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.view.gameObject);
-			View component;
-			component = gameObject.GetComponent<View>();
-			IGameView gameView = component as IGameView;
+			View clone = gameObject.GetComponent<View>();
+			IGameView gameView = clone as IGameView;
 			if (gameView != null)
 			{
 				gameView.Initialize(this.gameMenu);
 			}
-			this.additionalViews.Add(component);
+			this.additionalViews.Add(clone);
 			gameObject.SetActive(false);
-			return component;
+			return clone;
 
 		}
 
@@ -204,11 +203,11 @@ public class GameMenu : MonoBehaviour
 		this.OverlayViews.Initialize(false);
 		this.Notification.Initialize(false);
         this.Notification.UICamera.isMainViewCamera = false;
-		Vector2 a = GameMenu.AdjustSizeForScreenAspect(GameMenu.REFERENCE_SIZE);
+		Vector2 size = GameMenu.AdjustSizeForScreenAspect(GameMenu.REFERENCE_SIZE);
 		// Half the height is used because orthographic size is the half-height of the view volume.
-		float b = a.y * 0.5f;
-		this.MainViews.SetSize(a, b);
-		this.OverlayViews.SetSize(a, b);
+		float orthographicSize = size.y * 0.5f;
+		this.MainViews.SetSize(size, orthographicSize);
+		this.OverlayViews.SetSize(size, orthographicSize);
 
 		// Overlay and notification changes switch which UI camera takes input; focus follows all
 		// three directors.
@@ -217,7 +216,7 @@ public class GameMenu : MonoBehaviour
         this.MainViews.ActiveViewChanged += new Action<ViewDirector>(this.SetControlManagerForDirector);
         this.Notification.ActiveViewChanged += new Action<ViewDirector>(this.SetControlManagerForDirector);
 		this.Notification.ActiveViewChanged += new Action<ViewDirector>(this.AnyViewChanged);
-        this.Notification.SetSize(a, b);
+        this.Notification.SetSize(size, orthographicSize);
 
 		// Directors must be initialized first, since view setup may look them up through the menu.
 		for (int l = 0; l < this.views.Length; l++)
@@ -226,11 +225,11 @@ public class GameMenu : MonoBehaviour
             {
                 this.views[l].Initialize(this);
 
-                UIContainer[] componentsInChildren = views[l].View.GetComponentsInChildren<UIContainer>();
-                for (int i = 0; i < componentsInChildren.Length; i++)
+                UIContainer[] containers = views[l].View.GetComponentsInChildren<UIContainer>();
+                for (int i = 0; i < containers.Length; i++)
                 {
-                    UIContainer uIContainer = componentsInChildren[i];
-                    uIContainer.DoLayout();
+                    UIContainer container = containers[i];
+                    container.DoLayout();
                 }
             }
 		}
@@ -250,9 +249,9 @@ public class GameMenu : MonoBehaviour
 	private void AnyViewChanged(ViewDirector dummy)
 	{
 		NotificationView view = this.GetView<NotificationView>();
-		bool flag = this.Notification.ActiveView == null || this.Notification.ActiveView == view;
-		this.OverlayViews.UICamera.enabled = (flag && this.OverlayViews.ActiveView != null);
-		this.MainViews.UICamera.enabled = (this.OverlayViews.ActiveView == null && flag);
+		bool notificationAllowsInput = this.Notification.ActiveView == null || this.Notification.ActiveView == view;
+		this.OverlayViews.UICamera.enabled = (notificationAllowsInput && this.OverlayViews.ActiveView != null);
+		this.MainViews.UICamera.enabled = (this.OverlayViews.ActiveView == null && notificationAllowsInput);
 	}
 
     /// <summary>
@@ -289,17 +288,17 @@ public class GameMenu : MonoBehaviour
 		{
 			return size;
 		}
-		float num = (float)Screen.height / (float)Screen.width;
-		float num2 = size.y / size.x;
-		if (num > num2)
+		float screenAspect = (float)Screen.height / Screen.width;
+		float sizeAspect = size.y / size.x;
+		if (screenAspect > sizeAspect)
 		{
-			size.y = size.x * num;
+			size.y = size.x * screenAspect;
 		}
 		else
 		{
-			if (num < num2)
+			if (screenAspect < sizeAspect)
 			{
-				size.x = size.y / num;
+				size.x = size.y / screenAspect;
 			}
 		}
 		return size;
@@ -307,8 +306,7 @@ public class GameMenu : MonoBehaviour
 
 	public Vector3 ConvertWorldPositionToHudCameraViewPort(Vector3 worldPosition)
 	{
-		Vector3 result = this.game.gameCamera.camera.WorldToViewportPoint(worldPosition);
-		return result;
+		return this.game.gameCamera.camera.WorldToViewportPoint(worldPosition);
 	}
 
 	/// <summary>
@@ -354,8 +352,8 @@ public class GameMenu : MonoBehaviour
 		GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.attentionArrow);
 		gameObject.transform.parent = pointInThisGameObject.transform;
 		NGUITools.SetLayer(gameObject, pointInThisGameObject.layer);
-		AttentionHand component = gameObject.GetComponent<AttentionHand>();
-		component.Begin(source, target, loopMovement);
-		return component;
+		AttentionHand hand = gameObject.GetComponent<AttentionHand>();
+		hand.Begin(source, target, loopMovement);
+		return hand;
 	}
 }

@@ -65,9 +65,9 @@ public class Instantiator2 : MonoBehaviour
         p.gameObject.hideFlags = flags;
 
         // Recurses so every descendant gets the same flags.
-        foreach (Transform children in p)
+        foreach (Transform child in p)
         {
-            SetHideFlags(children, flags);
+            SetHideFlags(child, flags);
         }
     }
 

@@ -44,11 +44,11 @@ public class MessageBoxView : View, IGameView
             button1TextLabel.text = button1Text;
         }
 
-        Vector3 p = button0.transform.localPosition;
+        Vector3 button0Position = button0.transform.localPosition;
         // With two buttons, button0 mirrors button1 across the centre, so button1 at x = 120 puts
         // button0 at -120; a lone button0 sits at x = 0.
-        p.x = (!string.IsNullOrEmpty(button1Text)) ? -button1.transform.localPosition.x : 0f;
-        button0.transform.localPosition = p;
+        button0Position.x = (!string.IsNullOrEmpty(button1Text)) ? -button1.transform.localPosition.x : 0f;
+        button0.transform.localPosition = button0Position;
 
         exit = -1;
 

@@ -42,9 +42,9 @@ public class UIButtonSimple : MonoBehaviour
 
 	private void OnPress(object value)
 	{
-		bool flag = (bool)value;
+		bool isPressed = (bool)value;
 		// Only the press-down edge fires; release is ignored here.
-		if (this.clickType == UIButtonSimple.ClickType.Press && flag)
+		if (this.clickType == UIButtonSimple.ClickType.Press && isPressed)
 		{
 			UIGlobalEvents.InvokeButtonPress(base.gameObject);
 			this.FireEvent();

@@ -87,7 +87,7 @@ public class ViewDirector : MonoBehaviour
 		this.LayerIndex = LAYER_INDEX;
 		LAYER_INDEX++;
         // Depth is read after the increment, so it is one more than this director's layer index.
-        this.camera.depth = (float)LAYER_INDEX;
+        this.camera.depth = LAYER_INDEX;
         this.camera.cullingMask = 1 << LayerIndex;
 		this.uiCamera = this.cameraObject.AddComponent<UICamera>();
 		this.uiCamera.useKeyboard = false;
@@ -130,13 +130,13 @@ public class ViewDirector : MonoBehaviour
 	/// </summary>
 	private void AlignCamera()
 	{
-		Vector3 position = new Vector3(this.container.size.x * 0.5f, this.container.size.y * 0.5f, 0f);
-		Vector3 position2 = base.transform.TransformPoint(-position);
-		Vector3 position3 = base.transform.TransformPoint(position);
-		Vector2 vector = this.gameMenu.menuCamera.WorldToViewportPoint(position2);
-		Vector2 vector2 = this.gameMenu.menuCamera.WorldToViewportPoint(position3);
-		Vector2 vector3 = vector2 - vector;
-		this.camera.rect = new Rect(vector.x, vector.y, vector3.x, vector3.y);
+		Vector3 halfSize = new Vector3(this.container.size.x * 0.5f, this.container.size.y * 0.5f, 0f);
+		Vector3 bottomLeftWorld = base.transform.TransformPoint(-halfSize);
+		Vector3 topRightWorld = base.transform.TransformPoint(halfSize);
+		Vector2 bottomLeftViewport = this.gameMenu.menuCamera.WorldToViewportPoint(bottomLeftWorld);
+		Vector2 topRightViewport = this.gameMenu.menuCamera.WorldToViewportPoint(topRightWorld);
+		Vector2 viewportSize = topRightViewport - bottomLeftViewport;
+		this.camera.rect = new Rect(bottomLeftViewport.x, bottomLeftViewport.y, viewportSize.x, viewportSize.y);
 	}
 
 	public T PushView<T>() where T : View
@@ -284,9 +284,9 @@ public class ViewDirector : MonoBehaviour
 			return;
 		}
 		go.layer = layer;
-		foreach (Transform transform in go.transform)
+		foreach (Transform child in go.transform)
 		{
-			this.SetLayer(transform.gameObject, layer);
+			this.SetLayer(child.gameObject, layer);
 		}
 	}
 
