@@ -79,9 +79,9 @@ public class BuyCurrencyView : View, IGameView
 			descriptions[i].lineWidth = 2.5f;
 		}
 		
-		Vector3 x = removeAdsPivot.transform.localPosition;
-		x.x = 1.363901f;
-		removeAdsPivot.transform.localPosition = x;
+		Vector3 removeAdsPosition = removeAdsPivot.transform.localPosition;
+		removeAdsPosition.x = 1.363901f;
+		removeAdsPivot.transform.localPosition = removeAdsPosition;
 	}
 	
 
@@ -175,13 +175,13 @@ public class BuyCurrencyView : View, IGameView
 			itemObjects.Add(CreateItem(prefab, parent, item));
 		}
 		
-		Vector2 lastPos = new Vector2(0, 0);
+		Vector2 totalSize = new Vector2(0, 0);
 		foreach (BuyCurrencyItem item in itemObjects) {
-			lastPos += item.container.size;
+			totalSize += item.container.size;
 		}
 		
-		Vector3 topLeft = new Vector3(-lastPos.x * .5f, 0, 0);
-		Vector3 inc = new Vector3(lastPos.x / itemObjects.Count, 0, 0);
+		Vector3 topLeft = new Vector3(-totalSize.x * .5f, 0, 0);
+		Vector3 inc = new Vector3(totalSize.x / itemObjects.Count, 0, 0);
 		
 		topLeft += inc * 0.5f;
 		

@@ -42,11 +42,11 @@ public class InGameViewWarningSign : MonoBehaviour
 
         // A copy is walked because WillDestroy may disable a sign, which removes it from the
         // shared list.
-        var signes = new List<InGameViewWarningSign>(warningSigns);
+        var signs = new List<InGameViewWarningSign>(warningSigns);
 
-        for (int i = 0; i < signes.Count; i++)
+        for (int i = 0; i < signs.Count; i++)
         {
-            InGameViewWarningSign warning = signes[i];
+            InGameViewWarningSign warning = signs[i];
             if (warning == sign)
             {
                 continue;

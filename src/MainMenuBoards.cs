@@ -234,12 +234,12 @@ public class MainMenuBoards : MonoBehaviour
             boardDisplay.SetActive(true);
             adDisplay.SetActive(false);
             nameLabel.text = def.Name.ToUpper();
-            Board b = director.UserSettings.Boards.GetEntityFromDefinition(def);
+            Board board = director.UserSettings.Boards.GetEntityFromDefinition(def);
             // Level is stored zero based and shown one based, e.g. stored 0 shows "1".
-            levelLabel.text = b != null 
-            ? String.Format("{0}", b.Level + 1) 
+            levelLabel.text = board != null 
+            ? String.Format("{0}", board.Level + 1) 
                 : string.Empty;
-            levelPivot.SetActive(b != null);
+            levelPivot.SetActive(board != null);
             notPuchasedPivot.SetActive(!scrollList.SelectedItem.IsPurchased);
 
             int amountOfBoards = boardDatabase.CountBoardsOfType(def);
@@ -272,7 +272,7 @@ public class MainMenuBoards : MonoBehaviour
 
             // For an unowned board the level 0 bonus is added, previewing the total after buying
             // it.
-            if (b == null)
+            if (board == null)
             {
                 amountActivated += def.GetModifierValue(gameMenu.Game, 0);
             }
@@ -285,10 +285,10 @@ public class MainMenuBoards : MonoBehaviour
 
             // Selecting an owned board makes it the current board; lastBoard prevents rewriting it
             // on every refresh of the same board.
-            if(b != null && lastBoard != b)
+            if(board != null && lastBoard != board)
             {
-                lastBoard = b;
-                gameMenu.Game.Director.UserSettings.Boards.Current = b;
+                lastBoard = board;
+                gameMenu.Game.Director.UserSettings.Boards.Current = board;
             }
             UpdateAbilityIcon(def.ability);
         }
@@ -466,11 +466,11 @@ public class MainMenuBoards : MonoBehaviour
         boundings1.x += 0.05f; // Text Kerning
         boundings2.x += 0.05f; // Text Kerning
 
-        var local1 = label1.transform.localPosition;
-        var local2 = label2.transform.localPosition;
-        local1.x = -boundings2.x / 2f;
-        local2.x = boundings1.x / 2f;
-        label1.transform.localPosition = local1;
-        label2.transform.localPosition = local2;
+        var label1Pos = label1.transform.localPosition;
+        var label2Pos = label2.transform.localPosition;
+        label1Pos.x = -boundings2.x / 2f;
+        label2Pos.x = boundings1.x / 2f;
+        label1.transform.localPosition = label1Pos;
+        label2.transform.localPosition = label2Pos;
     }
 }

@@ -12,14 +12,14 @@ public class MainMenuPetsScrollItem : MonoBehaviour
     public void Initialize(PetDefinition petDefinition)
     {
         PetDefinition = petDefinition;
-        var prefab = (GameObject)Instantiate(petDefinition.Prefab);
-        prefab.transform.parent = parent;
-        prefab.transform.localPosition = Vector3.zero;
-        prefab.transform.localRotation = Quaternion.identity;
+        var pet = (GameObject)Instantiate(petDefinition.Prefab);
+        pet.transform.parent = parent;
+        pet.transform.localPosition = Vector3.zero;
+        pet.transform.localRotation = Quaternion.identity;
         // Resetting the local transform places the copy exactly at the parent, whatever the
         // prefab's own transform.
-        prefab.transform.localScale = Vector3.one;
+        pet.transform.localScale = Vector3.one;
         // Layer is matched to this item so the list camera renders the pet model.
-        NGUITools.SetLayer(prefab, gameObject.layer);
+        NGUITools.SetLayer(pet, gameObject.layer);
     }
 }

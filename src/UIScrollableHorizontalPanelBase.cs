@@ -213,7 +213,7 @@ public class UIScrollableHorizontalPanelBase : UIContainer
 		
 		// Set to the vertical bound the offset has passed, or left null while the offset is in
 		// range.
-		float? xelasticPosition = null;
+		float? verticalElasticPosition = null;
 
 		if (scrollAxis != ScrollAxis.Horizontal)
 		{
@@ -224,23 +224,23 @@ public class UIScrollableHorizontalPanelBase : UIContainer
 		
 			if (actualScrollOffset.y < top)
 			{
-				xelasticPosition = top;
+				verticalElasticPosition = top;
 			}
 			else if (actualScrollOffset.y > bottom)
 			{
-				xelasticPosition = bottom;
+				verticalElasticPosition = bottom;
 			}
 
-			if (xelasticPosition != null)
+			if (verticalElasticPosition != null)
 			{
 				// Eases toward the passed bound by deltaTime * edgeSeekSpeed of the gap per frame.
 				// That is about 8% at 60 fps with the default of 5.
-				scrollOffset.y += ((float)xelasticPosition - scrollOffset.y) * Time.deltaTime * edgeSeekSpeed;
+				scrollOffset.y += ((float)verticalElasticPosition - scrollOffset.y) * Time.deltaTime * edgeSeekSpeed;
 				speed.y *= edgeDamping;
 			}
 		}
 
-		float? yelasticPosition = null;
+		float? horizontalElasticPosition = null;
 
 		if (scrollAxis != ScrollAxis.Vertical)
 		{
@@ -251,16 +251,16 @@ public class UIScrollableHorizontalPanelBase : UIContainer
 			
 			if (actualScrollOffset.x < right)
 			{
-				yelasticPosition = right;
+				horizontalElasticPosition = right;
 			}
 			else if (actualScrollOffset.x > left)
 			{
-				yelasticPosition = left;
+				horizontalElasticPosition = left;
 			}
 			
-			if (yelasticPosition != null)
+			if (horizontalElasticPosition != null)
 			{
-				scrollOffset.x += ((float)yelasticPosition - scrollOffset.x) * Time.deltaTime * edgeSeekSpeed;
+				scrollOffset.x += ((float)horizontalElasticPosition - scrollOffset.x) * Time.deltaTime * edgeSeekSpeed;
 				speed.x *= edgeDamping;
 			}
 		}
@@ -286,19 +286,19 @@ public class UIScrollableHorizontalPanelBase : UIContainer
 			
 			// Past an edge, the drag offset is rebuilt from the last in-bounds anchor, with finger
 			// travel scaled by edgeElasticity. At 0.5 the content moves half as far as the finger.
-			if (xelasticPosition != null)
+			if (verticalElasticPosition != null)
 			{
 				scrollOffset.y = mLastOffsetGuarded.y + (screenPos.y - mLastPositionGuarded.y) * edgeElasticity;
 			}
 			
-			if (yelasticPosition != null)
+			if (horizontalElasticPosition != null)
 			{
 				scrollOffset.x = mLastOffsetGuarded.x + (screenPos.x - mLastPositionGuarded.x) * edgeElasticity;
 			}
 			
 			// Anchors advance only while inside both bounds, so the stretch is measured from where
 			// the edge was crossed.
-			if (xelasticPosition == null && yelasticPosition == null)
+			if (verticalElasticPosition == null && horizontalElasticPosition == null)
 			{
 				mLastOffsetGuarded = scrollOffset;
 				mLastPositionGuarded = screenPos;
@@ -317,7 +317,7 @@ public class UIScrollableHorizontalPanelBase : UIContainer
 		// Offset, cell visibility and Scrolling are applied only while speed is nonzero or the
 		// offset is past an edge. Once damping brings speed to exactly zero inside the bounds the
 		// panel holds still; past an edge it keeps seeking back.
-		if (speed.sqrMagnitude > 0 || xelasticPosition != null || yelasticPosition != null)
+		if (speed.sqrMagnitude > 0 || verticalElasticPosition != null || horizontalElasticPosition != null)
 		{
 			actualScrollOffset = scrollOffset;
 			UpdateCellVisibility();

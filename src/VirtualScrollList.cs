@@ -112,7 +112,7 @@ public class VirtualScrollList {
         this.itemsCount = itemsCount;
         // Rows are rounded up so a partial last row still takes space, e.g. 7 items in 3 columns
         // give 3 rows.
-        rows = Mathf.CeilToInt((float)this.itemsCount / (float)Columns);
+        rows = Mathf.CeilToInt((float)this.itemsCount / Columns);
         fullSize = new Vector2(scrollPanel.size.x, rows * elementSize.y);
         scrollPanel.SetTotalContentSize(fullSize.x, fullSize.y);
         
@@ -205,20 +205,20 @@ public class VirtualScrollList {
             if (activeElements.ContainsKey(i))
                 continue;
             
-            var reward = elementPool.Get();
+            var item = elementPool.Get();
 
-            reward.transform.parent = scrollPanel.ScrollRoot;
+            item.transform.parent = scrollPanel.ScrollRoot;
             
-            reward.transform.localScale = Vector3.one;
+            item.transform.localScale = Vector3.one;
 
             // Half an element is added because positions are taken from the element centre rather
             // than its corner.
-            reward.transform.localPosition = IndexToPosition(i) + new Vector3(elementSize.x * 0.5f, elementSize.y * 0.5f);
+            item.transform.localPosition = IndexToPosition(i) + new Vector3(elementSize.x * 0.5f, elementSize.y * 0.5f);
             if(ElementCreated != null)
-                ElementCreated(reward, i);
+                ElementCreated(item, i);
           
 
-            activeElements.Add(i, reward);
+            activeElements.Add(i, item);
         }
 
         //find the elements that are not valid in the new range and delete them
