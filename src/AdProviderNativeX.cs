@@ -37,12 +37,12 @@ public class AdProviderNativeX : AdProviderVideos
 	/// </summary>
 	public override bool IsAvailable(string gameLocation)
 	{
-		List<string> list;
-		if (!this.placements.TryGetValue(gameLocation, out list))
+		List<string> locationPlacements;
+		if (!this.placements.TryGetValue(gameLocation, out locationPlacements))
 		{
 			return false;
 		}
-		foreach (string placement in list)
+		foreach (string placement in locationPlacements)
 		{
 			if (!NativeXCore.isAdFetched(placement) && !this.blockCaching())
 			{
@@ -50,7 +50,7 @@ public class AdProviderNativeX : AdProviderVideos
 				NativeXCore.fetchAd(placement);
 			}
 		}
-		return list.Exists(NativeXCore.isAdFetched);
+		return locationPlacements.Exists(NativeXCore.isAdFetched);
 	}
 
 	public override IEnumerator Show(string gameLocation, Action<bool> didComplete)

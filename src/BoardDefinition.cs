@@ -71,7 +71,7 @@ public class BoardDefinition : EntityDefinition<BoardDefinition>, ITokenizable
 	public float GetModifierValue(Game game, int level)
 	{
 		// Linear in level: start 1.0 and delta 0.2 at level 5 give 2.0.
-		float num = this.startingValue + (float)level * this.deltaValue;
+		float modifierValue = this.startingValue + level * this.deltaValue;
         if (this.ability == SpecialAbility.FriendX10)
         {
             if (game.Director.FacebookClient.IsSessionValid)
@@ -81,11 +81,11 @@ public class BoardDefinition : EntityDefinition<BoardDefinition>, ITokenizable
                 {
                     // Friend-boosting boards add 10 per cached friend, but only while a Facebook
                     // session is valid.
-                    num += (float)cachedFriends.Count * 10f;
+                    modifierValue += cachedFriends.Count * 10f;
                 }
             }
         }
-		return num;
+		return modifierValue;
 	}
 
 	/// <summary>

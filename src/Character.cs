@@ -85,7 +85,7 @@ public class Character : Entity<Character, CharacterDefinition>
 
 			// There are enough medals to go one rank further than the max rank
 
-			MaxRank = (Mathf.FloorToInt(result.rank / 25f) + 1) * MaxRankStep;
+			MaxRank = (Mathf.FloorToInt(result.rank / (float)MaxRankStep) + 1) * MaxRankStep;
 		}
 		
 		// Return
@@ -249,8 +249,8 @@ public class Character : Entity<Character, CharacterDefinition>
 	{
 		// Searches for the highest unlocked outfit
 
-		CharacterDefinition.Outfit nextOutfit = null;
-		int minValue = int.MinValue;
+		CharacterDefinition.Outfit highestOutfit = null;
+		int highestDiff = int.MinValue;
 		int currentRank = GetRank(rankDatabase).rank;
 		for(int i = 0; i < Definition.Outfits.Count; ++i)
 		{
@@ -263,12 +263,12 @@ public class Character : Entity<Character, CharacterDefinition>
 			if(diff > 0){ continue; }
 
 
-			if(diff > minValue)
+			if(diff > highestDiff)
 			{
-				nextOutfit = Definition.Outfits[i];
-				minValue = diff;
+				highestOutfit = Definition.Outfits[i];
+				highestDiff = diff;
 			}
 		}
-		return nextOutfit;
+		return highestOutfit;
 	}
 }

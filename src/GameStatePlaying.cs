@@ -723,10 +723,9 @@ public class GameStatePlaying : GameState
 
 			game.gameCamera.transform.position = Vector3.Lerp(sourcePosition, destPosition, progress);
 
-			Vector3 playerPos = game.Player.transform.position;
 			// With movePlayerToTop the player is moved from its start offset to a point 2 units
 			// above the camera's start height.
-			playerPos = game.gameCamera.transform.position + (movePlayerToTop ? Vector3.Lerp(offset, topLeftOffset, progress) : offset);
+			Vector3 playerPos = game.gameCamera.transform.position + (movePlayerToTop ? Vector3.Lerp(offset, topLeftOffset, progress) : offset);
 			playerPos.x = game.Player.transform.position.x;
 			playerPos.z = game.Player.transform.position.z;
 			game.Player.transform.position = playerPos;
@@ -1295,7 +1294,7 @@ public class GameStatePlaying : GameState
 			}
 
 			// The first 0.2 seconds run at full speed before the slowdown starts, and a zero time
-			// scale is skipped so the division above never divides by zero.
+			// scale is skipped so the division below never divides by zero.
 			if (Time.timeScale > 0 && timer > 0.2f)
 			{
 				// The lerp rate is divided by timeScale so the slowdown runs at a steady real-time
@@ -1359,18 +1358,18 @@ public class GameStatePlaying : GameState
 		}
 
 		{
-			BoostBehaviour b = game.Director.abilityDatabase.GetAbilityBoost(game.Director.UserSettings.Characters.Current.Definition.Ability);
-			if (b != null)
+			BoostBehaviour abilityBoost = game.Director.abilityDatabase.GetAbilityBoost(game.Director.UserSettings.Characters.Current.Definition.Ability);
+			if (abilityBoost != null)
 			{
-				game.Player.ActivateBoost(game, b);
+				game.Player.ActivateBoost(game, abilityBoost);
 			}
 		}
 
 		{
-			BoostBehaviour b = game.Director.abilityDatabase.GetAbilityBoost(game.Director.UserSettings.Boards.Current.Definition.ability);
-			if (b != null)
+			BoostBehaviour abilityBoost = game.Director.abilityDatabase.GetAbilityBoost(game.Director.UserSettings.Boards.Current.Definition.ability);
+			if (abilityBoost != null)
 			{
-				game.Player.ActivateBoost(game, b);
+				game.Player.ActivateBoost(game, abilityBoost);
 			}
 		}
 

@@ -78,7 +78,7 @@ public class GlowEffect : MonoBehaviour {
         glowCamera = glowCamOb.AddComponent<Camera>();
         glowCamera.clearFlags = CameraClearFlags.Color;
         glowCamera.backgroundColor = Color.black;
-        // On the first instance this is still null; line 371 assigns it again once the texture
+        // On the first instance this is still null; it is assigned again below once the texture
         // exists.
         glowCamera.targetTexture = glowRenderTexture; 
         glowCamera.nearClipPlane = 1.02f;
@@ -122,7 +122,7 @@ public class GlowEffect : MonoBehaviour {
 	void OnPreCull () {
 
        
-        float aspect = (float)Screen.width/(float)Screen.height;
+        float aspect = (float)Screen.width/Screen.height;
         glowCamera.fieldOfView = cam.fieldOfView;
         glowCamera.aspect = aspect;
         glowCamera.farClipPlane = cam.farClipPlane;

@@ -38,9 +38,9 @@ public static class ModuleEditorClasses
     /// </summary>
     public static void Save( List<ModuleLayer> layers, WindowModuleState windowModuleState )
     {
-        string str = MiniJsonExtensions.toJson( JsonSerializer.ObjectToHashtable( CreatePersistedState( layers, windowModuleState ) ) );
+        string json = MiniJsonExtensions.toJson( JsonSerializer.ObjectToHashtable( CreatePersistedState( layers, windowModuleState ) ) );
         // PlayerPrefs.Save writes to disk straight away instead of waiting for a normal shutdown.
-        PlayerPrefs.SetString( playerPrefsKey, str );
+        PlayerPrefs.SetString( playerPrefsKey, json );
         PlayerPrefs.Save();
     }
 
@@ -53,11 +53,11 @@ public static class ModuleEditorClasses
         // left untouched.
         if ( !PlayerPrefs.HasKey( playerPrefsKey ) )
             return null;
-        string str = PlayerPrefs.GetString( playerPrefsKey, null );
-        if ( str == null || str.Length == 0 )
+        string json = PlayerPrefs.GetString( playerPrefsKey, null );
+        if ( json == null || json.Length == 0 )
             return null;
 
-        PersistedState persistedState = JsonSerializer.HashtableToObject<PersistedState>( MiniJsonExtensions.hashtableFromJson( str ) );
+        PersistedState persistedState = JsonSerializer.HashtableToObject<PersistedState>( MiniJsonExtensions.hashtableFromJson( json ) );
 
         // Layers are matched by their position; layers with no saved entry keep their current
         // state.

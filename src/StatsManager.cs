@@ -61,17 +61,17 @@ public class StatsManager
     /// <summary>
     /// Average of player total score by total runs.
     /// </summary>
-    public int AverageScore { get { return TotalRuns == 0 ? 0 : Mathf.FloorToInt((float)TotalScore / (float)TotalRuns); } }
+    public int AverageScore { get { return TotalRuns == 0 ? 0 : Mathf.FloorToInt((float)TotalScore / TotalRuns); } }
 
     /// <summary>
     /// Average of total distance skated by total runs.
     /// </summary>
-    public int AverageDistance { get { return TotalRuns == 0 ? 0 : Mathf.FloorToInt((float)TotalDistance / (float)TotalRuns); } }
+    public int AverageDistance { get { return TotalRuns == 0 ? 0 : Mathf.FloorToInt((float)TotalDistance / TotalRuns); } }
 
     /// <summary>
     /// Average of coins collected by total by total runs.
     /// </summary>
-    public int AverageCoins { get { return TotalRuns == 0 ? 0 : Mathf.FloorToInt((float)TotalCoinsCollected / (float)TotalRuns); } }
+    public int AverageCoins { get { return TotalRuns == 0 ? 0 : Mathf.FloorToInt((float)TotalCoinsCollected / TotalRuns); } }
 
     CurrencyManager currencyManager;
 

@@ -154,7 +154,7 @@ public class TokenManager
 	/// </summary>
 	List<TokenDefinition> GetTokensThisRun()
 	{
-		List<TokenDefinition> list = new List<TokenDefinition>();
+		List<TokenDefinition> tokens = new List<TokenDefinition>();
 
 		for (int i = 0; i < configurationManager.Config.Tokens.Count; i++) {
 			TokenDefinition token = configurationManager.Config.Tokens[i];
@@ -177,11 +177,11 @@ public class TokenManager
 			}
 
 			if (UnityEngine.Random.value <= chance) {
-				list.Add(token);
+				tokens.Add(token);
 			}
 		}
 
-		return list;
+		return tokens;
 	}
 
 	public void BeginRun(Game game)
@@ -328,7 +328,7 @@ public class TokenManager
 	/// </summary>
 	List<TokenDefinition> GetTokensInGearbox()
 	{
-		List<TokenDefinition> list = new List<TokenDefinition>();
+		List<TokenDefinition> tokens = new List<TokenDefinition>();
 
 		for (int i = 0; i < configurationManager.Config.Tokens.Count; i++) {
 			TokenDefinition token = configurationManager.Config.Tokens[i];
@@ -345,11 +345,11 @@ public class TokenManager
 			}
 
 			if (UnityEngine.Random.value <= chance) {
-				list.Add(token);
+				tokens.Add(token);
 			}
 		}
 
-		return list;
+		return tokens;
 	}
 
 	public TokenDefinition FindRandomGearboxToken()
