@@ -25,8 +25,8 @@ public class AdProviderManager : AdProviderManagerBase
 
 
 
-    public static string UFO_BOARD_LOCATION                  = "adc_ninja_board";
-    public static string NINJA_BOARD_LOCATION                = "adc_ufo_board";
+    public static string UFO_BOARD_LOCATION                  = "adc_ufo_board";
+    public static string NINJA_BOARD_LOCATION                = "adc_ninja_board";
     public static string OLD_SCHOOL_BOARD_LOCATION           = "adc_old_school_board";
     public static string CLOUD_BUSTER_SCOOTER_LOCATION       = "adc_cloud_buster_scooter";
 
@@ -214,10 +214,10 @@ public class AdProviderManager : AdProviderManagerBase
 
         // The persisted counter grows each time this condition holds and resets to 0 when it does
         // not. It only moves once the gates pass and a video is available.
-        bool hasBeatenDistance = this.game.Session != null && 
+        bool missedBestDistance = this.game.Session != null && 
             this.game.Session.SkateDistanceDisplayValue < this.game.Director.UserSettings.Stats.BestDistance;
 
-        if (hasBeatenDistance)
+        if (missedBestDistance)
         {
             this.PersistedDistanceRecordFail++;
 
