@@ -74,7 +74,7 @@ public class MainMenuView : View, IGameView
         game.Director.ConfigurationManager.ConfigurationUpdated += HandleConfigurationUpdated;
 
         rightMenu.InitializePages(game);
-        tabs.SelectedTab = 0;
+        tabs.SelectedTab = TOURNAMENT_TAB;
         // Hidden flags are assigned before InitializePages and before TabChanged is subscribed.
         tabs.tabs[EVENT_TAB].hidden = ShouldHideEventTab();
         tabs.tabs[DAILY_EVENT_TAB].hidden = ShouldHideDailyEventTab();

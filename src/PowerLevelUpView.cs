@@ -23,7 +23,7 @@ public class PowerLevelUpView : View, IGameView
 	{
         this.game = gameMenu.Game;
 		
-		this.slotBar.SlotCount = 6;
+		this.slotBar.SlotCount = PowerupSettingsManager.GateSize;
 
         this.shareButton.DisableAutomaticInstanceCreation = true;
         this.shareButton.GetInstanceAs<ShareButton>().Initialize(this.game);
@@ -122,18 +122,18 @@ public class PowerLevelUpView : View, IGameView
         this.slotBar.SlotBehaviour = null;
         this.slotBar2.SlotBehaviour = null;
 
-        this.slotBar2.gameObject.SetActive(currentPoints > 6);
+        this.slotBar2.gameObject.SetActive(currentPoints > PowerupSettingsManager.GateSize);
 
         if (this.slotBar2.gameObject.activeSelf)
         {
-            this.slotBar2.SlotCount = 6;
+            this.slotBar2.SlotCount = PowerupSettingsManager.GateSize;
         }
 
 		// Up to 6 points fit in the first bar; past that the first bar is full and the second
 		// animates.
-		if (currentPoints <= 6)
+		if (currentPoints <= PowerupSettingsManager.GateSize)
 		{
-            this.slotBar.Progress = previousPoints - gateNo * 6;
+            this.slotBar.Progress = previousPoints - gateNo * PowerupSettingsManager.GateSize;
             this.slotBar2.Progress = 0;
 
             // Glow and tick go on the newest filled slot whenever the bar redraws a slot.
@@ -150,13 +150,13 @@ public class PowerLevelUpView : View, IGameView
 			yield return FiberHelper.Wait(0.5f);
 			yield return Shake(this.slotBar.transform, 0, 0.05f, 0.5f);
             
-            this.slotBar.Progress =  currentPoints - gateNo * 6;
+            this.slotBar.Progress =  currentPoints - gateNo * PowerupSettingsManager.GateSize;
 		}
 		else
 		{
-            this.slotBar.Progress = 6;
+            this.slotBar.Progress = PowerupSettingsManager.GateSize;
 
-            this.slotBar2.Progress = previousPoints - gateNo * 6;
+            this.slotBar2.Progress = previousPoints - gateNo * PowerupSettingsManager.GateSize;
 
             this.slotBar2.SlotBehaviour = delegate(SlotProgressBarSlot slot, bool active, int index) 
             {
@@ -171,7 +171,7 @@ public class PowerLevelUpView : View, IGameView
 			yield return FiberHelper.Wait(0.5f);
 			yield return Shake(this.slotBar2.transform, 0, 0.05f, 0.5f);
 
-            this.slotBar2.Progress = currentPoints - gateNo * 6;
+            this.slotBar2.Progress = currentPoints - gateNo * PowerupSettingsManager.GateSize;
 		}
 		
 		yield return FiberHelper.Wait(0.3f);
