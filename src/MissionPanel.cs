@@ -50,7 +50,7 @@ public class MissionPanel : MonoBehaviour
     /// Sorts level up missions after all other missions and orders the rest by ascending definition
     /// ID. When both sides are level up missions, x is reported as the larger one.
     /// </summary>
-    private static Comparison<Mission> cpw = (x, y) =>
+    private static Comparison<Mission> missionOrder = (x, y) =>
     {
         // Level up missions should be always to the end of the list.
         if (x.Definition.IsLevelUpMission)
@@ -113,7 +113,7 @@ public class MissionPanel : MonoBehaviour
         // The list is sorted in place, so the character's own ActiveMissions keep this order
         // afterwards.
         List<Mission> missions = game.Director.UserSettings.Characters.Current.Missions.ActiveMissions;
-        missions.Sort(cpw);
+        missions.Sort(missionOrder);
         
         rankBar.UpdateBar(game);
 
