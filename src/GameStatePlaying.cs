@@ -882,7 +882,8 @@ public class GameStatePlaying : GameState
 			}
 		};
 		game.PausedChanged += handlePause;
-		// Also removed when super skate is left early, as when the playing state is left.
+		// Removed whenever super skate is left: through the Goto to normal mode, or early when the
+		// playing state is left.
 		yield return new Fibers.Fiber.OnExit(() => game.PausedChanged -= handlePause);
 
 		yield return FiberHelper.Compound(
@@ -1033,8 +1034,6 @@ public class GameStatePlaying : GameState
 		{
 			session.SuperSkate.CollectLetter();
 		}
-
-		game.PausedChanged -= handlePause;
 
 		game.Player.StandingStillDisabled = false;
 
